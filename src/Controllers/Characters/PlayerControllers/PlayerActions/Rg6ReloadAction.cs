@@ -1,0 +1,13 @@
+namespace Controllers.Characters.PlayerControllers.PlayerActions
+{
+    public class Rg6ReloadAction : BasePlayerAction
+    {
+        public override void Init()
+        {
+            base.Init();
+            // Reload lasts 3 s; the attack moment stays 0.
+            _actionTime = 3f;
+            _currentActionTime = 0;
+        }
+    }
+}

@@ -1,0 +1,230 @@
+using System.Collections.Generic;
+using Controllers.Characters.LifeForm;
+using Controllers.Target;
+using UnityEngine;
+
+namespace Controllers.Characters.PlayerControllers
+{
+	/// <summary>
+	/// Locks aim onto the nearest living non-player target within AutoAimSqrDistance and SnapAngle
+	/// degrees of view, re-searching every _searchTimeout seconds while auto-aim is on.
+	/// </summary>
+	public class PlayerAutoAimController : MonoBehaviour 
+	{
+		/// <summary>
+		/// Squared distance, so 2500 means 50 units; compared against sqrMagnitude to avoid a
+		/// square root.
+		/// </summary>
+		public float AutoAimSqrDistance = 2500f;
+		
+		public int SnapAngle = 15;
+
+		public int CancelAimAngle = 10;
+
+		public AimData CurrentTargetAimData
+		{
+			get;
+			set;
+		}
+		
+		public bool AutoAimMode
+		{
+			get
+			{
+				return _autoAimMode;
+			}
+			private set
+			{
+				// Switching off clears the target; this needs CurrentTargetAimData, which exists
+				// only after Initialize, so calling the toggles earlier throws.
+				_autoAimMode = value;
+				if (!_autoAimMode)
+				{
+					CurrentTargetAimData.Target = null;
+				}
+			}
+		}
+
+		private bool _autoAimMode;
+
+		private readonly List<ImTarget> _filteredByDistanceTargets = new List<ImTarget>();
+
+		private readonly List<ImTarget> _filteredByAngleTargets = new List<ImTarget>();
+
+		[SerializeField]
+		private float _searchTimeout = 1f;
+
+		private float _timer;
+
+		private PlayerViewController _player;
+
+		private bool _initialized;
+
+//*****************************************************************************************************************//
+
+		public void Initialize(PlayerViewController player)
+		{
+			CurrentTargetAimData = new AimData();
+			_player = player;
+			// Starting at the full timeout delays the first search by one period after auto-aim is
+			// enabled.
+			_timer = _searchTimeout;
+			_initialized = true;
+		}
+		
+		public void ManualUpdate(float deltaTime)
+		{
+			if (_initialized && AutoAimMode)
+			{
+				// The timer is always reset to a positive value after expiring, so this branch
+				// runs every frame once initialised.
+				if (_timer >= 0f)
+				{
+					_timer -= deltaTime;
+					if (_timer <= 0f)
+					{
+						ImTarget target = null;
+						if (ImTarget.ActiveTargets.Count > 0)
+						{
+							// Search first, then weigh the result against the current lock, then
+							// drop the lock if the ray to it hits no life-form collider.
+							SearchNewTarget(ref target);
+							CompareWithCurrentTarget(ref target);
+							if (CurrentTargetAimData.Target != null && !CheckTargetVisability(CurrentTargetAimData.FromPlayerToTargetVector))
+							{
+								CurrentTargetAimData.Reset();
+							}
+						}
+						_timer = _searchTimeout;
+					}
+				}
+				// Runs every frame, not only on search ticks, so aim follows a moving target
+				// between searches.
+				CurrentTargetAimData.Update(_player, this);
+			}
+		}
+
+//*****************************************************************************************************************//
+
+		private void SearchNewTarget(ref ImTarget newTarget)
+		{
+			float num = -1f;
+			for (int i = 0, j = ImTarget.ActiveTargets.Count; i < j; i++)
+			{
+				ImTarget imTarget = ImTarget.ActiveTargets[i];
+				if (imTarget.IsAlive() && !imTarget.Player)
+				{
+					float sqrMagnitude;
+					Vector3 vector = imTarget.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position;
+					sqrMagnitude = vector.sqrMagnitude;
+					// A target is only added when it beats the closest so far, so this list holds
+					// an increasingly near sequence rather than every target in range; with
+					// targets at 40, 30 and 45 units in that order, only the first two are kept.
+					if (sqrMagnitude < AutoAimSqrDistance && (num < 0f || sqrMagnitude < num))
+					{
+						num = sqrMagnitude;
+						_filteredByDistanceTargets.Add(imTarget);
+					}
+				}
+			}
+			if (_filteredByDistanceTargets.Count > 0)
+			{
+				for (int k = 0, l = _filteredByDistanceTargets.Count; k < l; k++)
+				{
+					ImTarget imTarget2 = _filteredByDistanceTargets[k];
+					float angleBetweenPlayerEyesDirectionAndTarget = GetAngleBetweenPlayerEyesDirectionAndTarget(imTarget2);
+					// SnapAngle is in degrees, matching Vector3.Angle, which returns 0 to 180.
+					if (angleBetweenPlayerEyesDirectionAndTarget <= SnapAngle)
+					{
+						_filteredByAngleTargets.Add(imTarget2);
+					}
+				}
+				if (_filteredByAngleTargets.Count > 0)
+				{
+					num = -1f;
+					for (int m = 0, n = _filteredByAngleTargets.Count; m < n; m++)
+					{
+						ImTarget imTarget3 = _filteredByAngleTargets[m];
+						float sqrMagnitude2 = (imTarget3.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position).sqrMagnitude;
+						if (num < 0f || sqrMagnitude2 < num)
+						{
+							num = sqrMagnitude2;
+							newTarget = imTarget3;
+						}
+					}
+				}
+			}
+			// Both lists are fields reused between searches to avoid allocation, so they must be
+			// cleared before the next call.
+			_filteredByDistanceTargets.Clear();
+			_filteredByAngleTargets.Clear();
+		}
+
+		private void CompareWithCurrentTarget(ref ImTarget newTarget)
+		{
+			if (CurrentTargetAimData.Target != null)
+			{
+				if (newTarget != null)
+				{
+					float angleToTarget = CurrentTargetAimData.AngleToTarget;
+					float angleBetweenPlayerEyesDirectionAndTarget = GetAngleBetweenPlayerEyesDirectionAndTarget(newTarget);
+					// While the current target is still inside the snap cone, switch only to a
+					// candidate nearer the view centre; once it is outside, any candidate replaces
+					// it.
+					if (angleToTarget <= SnapAngle)
+					{
+						if (angleToTarget > angleBetweenPlayerEyesDirectionAndTarget)
+						{
+							CurrentTargetAimData.Target = newTarget;
+						}
+					}
+					else
+					{
+						CurrentTargetAimData.Target = newTarget;
+					}
+				}
+				else
+				{
+					float angleBetweenPlayerEyesDirectionAndTarget2 = GetAngleBetweenPlayerEyesDirectionAndTarget(CurrentTargetAimData.Target);
+					// With no candidate found, keep the current target only while it stays inside
+					// the snap cone.
+					if (angleBetweenPlayerEyesDirectionAndTarget2 > SnapAngle)
+					{
+						CurrentTargetAimData.Target = null;
+					}
+				}
+			}
+			else
+			{
+				CurrentTargetAimData.Target = newTarget;
+				// Refreshes aim data at once so AngleToTarget and the visibility vector are
+				// current for the check that follows in ManualUpdate.
+				CurrentTargetAimData.Update(_player, this);
+			}
+		}
+
+		public float GetAngleBetweenPlayerEyesDirectionAndTarget(ImTarget target)
+		{
+			Vector3 vector = target.CachedTransform.position - _player.PlayerMovementController.CameraPivot.position;
+			return Vector3.Angle(_player.PlayerMovementController.CameraPivot.forward, vector);
+		}
+
+		private bool CheckTargetVisability(Vector3 toTargetDirection)
+		{
+			RaycastHit raycastHit;
+			// The first hit must be a life-form collider; any wall or prop in between counts as
+			// not visible.
+			return Physics.Raycast(new Ray(_player.PlayerMovementController.CameraPivot.position, toTargetDirection), out raycastHit) && raycastHit.collider.gameObject.GetComponent<LifeFormHitableCollider>() != null;
+		}
+
+		public void EnableAutoAim()
+		{
+			AutoAimMode = true;
+		}
+
+		public void DisableAutoAim()
+		{
+			AutoAimMode = false;
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System.Threading;
+using Models.SaveModels;
+using Tools.WorkWithFiles;
+using UnityEngine;
+
+namespace Controllers.Save
+{
+    public class SaveDataJob : MonoBehaviour
+    {
+        private readonly WaitCallback _callback = WriteSaveData;
+        private static Network.NetworkApi _networkApi;
+
+        public void Initialize(Network.NetworkApi networkApi)
+        {
+            _networkApi = networkApi;
+        }
+
+        public void StartJob(SaveModel saveModel)
+        {
+            ThreadPool.QueueUserWorkItem(_callback, saveModel);
+        }
+
+        private static void WriteSaveData(object data)
+        {
+            if (!(data is SaveModel saveModel)) return;
+            _networkApi.User.SaveData = Network.StringCompression.Compress(AES.Encrypt(saveModel.GetSerializedJson().ToString(), "<SAVE_ENCRYPTION_KEY>"));
+            _networkApi.EncryptData();
+            _networkApi.HasUpdate = true;
+        }
+    }
+}

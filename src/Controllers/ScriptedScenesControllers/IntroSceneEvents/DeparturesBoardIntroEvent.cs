@@ -1,0 +1,32 @@
+using System.Collections;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Controllers.ScriptedScenesControllers.IntroSceneEvents
+{
+    public class DeparturesBoardIntroEvent : ScriptedSceneEvent
+    {
+        public GameObject CheckinSign;
+        public GameObject FakePlateSign;
+
+        public override void StartEvent()
+        {
+            StartCoroutine(EventCoroutine());
+        }
+
+        private IEnumerator EventCoroutine()
+        {
+            yield return new WaitForSeconds(16);
+            CheckinSign.SetActive(false);
+            yield return new WaitForSeconds(1);
+            FakePlateSign.SetActive(true);
+            yield return new WaitForSeconds(0.3f);
+            FakePlateSign.SetActive(false);
+            yield return new WaitForSeconds(1f);
+            FakePlateSign.SetActive(true);
+            yield return new WaitForSeconds(0.3f);
+            FakePlateSign.SetActive(false);
+        }
+    }
+}

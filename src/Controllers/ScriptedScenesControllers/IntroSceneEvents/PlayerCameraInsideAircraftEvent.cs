@@ -1,0 +1,50 @@
+using System.Collections;
+using Controllers.ScriptedScenesControllers.CameraControllers;
+using UI.UiHelpScripts;
+using UnityEngine;
+
+namespace Controllers.ScriptedScenesControllers.IntroSceneEvents
+{
+    public class PlayerCameraInsideAircraftEvent : ScriptedSceneEvent
+    {
+
+        private Coroutine _eventCoroutine;
+        
+        public override void StartEvent()
+        {
+            _scritedEventsController.CurrentMainEvent = this;
+            _eventCoroutine = StartCoroutine(EventCoroutine());
+        }
+        
+        private IEnumerator EventCoroutine()
+        {
+            _scritedEventsController.StartEventById("StartTakeoffPlayerPlaneEvent");
+            ScriptedCameraController scriptedCamera = GetComponentInChildren<ScriptedCameraController>();
+            scriptedCamera.TurnOn();
+            scriptedCamera.FadeIn(1f);
+            GetComponent<Animation>().Play("AirportIntroPlayerCameraInsideAircraftAnimation");
+            yield return new WaitForSeconds(3f);
+            _scritedEventsController.SkipWidget.EnableSkipButton();
+            yield return new WaitForSeconds(57f);
+            scriptedCamera.FadeOut(2f);
+            yield return new WaitForSeconds(3f);
+            scriptedCamera.TurnOff();
+            _scritedEventsController.SkipWidget.DisableSkipButton();
+            
+            OnEventFinished?.Invoke();
+            _scritedEventsController.StartEventById("PlayerCameraInsideAircraftDayEvent");
+        }
+
+        public override void SkipEvent()
+        {
+            if (_eventCoroutine != null)
+            {
+                StopCoroutine(_eventCoroutine);
+                ScriptedCameraController scriptedCamera = GetComponentInChildren<ScriptedCameraController>();
+                scriptedCamera.TurnOff();
+                _scritedEventsController.SkipWidget.DisableSkipButton();
+                _scritedEventsController.StartEventById("PlayerCameraInsideAircraftDayEvent");
+            }
+        }
+    }
+}
