@@ -1,0 +1,7 @@
+namespace Ai.BehaviorTree
+{
+    public interface IParentBehaviourTreeNode : IBehaviourTreeNode
+    {
+        void AddChild(IBehaviourTreeNode child);
+    }
+}

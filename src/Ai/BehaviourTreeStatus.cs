@@ -1,0 +1,9 @@
+namespace Ai
+{
+    public enum BehaviourTreeStatus
+    {
+        Success,
+        Failure,
+        Running
+    }
+}

@@ -1,0 +1,16 @@
+namespace Controllers.MainManagers.EventBus
+{
+    public enum Topic
+    {
+        ConstructionRestoreFinished,
+        CraftFinished,
+        EnvironmentChanged,
+        ItemHolderSelected,
+        KilledByPlayer,
+        OnResourceMining,
+        PlayerExperienceUpdate,
+        PlayerLevelUpdate,
+        RatingUpdate,
+        ZoneStateUpdate
+    }
+}

@@ -1,0 +1,10 @@
+namespace Controllers.MainManagers.EventManager
+{
+    public enum EventState
+    {
+        Disabled,
+        Starting,
+        InProgress,
+        Wait
+    }
+}
