@@ -45,6 +45,11 @@ namespace UnityEngine
                 string file = FullPath(path) + ".prefab";
                 asset = File.Exists(file) ? PrefabLoader.Build(Path.GetFileName(path), File.ReadAllText(file)) : null;
             }
+            else if (type == typeof(AudioClip))
+            {
+                // Sounds are art: every sound is a blank placeholder clip.
+                asset = new AudioClip { name = Path.GetFileName(path) };
+            }
             else if (type.IsAssignableFrom(typeof(TextAsset)))
             {
                 string file = FindTextFile(path);

@@ -1,0 +1,37 @@
+using System.Globalization;
+using Controllers;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Plays Unity's part: creates the first scene's object with GameManager on it and steps frames
+    /// at 30 a second for the seconds given. Exits with 1 if the game logged an error.
+    /// </summary>
+    public static class Program
+    {
+        private const float FrameTime = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+            int errors = 0;
+            Application.logMessageReceived += (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+                {
+                    errors++;
+                }
+            };
+
+            new GameObject("GameManager").AddComponent<GameManager>();
+            for (float time = 0f; time < seconds; time += FrameTime)
+            {
+                EngineLoop.Step(FrameTime);
+            }
+
+            Debug.Log(string.Format("Ran {0} frames, {1} errors", Time.frameCount, errors));
+            return errors == 0 ? 0 : 1;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UI.UiBaseControllers;
+using UnityEngine;
+
+namespace Controllers.UiManagerScripts
+{
+    /// <summary>
+    /// Shows the game's views under the UI root from their prefabs in Resources/Prefabs/UI, keeps
+    /// the views that are open, and knows the camera the player looks through.
+    /// </summary>
+    public class DisplayManager : MonoBehaviour
+    {
+        private const string ViewsFolder = "UI/";
+
+        private readonly List<UiBasePanelView> _activeViews = new List<UiBasePanelView>();
+
+        public UIRoot UIRoot { get; private set; }
+
+        public Camera CurrentMainCamera { get; set; }
+
+        public void Initialize()
+        {
+            UIRoot = AssetResourcesManager.CreateEmptyGameObject("UIRoot", transform).AddComponent<UIRoot>();
+        }
+
+        /// <summary>
+        /// Creates the named panel; with hideActiveViews the open views are hidden first.
+        /// </summary>
+        public UiBasePanelView ShowPanelView(string viewName, Dictionary<string, object> showParams = null, bool hideActiveViews = true)
+        {
+            if (hideActiveViews)
+            {
+                foreach (var view in _activeViews.ToArray())
+                {
+                    view.Hide();
+                }
+            }
+
+            return CreateView(viewName, showParams);
+        }
+
+        public UiBasePanelView ShowDialogView(string viewName, Dictionary<string, object> showParams = null)
+        {
+            return CreateView(viewName, showParams);
+        }
+
+        public void AddActiveView(UiBasePanelView view)
+        {
+            if (_activeViews.Contains(view) == false)
+            {
+                _activeViews.Add(view);
+            }
+        }
+
+        public void RemoveActiveView(UiBasePanelView view)
+        {
+            _activeViews.Remove(view);
+        }
+
+        private UiBasePanelView CreateView(string viewName, Dictionary<string, object> showParams)
+        {
+            var view = AssetResourcesManager.InstantiateFromReference(ViewsFolder + viewName, UIRoot.gameObject, false).GetComponent<UiBasePanelView>();
+            view.Initialize(showParams);
+            return view;
+        }
+    }
+}

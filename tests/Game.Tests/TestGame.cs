@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Controllers;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game as the host does, on a fresh stand-in world with its own data folder, and
+    /// keeps the errors it logs.
+    /// </summary>
+    public static class TestGame
+    {
+        public static readonly List<string> Errors = new List<string>();
+
+        static TestGame()
+        {
+            Application.logMessageReceived += (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                {
+                    Errors.Add(condition);
+                }
+            };
+        }
+
+        /// <summary>
+        /// With keepData the game finds the data of the previous start, as a player reopening it.
+        /// </summary>
+        public static GameManager Start(bool keepData = false)
+        {
+            EngineLoop.Reset();
+            Errors.Clear();
+            if (keepData == false)
+            {
+                string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+                Environment.SetEnvironmentVariable("GAME_DATA_DIR", folder);
+            }
+
+            return new GameObject("GameManager").AddComponent<GameManager>();
+        }
+
+        public static void Run(float seconds)
+        {
+            for (float time = 0f; time < seconds; time += 1f / 30f)
+            {
+                EngineLoop.Step(1f / 30f);
+            }
+        }
+    }
+}
