@@ -1,11 +1,13 @@
 using Controllers.MainManagers.GameReferences;
+using Controllers.MainManagers.ModelsManager;
 using Models.GameSettings;
 using UnityEngine;
 
 namespace Controllers.MainManagers
 {
     /// <summary>
-    /// Loads the game's data from Resources/Data: the references file and the settings.
+    /// Loads the game's data from Resources/Data: the references file, the settings and the
+    /// templates.
     /// </summary>
     public class GameResourcesManager : MonoBehaviour
     {
@@ -17,6 +19,7 @@ namespace Controllers.MainManagers
         {
             ReferencesManager = new ReferencesManager(Resources.Load<TextAsset>("Data/references").text);
             SettingsManager = new SettingsManager(Resources.Load<TextAsset>("Data/settings").text);
+            ModelsData.Initialize();
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Tools.WorkWithFiles
 {
     /// <summary>
@@ -27,6 +29,35 @@ namespace Tools.WorkWithFiles
         {
             var field = json.GetField(name);
             return field != null && field.b;
+        }
+    
+        public static List<string> GetListStringField(this JSONObject json, string name)
+        {
+            var list = new List<string>();
+            var field = json.GetField(name);
+            if (field != null)
+            {
+                foreach (var item in field.list)
+                {
+                    list.Add(item.str);
+                }
+            }
+
+            return list;
+        }
+
+        public static Dictionary<string, int> ConvertToDictStringInt(this JSONObject json)
+        {
+            var dictionary = new Dictionary<string, int>();
+            if (json != null)
+            {
+                for (int index = 0; index < json.keys.Count; index++)
+                {
+                    dictionary[json.keys[index]] = (int)json.list[index].n;
+                }
+            }
+
+            return dictionary;
         }
     }
 }

@@ -1,0 +1,65 @@
+using System;
+using Controllers.World.Base;
+using Models.FactoryManager;
+using Models.SaveModels;
+
+namespace Controllers.InventoryData
+{
+    /// <summary>
+    /// A single slot of a device or a part (a fuel slot, a feeder): PlacedItem is ItemHolderNull
+    /// when it is empty.
+    /// </summary>
+    public class ItemHolderSlot
+    {
+        public Action OnItemChange;
+
+        public ItemHolder PlacedItem { get; private set; }
+
+        public ItemHolderSlot()
+        {
+            PlacedItem = ItemHolder.ItemHolderNull;
+        }
+
+        public ItemHolderSlot(ItemHolderSlotSaveModel saveModel)
+        {
+            PlacedItem = saveModel == null || saveModel.PlacedItem == null
+                ? ItemHolder.ItemHolderNull
+                : ItemHolderFactory.GetItem(saveModel.PlacedItem);
+        }
+
+        /// <summary>
+        /// The amount of the named item in the slot; 0 for another item or an empty slot.
+        /// </summary>
+        public int HasItemAmount(string itemName)
+        {
+            return PlacedItem != ItemHolder.ItemHolderNull && PlacedItem.Item.Names.Contains(itemName) ? PlacedItem.Amount : 0;
+        }
+
+        /// <summary>
+        /// Takes up to count items; the slot is empty when none are left.
+        /// </summary>
+        public void RemoveItems(int count, bool notify)
+        {
+            if (PlacedItem == ItemHolder.ItemHolderNull)
+            {
+                return;
+            }
+
+            PlacedItem.Amount -= Math.Min(count, PlacedItem.Amount);
+            if (PlacedItem.Amount == 0)
+            {
+                PlacedItem = ItemHolder.ItemHolderNull;
+            }
+
+            if (notify && OnItemChange != null)
+            {
+                OnItemChange();
+            }
+        }
+
+        public ItemHolderSlotSaveModel GetModel()
+        {
+            return new ItemHolderSlotSaveModel(PlacedItem == ItemHolder.ItemHolderNull ? null : PlacedItem.GetModel());
+        }
+    }
+}
