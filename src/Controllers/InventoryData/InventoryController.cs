@@ -1,15 +1,38 @@
+using Controllers.Map;
 using Controllers.World.Base;
 using Models.FactoryManager;
 using Models.Items;
+using Models.SaveModels;
+using Tools.WorkWithFiles;
+using UnityEngine;
 
 namespace Controllers.InventoryData
 {
     /// <summary>
     /// The operations on inventories. A stack holds up to its item's MaxInSlot (an item without one
-    /// does not stack).
+    /// does not stack). An instance is the player's: it holds the player's inventory.
     /// </summary>
     public class InventoryController
     {
+        public InventoryController(GlobalPlayerController globalPlayer)
+        {
+            var player = new JSONObject(Resources.Load<TextAsset>("Data/new_game").text)["player"];
+            PlayerInventory = new PlayerInventory(player.GetIntField("inventory_slots"), globalPlayer);
+        }
+
+        public PlayerInventory PlayerInventory { get; private set; }
+
+        /// <summary>
+        /// Puts the saved slots into the player's inventory, which its users keep.
+        /// </summary>
+        public void RestoreFromModel(InventoryBaseSaveModel saveModel)
+        {
+            var restored = new Inventory(saveModel);
+            PlayerInventory.Slots.Clear();
+            PlayerInventory.Slots.AddRange(restored.Slots);
+            PlayerInventory.NotifyChanged();
+        }
+
         /// <summary>
         /// Puts as much of the holder as fits onto stacks of its item, then into empty slots; the
         /// holder keeps what did not fit. True when all of it fit.

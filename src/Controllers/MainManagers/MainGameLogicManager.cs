@@ -1,19 +1,47 @@
+using Controllers.Save;
+using Controllers.World;
+using Controllers.World.GlobalWorldScripts;
+using Models.SaveModels;
 using UnityEngine;
 
 namespace Controllers.MainManagers
 {
     /// <summary>
-    /// The game's logic: creates the save manager, the global world and the level as their parts
-    /// join, and ticks them each frame.
+    /// The game's logic: the save manager with the saved game, the global world with the player's
+    /// model, then the level of the scene the player is in; each is ticked every frame.
     /// </summary>
     public class MainGameLogicManager : MonoBehaviour
     {
+        public SaveLoadManager SaveLoadManager { get; private set; }
+
+        public GlobalWorldController GlobalWorldController { get; private set; }
+
+        public LevelManager LevelManager { get; private set; }
+
         public void Initialize()
         {
+            SaveLoadManager = AssetResourcesManager.CreateEmptyGameObject("SaveLoadManager", transform).AddComponent<SaveLoadManager>();
+            SaveLoadManager.Initialize();
+            var saveModel = SaveLoadManager.GetInitialSavedGameData();
+
+            GlobalWorldController = AssetResourcesManager.CreateEmptyGameObject("GlobalWorldController", transform).AddComponent<GlobalWorldController>();
+            GlobalWorldController.Initialize(saveModel);
+
+            var scene = GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap.PlaceData;
+            SceneSaveModel sceneSaveModel = null;
+            if (saveModel.AllScenesSaveModel != null)
+            {
+                saveModel.AllScenesSaveModel.ScenesData.TryGetValue(scene.SceneName, out sceneSaveModel);
+            }
+
+            LevelManager = AssetResourcesManager.CreateEmptyGameObject("LevelManager", transform).AddComponent<LevelManager>();
+            LevelManager.Initialize(scene, sceneSaveModel);
         }
 
         public void ManualUpdate(float deltaTime)
         {
+            GlobalWorldController.ManualUpdate(deltaTime);
+            LevelManager.ManualUpdate(deltaTime);
         }
     }
 }

@@ -1,7 +1,7 @@
 using Controllers.MainManagers;
 using Controllers.MainManagers.GameReferences;
 using Models.SaveModels;
-using Network;
+using Controllers.Network;
 using Tools.WorkWithFiles;
 using UnityEngine;
 
@@ -46,7 +46,7 @@ namespace Controllers.Save
             {
                 string tempSaveData = StringCompression.Decompress(_networkApi.User.SaveData);
 
-                savedData = AES.Decrypt(tempSaveData, "");
+                savedData = AES.Decrypt(tempSaveData, "<SAVE_ENCRYPTION_KEY>");
             }
 
 

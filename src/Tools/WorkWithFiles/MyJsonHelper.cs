@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
 
 namespace Tools.WorkWithFiles
 {
@@ -58,6 +61,32 @@ namespace Tools.WorkWithFiles
             }
 
             return dictionary;
+        }
+    
+        public static Vector3 GetVector3Field(this JSONObject json, string name)
+        {
+            var field = json.GetField(name);
+            return field == null ? Vector3.zero : new Vector3((float)field.list[0].n, (float)field.list[1].n, (float)field.list[2].n);
+        }
+
+        public static DateTime GetDateTimeField(this JSONObject json, string name)
+        {
+            string value = json.GetStringField(name);
+            return value == null ? DateTime.MinValue : DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
+
+        public static void AddField(this JSONObject json, string name, Vector3 value)
+        {
+            var vector = new JSONObject(JSONObject.Type.ARRAY);
+            vector.list.Add(new JSONObject(JSONObject.Type.NUMBER) { n = value.x });
+            vector.list.Add(new JSONObject(JSONObject.Type.NUMBER) { n = value.y });
+            vector.list.Add(new JSONObject(JSONObject.Type.NUMBER) { n = value.z });
+            json.AddField(name, vector);
+        }
+
+        public static void AddField(this JSONObject json, string name, DateTime value)
+        {
+            json.AddField(name, value.ToString("o", CultureInfo.InvariantCulture));
         }
     }
 }

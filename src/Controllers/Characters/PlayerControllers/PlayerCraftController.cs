@@ -54,7 +54,7 @@ namespace Controllers.Characters.PlayerControllers
 
         private void LoadCraftableItems()
         {
-            foreach (ItemBase item in ModelsManager.ModelsData.AllItemsList)
+            foreach (ItemBase item in MainManagers.ModelsManager.ModelsData.AllItemsList)
             {
                 if (!item.CraftProperties.Initialized)
                     continue;

@@ -1,0 +1,7 @@
+namespace Controllers.GameScenesManagement
+{
+    public enum GameSceneType
+    {
+        GameLevel
+    }
+}

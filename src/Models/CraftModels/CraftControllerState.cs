@@ -1,0 +1,8 @@
+namespace Models.CraftModels
+{
+    public enum CraftControllerState
+    {
+        CraftSettings,
+        CraftInProgress
+    }
+}

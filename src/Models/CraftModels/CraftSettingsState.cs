@@ -1,0 +1,9 @@
+namespace Models.CraftModels
+{
+    public enum CraftSettingsState
+    {
+        Ok,
+        NeedWorkbench,
+        NotEnoughResources
+    }
+}

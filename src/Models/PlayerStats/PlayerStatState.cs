@@ -1,0 +1,8 @@
+namespace Models.PlayerStats
+{
+    public enum PlayerStatState
+    {
+        Normal,
+        Low
+    }
+}
