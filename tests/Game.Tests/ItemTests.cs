@@ -49,6 +49,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FullPlayerInventoryDropsWhatDoesNotFitNextToThePlayer()
+        {
+            var player = TestGame.Start().DataManager.MainGameLogic.GlobalWorldController.PlayerController;
+            player.UpdateLocalPosition(new UnityEngine.Vector3(5f, 0f, 5f), UnityEngine.Vector3.zero);
+            var inventory = player.InventoryController.PlayerInventory;
+
+            inventory.AddItemPackOrDropToTheGround(ItemBasePool.GetItem("ticket"), 100 * inventory.Slots.Count, true);
+
+            var dropped = UnityEngine.Object.FindObjectsOfType<Controllers.World.Base.WorldItem>().Single();
+            Assert.Equal("ticket", dropped.ItemType);
+            Assert.True(dropped.ItemHolder.Amount > 0);
+            Assert.Equal(100 * inventory.Slots.Count, inventory.GetAmountResourceByName("ticket") + dropped.ItemHolder.Amount);
+            Assert.InRange(UnityEngine.Vector3.Distance(dropped.transform.position, player.LocalPosition), 1f, 2f);
+        }
+
+        [Fact]
         public void LootRollGivesItemsWithinTheirChancesAndAmounts()
         {
             TestGame.Start();
