@@ -17,12 +17,6 @@ namespace UnityEngine
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> _messages =
             new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-        /// <summary>
-        /// Runs after the scripts' Update each frame: the physics stand-in sends its trigger and
-        /// collision messages here.
-        /// </summary>
-        internal static event Action AfterUpdate;
-
         internal static IEnumerable<GameObject> SceneObjects
         {
             get { return _sceneObjects.ToArray(); }
@@ -49,10 +43,7 @@ namespace UnityEngine
             }
 
             RunMessage(behaviours, "Update");
-            if (AfterUpdate != null)
-            {
-                AfterUpdate();
-            }
+            Physics.SendContacts();
 
             ResumeCoroutines(false);
             RunMessage(behaviours, "LateUpdate");
@@ -239,6 +230,32 @@ namespace UnityEngine
             catch (TargetInvocationException exception)
             {
                 Debug.LogException(exception.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// Calls the named method that takes the argument, as SendMessage above.
+        /// </summary>
+        internal static void SendMessage(MonoBehaviour behaviour, string message, object argument)
+        {
+            for (var type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(candidate => candidate.Name == message && candidate.GetParameters().Length == 1
+                                                 && candidate.GetParameters()[0].ParameterType.IsInstanceOfType(argument));
+                if (method != null)
+                {
+                    try
+                    {
+                        method.Invoke(behaviour, new[] { argument });
+                    }
+                    catch (TargetInvocationException exception)
+                    {
+                        Debug.LogException(exception.InnerException);
+                    }
+
+                    return;
+                }
             }
         }
 

@@ -86,6 +86,31 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Calls the named method on each active script of this object.
+        /// </summary>
+        public void SendMessage(string methodName)
+        {
+            foreach (var behaviour in GetComponents<MonoBehaviour>())
+            {
+                if (behaviour.isActiveAndEnabled)
+                {
+                    EngineLoop.SendMessage(behaviour, methodName);
+                }
+            }
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (var behaviour in GetComponents<MonoBehaviour>())
+            {
+                if (behaviour.isActiveAndEnabled)
+                {
+                    EngineLoop.SendMessage(behaviour, methodName, value);
+                }
+            }
+        }
+
         public bool CompareTag(string value)
         {
             return tag == value;

@@ -1,0 +1,186 @@
+// Stand-in of Unity's physics for running the game here: queries test the world bounds of active
+// colliders, and each frame trigger enter, stay and exit and collision enter are sent from bounds
+// overlap. Nothing else of dynamics.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collision
+    {
+        internal Collision(Collider collider)
+        {
+            this.collider = collider;
+        }
+
+        public Collider collider { get; private set; }
+
+        public GameObject gameObject
+        {
+            get { return collider.gameObject; }
+        }
+    }
+
+    public static class Physics
+    {
+        private static readonly HashSet<KeyValuePair<Collider, Collider>> _touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            return Raycast(ray, out hitInfo, float.PositiveInfinity);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = -1,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            hitInfo = new RaycastHit();
+            bool found = false;
+            foreach (var collider in ActiveColliders())
+            {
+                if ((layerMask & (1 << collider.gameObject.layer)) == 0
+                    || (collider.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore))
+                {
+                    continue;
+                }
+
+                float distance;
+                Vector3 normal;
+                if (Intersect(ray, collider.bounds, out distance, out normal) && distance <= maxDistance && (found == false || distance < hitInfo.distance))
+                {
+                    found = true;
+                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = ray.GetPoint(distance), normal = normal };
+                }
+            }
+
+            return found;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            RaycastHit hit;
+            return Raycast(new Ray(origin, direction), out hit, maxDistance);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = -1,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            RaycastHit hit;
+            return Raycast(new Ray(start, end - start), out hit, Vector3.Distance(start, end), layerMask, queryTriggerInteraction);
+        }
+
+        internal static IEnumerable<Collider> ActiveColliders()
+        {
+            // The ground is made on first use.
+            _ = Terrain.activeTerrain;
+            return Object.FindObjectsOfType<Collider>().Where(collider => collider.enabled);
+        }
+
+        /// <summary>
+        /// The distance along the ray to where it enters the box; a ray that starts inside the box
+        /// does not hit it.
+        /// </summary>
+        private static bool Intersect(Ray ray, Bounds box, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.zero;
+            if (box.Contains(ray.origin))
+            {
+                return false;
+            }
+
+            float near = float.NegativeInfinity;
+            float far = float.PositiveInfinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float origin = ray.origin[axis];
+                float direction = ray.direction[axis];
+                float low = box.min[axis];
+                float high = box.max[axis];
+                if (Mathf.Abs(direction) < 1E-08f)
+                {
+                    if (origin < low || origin > high)
+                    {
+                        return false;
+                    }
+
+                    continue;
+                }
+
+                float t1 = (low - origin) / direction;
+                float t2 = (high - origin) / direction;
+                float entry = Mathf.Min(t1, t2);
+                if (entry > near)
+                {
+                    near = entry;
+                    normal = Vector3.zero;
+                    normal[axis] = direction > 0f ? -1f : 1f;
+                }
+
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+
+            distance = near;
+            return near <= far && near >= 0f;
+        }
+
+        internal static void SendContacts()
+        {
+            var colliders = ActiveColliders().ToArray();
+            var touching = new HashSet<KeyValuePair<Collider, Collider>>();
+            for (int first = 0; first < colliders.Length; first++)
+            {
+                for (int second = first + 1; second < colliders.Length; second++)
+                {
+                    var a = colliders[first];
+                    var b = colliders[second];
+                    if (a.gameObject == b.gameObject || a.bounds.Intersects(b.bounds) == false)
+                    {
+                        continue;
+                    }
+
+                    var pair = new KeyValuePair<Collider, Collider>(a, b);
+                    touching.Add(pair);
+                    bool entered = _touching.Contains(pair) == false;
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        Send(a, b, entered ? "OnTriggerEnter" : "OnTriggerStay", b);
+                        Send(b, a, entered ? "OnTriggerEnter" : "OnTriggerStay", a);
+                    }
+                    else if (entered)
+                    {
+                        Send(a, b, "OnCollisionEnter", new Collision(b));
+                        Send(b, a, "OnCollisionEnter", new Collision(a));
+                    }
+                }
+            }
+
+            foreach (var pair in _touching)
+            {
+                if (touching.Contains(pair) == false && (pair.Key.isTrigger || pair.Value.isTrigger))
+                {
+                    Send(pair.Key, pair.Value, "OnTriggerExit", pair.Value);
+                    Send(pair.Value, pair.Key, "OnTriggerExit", pair.Key);
+                }
+            }
+
+            _touching.Clear();
+            _touching.UnionWith(touching);
+        }
+
+        private static void Send(Collider receiver, Collider other, string message, object argument)
+        {
+            if (Object.IsNull(receiver))
+            {
+                return;
+            }
+
+            foreach (var behaviour in receiver.gameObject.GetComponents<MonoBehaviour>())
+            {
+                if (behaviour.isActiveAndEnabled)
+                {
+                    EngineLoop.SendMessage(behaviour, message, argument);
+                }
+            }
+        }
+    }
+}
