@@ -8,6 +8,7 @@ using Models.SaveModels;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers
 {

@@ -9,6 +9,11 @@ public class UIWidget : MonoBehaviour
     public int width = 100;
     public int height = 100;
 
+    public Transform cachedTransform
+    {
+        get { return transform; }
+    }
+
     /// <summary>
     /// The widget's rect in its own space: left, bottom, right, top.
     /// </summary>

@@ -1,6 +1,7 @@
 // Stand-in of Unity's prefab assets for running the game here: builds a prefab's GameObject from its
 // small JSON file. A node has "name", "active", "tag", "layer", "position", "rotation" (Euler
-// angles), "scale", "components" (full type names, or {"type", "fields"}) and "children". A field
+// angles), "scale", "components" (full type names, or {"type", "fields"}, a field or else a writable
+// property by name) and "children". A field
 // value "@" or "@Child/Path" names an object of the prefab; arrays become vectors, colours, arrays
 // or lists by the field's type.
 using System;
@@ -91,22 +92,34 @@ namespace UnityEngine
             return gameObject;
         }
 
+        /// <summary>
+        /// Sets each named field, or else the writable property of that name.
+        /// </summary>
         private static void SetFields(object target, JsonElement values, GameObject root)
         {
             foreach (var property in values.EnumerateObject())
             {
                 FieldInfo field = null;
-                for (var type = target.GetType(); type != null && field == null; type = type.BaseType)
+                PropertyInfo setter = null;
+                for (var type = target.GetType(); type != null && field == null && setter == null; type = type.BaseType)
                 {
-                    field = type.GetField(property.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                    field = type.GetField(property.Name, flags);
+                    setter = field == null ? type.GetProperty(property.Name, flags) : null;
                 }
 
-                if (field == null)
+                if (field != null)
+                {
+                    field.SetValue(target, Convert(property.Value, field.FieldType, root));
+                }
+                else if (setter != null && setter.CanWrite)
+                {
+                    setter.SetValue(target, Convert(property.Value, setter.PropertyType, root));
+                }
+                else
                 {
                     throw new InvalidOperationException("Prefab field not found: " + target.GetType().FullName + "." + property.Name);
                 }
-
-                field.SetValue(target, Convert(property.Value, field.FieldType, root));
             }
         }
 

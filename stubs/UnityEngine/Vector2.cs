@@ -32,6 +32,11 @@ namespace UnityEngine
             }
         }
 
+        public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
+        {
+            return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
+        }
+
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 

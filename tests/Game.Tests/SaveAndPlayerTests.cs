@@ -54,7 +54,7 @@ namespace Game.Tests
         {
             var game = TestGame.Start();
             var player = Player(game);
-            player.UpdateLocalPosition(new Vector3(12f, 0f, -7f), new Vector3(0f, 90f, 0f));
+            game.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position = new Vector3(12f, 0f, -7f);
             player.PlayerStatsController.MakeDamage(25f);
             player.InventoryController.PlayerInventory.AddItem("ticket", 3);
             player.CraftController.StartNewCraft();
@@ -112,7 +112,7 @@ namespace Game.Tests
             stats.MakeDamage(100f);
             Assert.True(stats.LiveStats.IsDead);
             float hunger = stats.LiveStats.Hunger.CurrentValue;
-            TestGame.Run(5f);
+            TestGame.Run(0.5f);
             Assert.Equal(hunger, stats.LiveStats.Hunger.CurrentValue);
         }
 

@@ -2,8 +2,6 @@ using Controllers.MainManagers;
 using Controllers.Map;
 using Controllers.ZoneSystem;
 using DebugTools;
-using Menu;
-using Models.Map;
 using UnityEngine;
 
 namespace Controllers.GlobalMapViewScripts

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Menu;
 using Controllers.Map;
-using UnityEngine.UI;
 using Models;
 using Controllers.GameScenesManagement;
 using Controllers.World.GlobalWorldScripts;

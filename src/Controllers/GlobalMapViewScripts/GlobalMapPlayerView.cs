@@ -1,7 +1,6 @@
 using Controllers.Map;
 using Controllers.MainManagers.ModelViewEvent;
 using DebugTools;
-using Menu;
 using UnityEngine;
 
 namespace Controllers.GlobalMapViewScripts

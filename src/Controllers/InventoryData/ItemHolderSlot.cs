@@ -57,6 +57,18 @@ namespace Controllers.InventoryData
             }
         }
 
+        /// <summary>
+        /// Puts the item into the slot in place of what it held; null empties the slot.
+        /// </summary>
+        public void PlaceItem(ItemHolder itemHolder, bool notify)
+        {
+            PlacedItem = itemHolder ?? ItemHolder.ItemHolderNull;
+            if (notify && OnItemChange != null)
+            {
+                OnItemChange();
+            }
+        }
+
         public ItemHolderSlotSaveModel GetModel()
         {
             return new ItemHolderSlotSaveModel(PlacedItem == ItemHolder.ItemHolderNull ? null : PlacedItem.GetModel());

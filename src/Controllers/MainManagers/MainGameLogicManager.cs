@@ -1,3 +1,4 @@
+using Controllers.GameScenesManagement;
 using Controllers.Save;
 using Controllers.World;
 using Controllers.World.GlobalWorldScripts;
@@ -27,7 +28,21 @@ namespace Controllers.MainManagers
             GlobalWorldController = AssetResourcesManager.CreateEmptyGameObject("GlobalWorldController", transform).AddComponent<GlobalWorldController>();
             GlobalWorldController.Initialize(saveModel);
 
-            var scene = GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap.PlaceData;
+            CreateLevel(GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap.PlaceData);
+        }
+
+        /// <summary>
+        /// Leaves the current level for the scene's, restored from the current save.
+        /// </summary>
+        public void LoadLevel(GameSceneData scene)
+        {
+            LevelManager.ManualDestroy();
+            CreateLevel(scene);
+        }
+
+        private void CreateLevel(GameSceneData scene)
+        {
+            var saveModel = SaveLoadManager.GetCurrentSaveModel();
             SceneSaveModel sceneSaveModel = null;
             if (saveModel.AllScenesSaveModel != null)
             {

@@ -4,6 +4,7 @@ using Models.Items;
 using Models.MapConstructions;
 using System.Collections;
 using Controllers.Buildings;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.MainManagers
 {

@@ -7,6 +7,7 @@ using Models;
 using Models.SaveModels;
 using Models.SaveModels.Player;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.Map
 {

@@ -7,7 +7,8 @@ namespace Controllers.Map
     /// <summary>
     /// The model of something in the global world (the player, a vehicle, a backpack): its place on
     /// the map and its position and rotation (Euler angles) in that place's scene. Each frame it
-    /// ticks and tells its views "on_manual_update" with the frame time.
+    /// ticks and tells its views "on_manual_update" with the frame time; when it is removed it
+    /// tells them "on_manual_destroy".
     /// </summary>
     public class GlobalObjectController
     {
@@ -22,6 +23,11 @@ namespace Controllers.Map
         public GlobalMapPlace CurrentPlaceOnGlobalMap { get; protected set; }
 
         public Vector3 LocalPosition { get; protected set; }
+
+        /// <summary>
+        /// The position in the global world, from GlobalMapPlace.LocalToGlobalPosition.
+        /// </summary>
+        public Vector3 GlobalPosition { get; protected set; }
 
         public Vector3 LocalRotation { get; protected set; }
 
@@ -42,6 +48,11 @@ namespace Controllers.Map
         {
             OnManualUpdate(deltaTime);
             ModelViewEventLink.Publish("on_manual_update", deltaTime);
+        }
+
+        public void ManualDestroy()
+        {
+            ModelViewEventLink.Publish("on_manual_destroy", null);
         }
 
         protected virtual void OnManualUpdate(float deltaTime)

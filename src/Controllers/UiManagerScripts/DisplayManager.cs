@@ -24,6 +24,22 @@ namespace Controllers.UiManagerScripts
         }
 
         /// <summary>
+        /// Creates the named screen view (a whole screen, such as the game's HUD) and initialises it.
+        /// </summary>
+        public UiBaseScreenView ShowScreenView(string viewName)
+        {
+            var viewObject = AssetResourcesManager.InstantiateFromReference(ViewsFolder + viewName, UIRoot.gameObject, false);
+            if (viewObject == null)
+            {
+                return null;
+            }
+
+            var view = viewObject.GetComponent<UiBaseScreenView>();
+            view.Initialize();
+            return view;
+        }
+
+        /// <summary>
         /// Creates the named panel; with hideActiveViews the open views are hidden first.
         /// </summary>
         public UiBasePanelView ShowPanelView(string viewName, Dictionary<string, object> showParams = null, bool hideActiveViews = true)
@@ -57,9 +73,19 @@ namespace Controllers.UiManagerScripts
             _activeViews.Remove(view);
         }
 
+        /// <summary>
+        /// A view without a prefab is not shown: the loader logs the missing prefab and null comes
+        /// back.
+        /// </summary>
         private UiBasePanelView CreateView(string viewName, Dictionary<string, object> showParams)
         {
-            var view = AssetResourcesManager.InstantiateFromReference(ViewsFolder + viewName, UIRoot.gameObject, false).GetComponent<UiBasePanelView>();
+            var viewObject = AssetResourcesManager.InstantiateFromReference(ViewsFolder + viewName, UIRoot.gameObject, false);
+            if (viewObject == null)
+            {
+                return null;
+            }
+
+            var view = viewObject.GetComponent<UiBasePanelView>();
             view.Initialize(showParams);
             return view;
         }

@@ -1,4 +1,6 @@
+using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
+using Controllers.World.Spawn;
 using Models.SaveModels;
 using UnityEngine;
 
@@ -16,6 +18,12 @@ namespace Controllers.World
 
         public ItemCreationManager ItemCreationManager { get; private set; }
 
+        public PlayerViewController Player { get; private set; }
+
+        public PlayerBagSpawnController PlayerBagSpawnController { get; private set; }
+
+        private LevelGameLogicManager _levelGameLogicManager;
+
         public void Initialize(GameSceneData selectedScene, SceneSaveModel sceneSaveModel)
         {
             SelectedScene = selectedScene;
@@ -23,13 +31,42 @@ namespace Controllers.World
             ObjectPoolController = AssetResourcesManager.CreateEmptyGameObject("ObjectPoolController", transform).AddComponent<ObjectPoolController>();
             ObjectPoolController.Initialize();
 
+            // The player's controllers look the player up here while they are made.
+            Player = AssetResourcesManager.InstantiateFromReference("Player").GetComponent<PlayerViewController>();
+            Player.Initialize();
+
             ItemCreationManager = AssetResourcesManager.CreateEmptyGameObject("ItemCreationManager", transform).AddComponent<ItemCreationManager>();
             ItemCreationManager.Initialize();
+
+            _levelGameLogicManager = AssetResourcesManager.CreateEmptyGameObject("LevelGameLogicManager", transform).AddComponent<LevelGameLogicManager>();
+            _levelGameLogicManager.Initialize(GameManager.Instance);
+
+            PlayerBagSpawnController = AssetResourcesManager.CreateEmptyGameObject("PlayerBagSpawnController", transform).AddComponent<PlayerBagSpawnController>();
+            PlayerBagSpawnController.Initialize();
+            PlayerBagSpawnController.SpawnBagViewsOnSceneLoading();
+        }
+
+        public Vector3 GetDefaultSpawnPositionOnCurrentScene()
+        {
+            return SelectedScene.RespawnPosition;
         }
 
         public SceneSaveModel GetModel()
         {
-            return new SceneSaveModel { SceneName = SelectedScene.SceneName };
+            var sceneSaveModel = new SceneSaveModel { SceneName = SelectedScene.SceneName };
+            _levelGameLogicManager.AddDataToSaveModel(sceneSaveModel);
+            return sceneSaveModel;
+        }
+
+        /// <summary>
+        /// Takes the level down: the player, its items and bags, and the level's own objects.
+        /// </summary>
+        public void ManualDestroy()
+        {
+            PlayerBagSpawnController.ManualDestroy();
+            ItemCreationManager.ManualDestroy();
+            Player.ManualDestroy();
+            Destroy(gameObject);
         }
 
         public void ManualUpdate(float deltaTime)

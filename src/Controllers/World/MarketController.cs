@@ -15,6 +15,7 @@ using Tools.WorkWithFiles;
 using UI.GameUi.GameInventory;
 using UI.GameUi.Market;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Controllers.World
 {

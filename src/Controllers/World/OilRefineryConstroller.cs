@@ -12,6 +12,7 @@ using Tools.WorkWithFiles;
 using UI.GameUi.GameInventory;
 using UnityEngine;
 using Models.FactoryManager;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Controllers.World
 {

@@ -7,6 +7,7 @@ using Controllers.MainManagers;
 using Tools.WorkWithFiles;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Models.Achievements
 {

@@ -1,19 +1,24 @@
+using System.Collections.Generic;
+using Models.SaveModels.Player;
 using Tools.WorkWithFiles;
 using UnityEngine;
 
 namespace Models.SaveModels
 {
     /// <summary>
-    /// Where the player is in the global world: the scene, and the position and rotation in it.
+    /// Where the player is in the global world: the scene, and the position and rotation in it;
+    /// and the backpacks the player left in the world.
     /// </summary>
     public class GlobalWorldSaveModel
     {
         public string PlayerScene { get; set; }
         public Vector3 PlayerPosition { get; set; }
         public Vector3 PlayerRotation { get; set; }
+        public List<PlayerWorldBagSaveModel> PlayerBags { get; set; }
 
         public GlobalWorldSaveModel()
         {
+            PlayerBags = new List<PlayerWorldBagSaveModel>();
         }
 
         public GlobalWorldSaveModel(JSONObject json)
@@ -21,6 +26,15 @@ namespace Models.SaveModels
             PlayerScene = json.GetStringField("PlayerScene");
             PlayerPosition = json.GetVector3Field("PlayerPosition");
             PlayerRotation = json.GetVector3Field("PlayerRotation");
+            PlayerBags = new List<PlayerWorldBagSaveModel>();
+            var bags = json["PlayerBags"];
+            if (bags != null)
+            {
+                foreach (var bag in bags.list)
+                {
+                    PlayerBags.Add(new PlayerWorldBagSaveModel(bag));
+                }
+            }
         }
 
         public JSONObject GetSerializedJson()
@@ -29,6 +43,13 @@ namespace Models.SaveModels
             json.AddField("PlayerScene", PlayerScene);
             json.AddField("PlayerPosition", PlayerPosition);
             json.AddField("PlayerRotation", PlayerRotation);
+            var bags = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var bag in PlayerBags)
+            {
+                bags.list.Add(bag.GetSerializedJson());
+            }
+
+            json.AddField("PlayerBags", bags);
             return json;
         }
     }

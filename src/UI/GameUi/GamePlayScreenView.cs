@@ -1,7 +1,6 @@
 using UnityEngine;
 using Controllers;
 using Controllers.UiManagerScripts;
-using Controllers.Settings;
 using UI.UiHelpScripts.Tooltips;
 using System.Collections.Generic;
 using UI.UiBaseControllers;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace UI.UiBaseControllers
 {
@@ -9,6 +10,11 @@ namespace UI.UiBaseControllers
     public class UiBasePanelView : UiBaseWidget
     {
         public Dictionary<string, object> ShowParams { get; private set; }
+
+        public bool IsShowing
+        {
+            get { return Root != null && Root.activeSelf; }
+        }
 
         public void Initialize(Dictionary<string, object> showParams)
         {
@@ -26,6 +32,22 @@ namespace UI.UiBaseControllers
         {
             Disable();
             OnHide();
+        }
+
+        /// <summary>
+        /// Lays the panel over the given widget: the panel's root takes its position and, when both
+        /// are widgets, its size.
+        /// </summary>
+        public void SetAnchorsToWidgetAndRescaleSize(Transform widgetTransform)
+        {
+            Root.transform.position = widgetTransform.position;
+            var widget = widgetTransform.GetComponent<UIWidget>();
+            var rootWidget = Root.GetComponent<UIWidget>();
+            if (widget != null && rootWidget != null)
+            {
+                rootWidget.width = widget.width;
+                rootWidget.height = widget.height;
+            }
         }
 
         protected virtual void OnShow()

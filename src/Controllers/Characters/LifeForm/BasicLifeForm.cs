@@ -7,6 +7,7 @@ using Models.Interactive.Interfaces;
 using System.Collections.Generic;
 using ThirdParty.NavMeshComponents;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.Characters.LifeForm
 {

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using Tools;
 using UnityEngine;
 using UnityEngine.AI;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.Characters.LifeForm
 {

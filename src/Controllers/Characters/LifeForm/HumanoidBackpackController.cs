@@ -4,8 +4,9 @@ using Models;
 using Models.Interactive.Interfaces;
 using System.Collections.Generic;
 using UI.GameUi.GameInventory;
-using UI.Screens;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.Characters.LifeForm
 {

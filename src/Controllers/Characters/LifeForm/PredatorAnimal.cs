@@ -3,6 +3,7 @@ using Controllers.World.Base;
 using Models;
 using Models.Items;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.Characters.LifeForm
 {

@@ -7,7 +7,6 @@ using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.World.Base;
 using Controllers.World.Water;
 using Models.Interactive;
-using Models.PlayerItems;
 using UI.GameUi.HUD;
 using UnityEngine;
 using ThirdParty.NavMeshComponents;

@@ -6,7 +6,6 @@ using Controllers.World.Technics;
 using Controllers.World.Technics.SafeHouse;
 using Controllers.World.Water;
 using Controllers.World.Boats;
-using LocalizationModule;
 using Models.Interactive;
 using Models.Interactive.Interfaces;
 using UI.GameUi.HUD;

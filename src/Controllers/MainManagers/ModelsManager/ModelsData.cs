@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Models.Interactive;
 using Models.Items;
+using Models.Transport;
+using UI.GameUi.GameInventory;
 using UnityEngine;
 
 namespace Controllers.MainManagers.ModelsManager
@@ -14,6 +16,13 @@ namespace Controllers.MainManagers.ModelsManager
 
         public static EmptyTemplate EmptyTemplate { get; private set; }
 
+        /// <summary>
+        /// The view data of the custom panels by the key their callers name.
+        /// </summary>
+        public static Dictionary<string, PlayerCustomPanelDataModel> CustomPanelViews { get; private set; }
+
+        public static List<VehicleTemplate> Vehicles { get; private set; }
+
         public static void Initialize()
         {
             AllItemsList = new List<ItemBase>();
@@ -23,6 +32,19 @@ namespace Controllers.MainManagers.ModelsManager
             }
 
             EmptyTemplate = new EmptyTemplate();
+
+            Vehicles = new List<VehicleTemplate>();
+            foreach (var vehicle in new JSONObject(Resources.Load<TextAsset>("Data/vehicles").text).list)
+            {
+                Vehicles.Add(new VehicleTemplate(vehicle));
+            }
+
+            CustomPanelViews = new Dictionary<string, PlayerCustomPanelDataModel>();
+            var customPanelViews = new JSONObject(Resources.Load<TextAsset>("Data/custom_panel_views").text);
+            for (int index = 0; index < customPanelViews.keys.Count; index++)
+            {
+                CustomPanelViews.Add(customPanelViews.keys[index], new PlayerCustomPanelDataModel(customPanelViews.list[index]));
+            }
         }
     }
 }

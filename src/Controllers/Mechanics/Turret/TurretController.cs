@@ -18,6 +18,7 @@ using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using UI.GameUi.GameInventory;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.Mechanics.Turret
 {

@@ -6,7 +6,8 @@ namespace Controllers.World.Base
 {
     /// <summary>
     /// An item lying in the world for the player to pick up. ItemType, set on the prefab, is the
-    /// item's name and its pool key.
+    /// item's name and its pool key. Each frame it tells the player whether it is near enough to
+    /// pick up.
     /// </summary>
     public class WorldItem : MonoBehaviour, IPoolObject
     {
@@ -14,7 +15,11 @@ namespace Controllers.World.Base
 
         public Action<WorldItem> OnWorldItemColled;
 
+        private const float NearSqrDistance = 30f;
+
         public ItemHolder ItemHolder { get; private set; }
+
+        public float SqrDistToPlayer { get; private set; }
 
         public void Initialize(ItemHolder itemHolder)
         {
@@ -32,6 +37,12 @@ namespace Controllers.World.Base
             }
         }
 
+        public void UpdateSqrDistanceToPlayer()
+        {
+            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+            SqrDistToPlayer = player == null ? float.MaxValue : (player.CachedTransform.position - transform.position).sqrMagnitude;
+        }
+
         public Transform GetCachedTransform()
         {
             return transform;
@@ -44,6 +55,25 @@ namespace Controllers.World.Base
 
         public void OnObjectGetFromPull()
         {
+        }
+
+        private void Update()
+        {
+            var player = GameManager.Instance.DataManager.MainGameLogic.LevelManager.Player;
+            if (player == null || player.Initialized == false)
+            {
+                return;
+            }
+
+            UpdateSqrDistanceToPlayer();
+            if (SqrDistToPlayer <= NearSqrDistance)
+            {
+                player.WorldInteractionController.UpdateNearWorldItem(SqrDistToPlayer, this);
+            }
+            else
+            {
+                player.WorldInteractionController.ResetNearWorldItem(this);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Controllers.MainManagers;
 using Models.SaveModels.NewSaveSystem;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 // ReSharper disable ForCanBeConvertedToForeach
 

@@ -15,6 +15,7 @@ using Tools;
 using Tools.WorkWithFiles;
 using UI.GameUi.GameInventory;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Controllers.World.Loot
 {

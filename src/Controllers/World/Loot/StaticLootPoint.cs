@@ -11,6 +11,7 @@ using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using System.Collections.Generic;
 using Tools;
 using UI.GameUi.GameInventory;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Controllers.World.Loot
 {

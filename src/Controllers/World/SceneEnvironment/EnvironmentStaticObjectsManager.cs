@@ -3,6 +3,7 @@ using Models;
 using Models.Environment;
 using Models.SaveModels;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.SceneEnvironment
 {

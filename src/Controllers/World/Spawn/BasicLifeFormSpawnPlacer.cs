@@ -5,6 +5,7 @@ using Models;
 using Models.SaveModels.SpawnZone;
 using UI.UiHelpScripts;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.Spawn
 {

@@ -4,6 +4,7 @@ using Controllers.World.Loot;
 using Models;
 using Models.Items;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.Spawn
 {

@@ -1,5 +1,6 @@
 using UI.UiHelpScripts;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.Spawn
 {

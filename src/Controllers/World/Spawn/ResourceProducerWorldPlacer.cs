@@ -2,6 +2,7 @@ using Controllers.World.SpacePartitioning;
 using Models;
 using Models.SaveModels.SpawnZone;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.Spawn
 {

@@ -4,6 +4,7 @@ using Controllers.ZoneSystem.ZoneApi;
 using Models;
 using Models.SaveModels.SpawnZone;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.Spawn
 {

@@ -6,6 +6,7 @@ namespace Controllers.World.Technics
     using UI.GameUi.GameInventory;
     using UnityEngine;
     using World.Technics.TransportCustomization;
+    using ModelsManager = Controllers.MainManagers.ModelsManager;
 
     /// <summary>
     /// Interactive car hood. It opens the car condition panel and keeps the engine sound in step

@@ -8,6 +8,7 @@ namespace Controllers.World.Technics
     using System.Collections.Generic;
     using UI.GameUi.GameInventory;
     using UnityEngine;
+    using ModelsManager = Controllers.MainManagers.ModelsManager;
 
     /// <summary>
     /// Interactive car trunk. It shows the trunk's inventory in the storage box panel.

@@ -9,7 +9,7 @@ namespace Controllers.World.Technics
     using System.Collections.Generic;
     using TechPaint;
     using UI.GameUi.GameDialogs;
-    using UI.GameUi.GameHud;
+    using UI.GameUi.HUD;
     using UI.UiHelpScripts;
     using UnityEngine;
 

@@ -10,6 +10,7 @@ using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using UI.UiHelpScripts;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Models.Interactive.Electricity
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using Controllers.World.Technics.TransportCustomization;
 using UI.GameUi.GameInventory;
 using UI.GameUi.HUD;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.GameWidgets
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UI.GameUi.HUD;
 using UI.UiHelpScripts;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.GameWidgets
 {

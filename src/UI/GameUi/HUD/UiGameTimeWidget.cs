@@ -1,6 +1,7 @@
 using Controllers.MainManagers.EventBus;
 using Controllers.Map;
 using Controllers.World;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.HUD
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.HUD
 {

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Common;
-using Controllers.AssetBundleManager;
 using Controllers.Characters.PlayerControllers;
 using Controllers.GlobalMapViewScripts;
 using Controllers.MainManagers.EventBus;
-using Controllers.Storage;
 using Controllers.World.GlobalWorldScripts;
-using IO;
 using UI.GameUi.GameWidgets;
 using UI.GameUi.InteractiveItemDialogs;
 using UI.UiHelpScripts;

@@ -1,5 +1,6 @@
 using Controllers.Map;
 using UnityEngine;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.HUD
 {

@@ -1,5 +1,6 @@
 using Controllers.Characters.PlayerControllers;
 using UnityEngine;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.HUD
 {

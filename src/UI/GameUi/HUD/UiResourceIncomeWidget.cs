@@ -1,8 +1,8 @@
 using System.Collections;
 using Controllers.World.Base;
-using IO;
 using UI.UiHelpScripts;
 using UnityEngine;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.HUD
 {

@@ -1,6 +1,6 @@
 using Controllers.Characters.PlayerControllers;
-using Controllers.Generics;
 using UnityEngine;
+using UI.UiBaseControllers;
 
 namespace UI.GameUi.HUD
 {

@@ -1,10 +1,8 @@
 using Controllers.GameVars;
-using Controllers.Main.DataFields;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
 using Controllers.Map;
 using Controllers.World;
-using Telegram;
 using UI.UiBaseControllers;
 using UnityEngine;
 

@@ -4,6 +4,7 @@ using Controllers.MainManagers;
 using Models;
 using Models.SaveModels.Pet;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
 
 namespace Controllers.Characters.LifeForm.Pet
 {

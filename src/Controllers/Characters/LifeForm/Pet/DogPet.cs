@@ -13,6 +13,8 @@ using Models.Items;
 using Models.SaveModels.Pet;
 using UI.GameUi.GameInventory;
 using UnityEngine;
+using ModelsManager = Controllers.MainManagers.ModelsManager;
+using FactoryManager = Models.FactoryManager;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 

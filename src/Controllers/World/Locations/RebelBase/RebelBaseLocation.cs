@@ -11,6 +11,7 @@ using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using ThirdParty.NavMeshComponents;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 
 namespace Controllers.World.Locations.RebelBase
 {

@@ -2,7 +2,7 @@ namespace Controllers.World.Technics.TransportCustomization
 {
     using Models;
     using Models.Vehicles.Physics;
-    using UI.GameUi.GameHud;
+    using UI.GameUi.HUD;
 
     using Controllers.World.Boats;
 

@@ -1,0 +1,8 @@
+namespace Controllers.Characters.PlayerControllers.PlayerCameraModes
+{
+    public enum PlayerCameraMode
+    {
+        Normal,
+        Underwater
+    }
+}

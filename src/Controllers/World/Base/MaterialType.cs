@@ -1,0 +1,8 @@
+namespace Controllers.World.Base
+{
+    public enum MaterialType
+    {
+        Meat,
+        Wood
+    }
+}

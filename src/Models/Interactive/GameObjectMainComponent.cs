@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using Models.Interactive.Electricity;
+using Models.SaveModels.NewSaveSystem;
+using UnityEngine;
+
+namespace Models.Interactive
+{
+    /// <summary>
+    /// The owner of an object's independent components: it initialises them from a template or a
+    /// save model, collects their models into one save model, ticks them and destroys them.
+    /// </summary>
+    public class GameObjectMainComponent : MonoBehaviour
+    {
+        protected List<GameObjectIndependentComponent> _independentComponents;
+
+        /// <summary>
+        /// A fresh state: the owner's hook runs first, then each component gets the template.
+        /// </summary>
+        public void Initialize(TemplateBase template)
+        {
+            CollectIndependentComponents();
+            OnInitialize(template);
+            foreach (var component in _independentComponents)
+            {
+                component.Initialize(template);
+            }
+        }
+
+        /// <summary>
+        /// A saved state: the owner takes its own part first, then each component finds its model
+        /// in the same save model.
+        /// </summary>
+        public void SetModel(BaseComponentsSaveModel saveModel)
+        {
+            CollectIndependentComponents();
+            SetBaseSaveModel(saveModel);
+            foreach (var component in _independentComponents)
+            {
+                component.SetModel(saveModel);
+            }
+        }
+
+        /// <summary>
+        /// The owner's save model with the model of every component that has state to save.
+        /// </summary>
+        public BaseComponentsSaveModel GetModel()
+        {
+            var saveModel = GetBaseSaveModel();
+            foreach (var component in _independentComponents)
+            {
+                var componentModel = component.GetModel();
+                if (componentModel != null)
+                {
+                    saveModel.Components.Add(componentModel);
+                }
+            }
+
+            return saveModel;
+        }
+
+        public void ManualUpdate(float deltaTime)
+        {
+            for (int i = 0, count = _independentComponents.Count; i < count; i++)
+            {
+                _independentComponents[i].ManualUpdate(deltaTime);
+            }
+        }
+
+        /// <summary>
+        /// The components are told they are going; the object itself stays, as it belongs to the
+        /// scene.
+        /// </summary>
+        public void ManualDestroy()
+        {
+            if (_independentComponents != null)
+            {
+                foreach (var component in _independentComponents)
+                {
+                    component.OnManualDestroy();
+                }
+            }
+        }
+
+        protected virtual void OnInitialize(TemplateBase template)
+        {
+        }
+
+        protected virtual void SetBaseSaveModel(BaseComponentsSaveModel saveModel)
+        {
+        }
+
+        protected virtual BaseComponentsSaveModel GetBaseSaveModel()
+        {
+            return new BaseComponentsSaveModel();
+        }
+
+        private void CollectIndependentComponents()
+        {
+            _independentComponents = new List<GameObjectIndependentComponent>(GetComponents<GameObjectIndependentComponent>());
+        }
+    }
+}

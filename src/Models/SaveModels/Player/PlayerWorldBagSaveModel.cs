@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using Tools.WorkWithFiles;
+using UnityEngine;
+
+namespace Models.SaveModels.Player
+{
+    /// <summary>
+    /// The saved state of a backpack the player left in the world: when it was saved, the scene
+    /// and position it lies at, and its items.
+    /// </summary>
+    public class PlayerWorldBagSaveModel
+    {
+        public DateTime PlaceTime { get; set; }
+        public string SceneName { get; set; }
+        public Vector3 Position { get; set; }
+        public List<ItemHolderSaveModel> SavedItems { get; set; }
+
+        public PlayerWorldBagSaveModel()
+        {
+        }
+
+        public PlayerWorldBagSaveModel(JSONObject json)
+        {
+            PlaceTime = json.GetDateTimeField("PlaceTime");
+            SceneName = json.GetStringField("SceneName");
+            Position = json.GetVector3Field("Position");
+            SavedItems = new List<ItemHolderSaveModel>();
+            var items = json["SavedItems"];
+            if (items != null)
+            {
+                foreach (var item in items.list)
+                {
+                    SavedItems.Add(new ItemHolderSaveModel(item));
+                }
+            }
+        }
+
+        public JSONObject GetSerializedJson()
+        {
+            var json = new JSONObject();
+            json.AddField("PlaceTime", PlaceTime);
+            json.AddField("SceneName", SceneName);
+            json.AddField("Position", Position);
+            var items = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var item in SavedItems)
+            {
+                items.list.Add(item.GetSerializedJson());
+            }
+
+            json.AddField("SavedItems", items);
+            return json;
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using Controllers.InventoryData;
+using Controllers.World.Base;
+using UI.UiBaseControllers;
+using UI.UiHelpScripts;
+using UnityEngine;
+
+namespace UI.GameUi.GameInventory
+{
+    /// <summary>
+    /// Shows the item in one slot: a device's or part's slot, or a slot of an inventory. An empty
+    /// slot shows no icon and no amount. UpdateView redraws it from the slot.
+    /// </summary>
+    public class ItemHolderSlotViewController : UiBaseWidget
+    {
+        [SerializeField]
+        private UISprite _icon;
+        [SerializeField]
+        private UILabel _amountLabel;
+
+        private ItemHolderSlot _itemHolderSlot;
+        private Inventory _inventory;
+        private int _slotIndex;
+
+        /// <summary>
+        /// The item in the slot now; ItemHolderNull when the slot is empty or none is set.
+        /// </summary>
+        public ItemHolder ItemHolder
+        {
+            get
+            {
+                if (_itemHolderSlot != null)
+                {
+                    return _itemHolderSlot.PlacedItem;
+                }
+
+                return _inventory != null ? _inventory.GetItemHolderAtSlotIndex(_slotIndex) : ItemHolder.ItemHolderNull;
+            }
+        }
+
+        public void SetItemHolderSlot(ItemHolderSlot itemHolderSlot)
+        {
+            _itemHolderSlot = itemHolderSlot;
+            _inventory = null;
+        }
+
+        public void SetInventorySlot(Inventory inventory, int slotIndex)
+        {
+            _itemHolderSlot = null;
+            _inventory = inventory;
+            _slotIndex = slotIndex;
+        }
+
+        public void UpdateView()
+        {
+            var itemHolder = ItemHolder;
+            bool empty = itemHolder == ItemHolder.ItemHolderNull;
+            _icon.enabled = !empty;
+            if (!empty)
+            {
+                GameHelper.SetSprite(_icon, itemHolder.Item.BaseProperties.Icon);
+            }
+
+            _amountLabel.text = empty ? string.Empty : itemHolder.Amount.ToString();
+        }
+    }
+}

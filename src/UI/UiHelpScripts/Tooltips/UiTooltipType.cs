@@ -1,0 +1,7 @@
+namespace UI.UiHelpScripts.Tooltips
+{
+    public enum UiTooltipType
+    {
+        ItemHolderTooltip
+    }
+}
