@@ -6,6 +6,24 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        /// <summary>
+        /// The world box of the object's mesh.
+        /// </summary>
+        public Bounds bounds
+        {
+            get
+            {
+                var filter = GetComponent<MeshFilter>();
+                if (filter == null || filter.sharedMesh == null)
+                {
+                    return new Bounds(transform.position, Vector3.zero);
+                }
+
+                var meshBounds = filter.sharedMesh.bounds;
+                return new Bounds(transform.TransformPoint(meshBounds.center), Vector3.Scale(meshBounds.size, transform.lossyScale));
+            }
+        }
+
         private Material[] _materials = new Material[0];
         private bool _ownMaterials;
 

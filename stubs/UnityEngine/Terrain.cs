@@ -53,5 +53,6 @@ namespace UnityEngine
     public struct TreeInstance
     {
         public Vector3 position;
+        public float heightScale;
     }
 }

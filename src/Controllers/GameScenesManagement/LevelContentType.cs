@@ -1,12 +1,14 @@
 namespace Controllers.GameScenesManagement
 {
     /// <summary>
-    /// The parts a scene may have; MapBounds is the scene's rect on the ground (x, z).
+    /// The parts a scene may have; MapBounds is the scene's rect on the ground (x, z);
+    /// SpawnZones names the prefab of the scene's spawn zones.
     /// </summary>
     public enum LevelContentType
     {
         MapBounds,
         Constructions,
-        SkyboxAndWeather
+        SkyboxAndWeather,
+        SpawnZones
     }
 }

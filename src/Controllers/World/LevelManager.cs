@@ -1,6 +1,7 @@
 using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
 using Controllers.World.Spawn;
+using Models.MovementObjects;
 using Models.SaveModels;
 using UnityEngine;
 
@@ -22,6 +23,12 @@ namespace Controllers.World
 
         public PlayerBagSpawnController PlayerBagSpawnController { get; private set; }
 
+        public TerrainResourcesManager TerrainResourcesManager { get; private set; }
+
+        public WayPointController WayPointController { get; private set; }
+
+        public bool EnableDebug { get; set; }
+
         private LevelGameLogicManager _levelGameLogicManager;
 
         public void Initialize(GameSceneData selectedScene, SceneSaveModel sceneSaveModel)
@@ -37,6 +44,13 @@ namespace Controllers.World
 
             ItemCreationManager = AssetResourcesManager.CreateEmptyGameObject("ItemCreationManager", transform).AddComponent<ItemCreationManager>();
             ItemCreationManager.Initialize();
+
+            // The placers find their cells through this property while the zones are made.
+            TerrainResourcesManager = AssetResourcesManager.CreateEmptyGameObject("TerrainResourcesManager", transform).AddComponent<TerrainResourcesManager>();
+            TerrainResourcesManager.Initialize(selectedScene);
+            TerrainResourcesManager.SetModel(sceneSaveModel);
+
+            WayPointController = AssetResourcesManager.CreateEmptyGameObject("WayPointController", transform).AddComponent<WayPointController>();
 
             _levelGameLogicManager = AssetResourcesManager.CreateEmptyGameObject("LevelGameLogicManager", transform).AddComponent<LevelGameLogicManager>();
             _levelGameLogicManager.Initialize(GameManager.Instance);
@@ -54,6 +68,7 @@ namespace Controllers.World
         public SceneSaveModel GetModel()
         {
             var sceneSaveModel = new SceneSaveModel { SceneName = SelectedScene.SceneName };
+            TerrainResourcesManager.AddDataToSaveModel(sceneSaveModel);
             _levelGameLogicManager.AddDataToSaveModel(sceneSaveModel);
             return sceneSaveModel;
         }
@@ -71,6 +86,7 @@ namespace Controllers.World
 
         public void ManualUpdate(float deltaTime)
         {
+            TerrainResourcesManager.ManualUpdate(deltaTime);
         }
     }
 }

@@ -28,5 +28,19 @@ namespace UI.UiHelpScripts
 
             return null;
         }
+    
+        /// <summary>
+        /// A random point on the terrain: x and z anywhere within its area, y its height there.
+        /// </summary>
+        public static Vector3 GetRandomPosition(Terrain terrain)
+        {
+            var bounds = terrain.terrainData.bounds;
+            var position = terrain.transform.position + new Vector3(
+                Random.Range(bounds.min.x, bounds.max.x),
+                0f,
+                Random.Range(bounds.min.z, bounds.max.z));
+            position.y = terrain.SampleHeight(position);
+            return position;
+        }
     }
 }

@@ -38,9 +38,9 @@ namespace Controllers.World.Spawn
                                     placer.Position = _spawnPos;
                                     placer.ProducerType = FactoryManager.ResourceProducerTemplatesPool.GetNameString(producerType.ResourceProducerPlacerType);
                                     placer.RootObject = RootObject;
-                                    placer.UpdateOwnerCluster();
-
                                     placer.InitSaveModel();
+
+                                    placer.UpdateOwnerCluster();
 
                                     Placers.Add(placer);
                                     break;

@@ -122,9 +122,9 @@ namespace Controllers.World.Spawn
                         placer.ProducerType = FactoryManager.ResourceProducerTemplatesPool.GetNameString(producerType.ResourceProducerPlacerType);
                         placer.RootObject = RootObject;
                         
-                        placer.UpdateOwnerCluster();
-                        
                         placer.InitSaveModel();
+                        
+                        placer.UpdateOwnerCluster();
 
                         Placers.Add(placer);
                     }

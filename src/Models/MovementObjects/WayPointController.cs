@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Models.MovementObjects
+{
+    /// <summary>
+    /// The level's way points: the object under which a level keeps the way points that moving
+    /// objects (lifts, the benchmark's fly-through) travel along. The points and the moving objects
+    /// come with the parts that use them.
+    /// </summary>
+    public class WayPointController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Tools.WorkWithFiles;
+
+namespace Models.SaveModels.SpawnZone
+{
+    /// <summary>
+    /// The saved state of one spawn zone, found again by ZoneId. PlacersType names the kind of its
+    /// placers: "Resource" (producers and world items) or "LifeForm" (creatures and fish).
+    /// </summary>
+    public class SpawnZoneSaveModel
+    {
+        public const string ResourcePlacers = "Resource";
+        public const string LifeFormPlacers = "LifeForm";
+
+        public string ZoneId { get; set; }
+        public DateTime SpawnTime { get; set; }
+        public string PlacersType { get; set; }
+        public bool ExploredByPlayer { get; set; }
+        public List<PlacerBaseSaveModel> PlacerSaveModels { get; set; }
+
+        public SpawnZoneSaveModel()
+        {
+            PlacerSaveModels = new List<PlacerBaseSaveModel>();
+        }
+
+        public SpawnZoneSaveModel(JSONObject json)
+        {
+            ZoneId = json.GetStringField("ZoneId");
+            SpawnTime = json.GetDateTimeField("SpawnTime");
+            PlacersType = json.GetStringField("PlacersType");
+            ExploredByPlayer = json.GetBoolField("ExploredByPlayer");
+
+            PlacerSaveModels = new List<PlacerBaseSaveModel>();
+            var placers = json.GetField("PlacerSaveModels");
+            if (placers != null)
+            {
+                foreach (var placer in placers.list)
+                {
+                    PlacerSaveModels.Add(PlacersType == LifeFormPlacers
+                        ? (PlacerBaseSaveModel)new LifeFormPlacerSaveModel(placer)
+                        : new ResourcePlacerSaveModel(placer));
+                }
+            }
+        }
+
+        public JSONObject GetSerializedJson()
+        {
+            var json = new JSONObject();
+            json.AddField("ZoneId", ZoneId);
+            json.AddField("SpawnTime", SpawnTime);
+            json.AddField("PlacersType", PlacersType);
+            json.AddField("ExploredByPlayer", ExploredByPlayer);
+
+            var placers = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var placer in PlacerSaveModels)
+            {
+                placers.list.Add(placer.GetSerializedJson());
+            }
+
+            json.AddField("PlacerSaveModels", placers);
+            return json;
+        }
+    }
+}
