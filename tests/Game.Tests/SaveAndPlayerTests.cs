@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Controllers;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
@@ -20,22 +18,6 @@ namespace Game.Tests
         private static Controllers.Map.GlobalPlayerController Player(GameManager game)
         {
             return game.DataManager.MainGameLogic.GlobalWorldController.PlayerController;
-        }
-
-        /// <summary>
-        /// Saves as the game does and waits for the save job and the next frame to write it.
-        /// </summary>
-        private static void SaveAndWait(GameManager game)
-        {
-            var network = game.DataManager.NetworkPart.NetworkApi;
-            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
-            var watch = Stopwatch.StartNew();
-            while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Thread.Sleep(10);
-            }
-
-            EngineLoop.Step(1f / 30f);
         }
 
         [Fact]
@@ -60,7 +42,7 @@ namespace Game.Tests
             player.CraftController.StartNewCraft();
             TestGame.Run(4f);
             float cycleTime = GameTimeController.Instance.GetCurrentCycleTime();
-            SaveAndWait(game);
+            TestGame.Save(game);
 
             game = TestGame.Start(keepData: true);
             player = Player(game);
@@ -122,7 +104,7 @@ namespace Game.Tests
             var game = TestGame.Start();
             var stats = Player(game).PlayerStatsController;
             stats.LiveStats.Energy.CurrentValue = 50f;
-            SaveAndWait(game);
+            TestGame.Save(game);
             var save = game.DataManager.MainGameLogic.SaveLoadManager.GetCurrentSaveModel();
             save.PlayerSaveModel.LogoutTs = DateTime.Now.AddHours(-1);
 

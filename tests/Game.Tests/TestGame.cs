@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Controllers;
 using UnityEngine;
 
@@ -39,6 +41,22 @@ namespace Game.Tests
             }
 
             return new GameObject("GameManager").AddComponent<GameManager>();
+        }
+
+        /// <summary>
+        /// Saves as the game does and waits for the save job and the next frame to write it.
+        /// </summary>
+        public static void Save(GameManager game)
+        {
+            var network = game.DataManager.NetworkPart.NetworkApi;
+            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
+            var watch = Stopwatch.StartNew();
+            while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                Thread.Sleep(10);
+            }
+
+            EngineLoop.Step(1f / 30f);
         }
 
         public static void Run(float seconds)
