@@ -43,6 +43,7 @@ namespace UnityEngine
             }
 
             RunMessage(behaviours, "Update");
+            Physics.MoveBodies(deltaTime);
             Physics.SendContacts();
 
             ResumeCoroutines(false);

@@ -1,6 +1,7 @@
 // Stand-in of Unity's physics for running the game here: queries test the world bounds of active
 // colliders, and each frame trigger enter, stay and exit and collision enter are sent from bounds
-// overlap. Nothing else of dynamics.
+// overlap; a non-kinematic rigidbody with gravity falls onto what is below it. Nothing else of
+// dynamics.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -123,9 +124,60 @@ namespace UnityEngine
             return near <= far && near >= 0f;
         }
 
+        /// <summary>
+        /// Each falling body moves down by its speed until its colliders' bottom reaches the top of
+        /// a solid collider under it.
+        /// </summary>
+        internal static void MoveBodies(float deltaTime)
+        {
+            Collider[] solids = null;
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                if (body.isKinematic || body.useGravity == false)
+                {
+                    continue;
+                }
+
+                solids = solids ?? ActiveColliders().Where(collider => collider.isTrigger == false).ToArray();
+                var own = body.GetComponentsInChildren<Collider>();
+                var box = new Bounds(body.transform.position, Vector3.zero);
+                foreach (var collider in own)
+                {
+                    if (collider.enabled && collider.isTrigger == false)
+                    {
+                        box.Encapsulate(collider.bounds);
+                    }
+                }
+
+                float support = float.NegativeInfinity;
+                foreach (var solid in solids)
+                {
+                    var top = solid.bounds;
+                    if (own.Contains(solid) == false && top.max.y <= box.min.y + 0.001f
+                        && top.min.x < box.max.x && top.max.x > box.min.x && top.min.z < box.max.z && top.max.z > box.min.z)
+                    {
+                        support = Mathf.Max(support, top.max.y);
+                    }
+                }
+
+                var velocity = body.velocity + new Vector3(0f, -9.81f, 0f) * deltaTime;
+                if (box.min.y + velocity.y * deltaTime <= support)
+                {
+                    body.transform.position += new Vector3(0f, support - box.min.y, 0f);
+                    body.velocity = Vector3.zero;
+                }
+                else
+                {
+                    body.transform.position += velocity * deltaTime;
+                    body.velocity = velocity;
+                }
+            }
+        }
+
         internal static void SendContacts()
         {
             var colliders = ActiveColliders().ToArray();
+            var bounds = colliders.Select(collider => collider.bounds).ToArray();
             var touching = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int first = 0; first < colliders.Length; first++)
             {
@@ -133,7 +185,7 @@ namespace UnityEngine
                 {
                     var a = colliders[first];
                     var b = colliders[second];
-                    if (a.gameObject == b.gameObject || a.bounds.Intersects(b.bounds) == false)
+                    if (bounds[first].Intersects(bounds[second]) == false || a.gameObject == b.gameObject)
                     {
                         continue;
                     }

@@ -56,6 +56,21 @@ namespace Controllers.PlayerControls
             _autoAimCommand.Run();
         }
 
+        public void RotateButtonClicked(GameObject button)
+        {
+            _player.PlayerEquipmentController.RotatePlacementPreview();
+        }
+
+        public void GridButtonClicked(GameObject button)
+        {
+            _player.PlayerEquipmentController.SwitchGridMode();
+        }
+
+        public void PlaceButtonClicked(GameObject button)
+        {
+            _player.PlayerEquipmentController.PlaceFromPreview();
+        }
+
         public void InventoryButtonClicked(GameObject button)
         {
             _player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.Show();

@@ -25,6 +25,8 @@ namespace Controllers.World
 
         public TerrainResourcesManager TerrainResourcesManager { get; private set; }
 
+        public PlayerConstructionsManager PlayerConstructionsManager { get; private set; }
+
         public WayPointController WayPointController { get; private set; }
 
         public bool EnableDebug { get; set; }
@@ -50,6 +52,13 @@ namespace Controllers.World
             TerrainResourcesManager.Initialize(selectedScene);
             TerrainResourcesManager.SetModel(sceneSaveModel);
 
+            PlayerConstructionsManager = AssetResourcesManager.CreateEmptyGameObject("PlayerConstructionsManager", transform).AddComponent<PlayerConstructionsManager>();
+            PlayerConstructionsManager.Initialize(this);
+            if (sceneSaveModel != null)
+            {
+                PlayerConstructionsManager.RestoreFromModel(sceneSaveModel);
+            }
+
             WayPointController = AssetResourcesManager.CreateEmptyGameObject("WayPointController", transform).AddComponent<WayPointController>();
 
             _levelGameLogicManager = AssetResourcesManager.CreateEmptyGameObject("LevelGameLogicManager", transform).AddComponent<LevelGameLogicManager>();
@@ -70,6 +79,7 @@ namespace Controllers.World
             var sceneSaveModel = new SceneSaveModel { SceneName = SelectedScene.SceneName };
             TerrainResourcesManager.AddDataToSaveModel(sceneSaveModel);
             _levelGameLogicManager.AddDataToSaveModel(sceneSaveModel);
+            PlayerConstructionsManager.AddPlayerConstructionsDataToSaveModel(sceneSaveModel);
             return sceneSaveModel;
         }
 
@@ -80,6 +90,7 @@ namespace Controllers.World
         {
             PlayerBagSpawnController.ManualDestroy();
             ItemCreationManager.ManualDestroy();
+            PlayerConstructionsManager.ManualDestroy();
             Player.ManualDestroy();
             Destroy(gameObject);
         }

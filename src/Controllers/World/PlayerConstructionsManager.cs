@@ -1,3 +1,4 @@
+using Controllers.Buildings;
 using Controllers.GameScenesManagement;
 using Controllers.MainManagers;
 using Controllers.MainManagers.EventBus;

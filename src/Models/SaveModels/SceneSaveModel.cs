@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Models.SaveModels.SpawnZone;
 using Tools.WorkWithFiles;
@@ -17,6 +18,15 @@ namespace Models.SaveModels
         public List<SpawnZoneSaveModel> SpawnZonesSaveModels { get; set; }
 
         public UnderfootResourcesSpawnSaveModel UnderfootResourcesSpawnSaveModel { get; set; }
+
+        public List<GroundItemSaveModel> BaseBuildingItems { get; set; }
+
+        /// <summary>
+        /// The player's constructions: the pieces on the ground, each with the pieces on it.
+        /// </summary>
+        public List<ConstructionObjectSaveModel> ConstructionObjects { get; set; }
+
+        public List<GroundItemSaveModel> GroundItems { get; set; }
 
         public SceneSaveModel()
         {
@@ -41,6 +51,10 @@ namespace Models.SaveModels
             {
                 UnderfootResourcesSpawnSaveModel = new UnderfootResourcesSpawnSaveModel(underfoot);
             }
+
+            BaseBuildingItems = ReadList(json["BaseBuildingItems"], item => new GroundItemSaveModel(item));
+            ConstructionObjects = ReadList(json["ConstructionObjects"], item => new ConstructionObjectSaveModel(item));
+            GroundItems = ReadList(json["GroundItems"], item => new GroundItemSaveModel(item));
         }
 
         public JSONObject GetSerializedJson()
@@ -64,7 +78,25 @@ namespace Models.SaveModels
                 json.AddField("UnderfootResourcesSpawnSaveModel", UnderfootResourcesSpawnSaveModel.GetSerializedJson());
             }
 
+            WriteList(json, "BaseBuildingItems", BaseBuildingItems, item => item.GetSerializedJson());
+            WriteList(json, "ConstructionObjects", ConstructionObjects, item => item.GetSerializedJson());
+            WriteList(json, "GroundItems", GroundItems, item => item.GetSerializedJson());
             return json;
+        }
+
+        private static List<T> ReadList<T>(JSONObject json, Func<JSONObject, T> read)
+        {
+            return json == null ? null : json.list.ConvertAll(item => read(item));
+        }
+
+        private static void WriteList<T>(JSONObject json, string name, List<T> items, Func<T, JSONObject> write)
+        {
+            if (items != null)
+            {
+                var list = new JSONObject(JSONObject.Type.ARRAY);
+                list.list.AddRange(items.ConvertAll(item => write(item)));
+                json.AddField(name, list);
+            }
         }
     }
 }

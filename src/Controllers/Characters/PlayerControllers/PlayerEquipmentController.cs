@@ -1,8 +1,10 @@
 using System;
+using Controllers.Buildings;
 using Controllers.Characters.PlayerControllers.PlayerActions;
 using Controllers.World.Base;
 using Models.FactoryManager;
 using Models.Items;
+using Models.MapConstructions;
 using UnityEngine;
 
 namespace Controllers.Characters.PlayerControllers
@@ -12,12 +14,16 @@ namespace Controllers.Characters.PlayerControllers
     /// an object carried in the arms. Attacking runs the held weapon's action from PlayerActions (the
     /// hands' when nothing is held); at its attack moment the auto-aim target, or whatever is in front
     /// within the weapon's range, takes the hit. A fire weapon spends a round of its ammo a shot and
-    /// can be auto-aimed.
+    /// can be auto-aimed. With a construction piece or a ground item in hand its placement preview
+    /// follows the view; the construction buttons turn it and switch the grid, and the place button
+    /// puts the thing there and takes it from the inventory.
     /// </summary>
     public class PlayerEquipmentController : MonoBehaviour
     {
         private const string HandsItem = "simple_attack_item";
         private const float HandsRange = 2f;
+        private const float BuildDistance = 5f;
+        private const float GroundItemRotationStep = 15f;
 
         private enum Hands
         {
@@ -32,6 +38,11 @@ namespace Controllers.Characters.PlayerControllers
         private Hands _hands;
         private GameObject _grabbedObject;
         private BasePlayerAction _attackAction;
+        private ConstructionTemplate _constructionTemplate;
+        private GroundPlacementRuntimePlaceSelector _groundPlacementSelector;
+        private ConstructionPartPlacer _selectedPlacer;
+        private bool _templateOnGround;
+        private bool _gridMode;
 
         public bool AutoAimEnabled
         {
@@ -171,6 +182,185 @@ namespace Controllers.Characters.PlayerControllers
             return false;
         }
 
+        public void RotatePlacementPreview()
+        {
+            if (_constructionTemplate != null)
+            {
+                _constructionTemplate.DoLocalRotate();
+            }
+            else if (_groundPlacementSelector != null)
+            {
+                _groundPlacementSelector.RotateTemplate(GroundItemRotationStep);
+            }
+        }
+
+        public void SwitchGridMode()
+        {
+            if (_groundPlacementSelector != null)
+            {
+                _gridMode = !_gridMode;
+                _groundPlacementSelector.SetGridMode(_gridMode);
+                _player.PlayerUiController.GameScreenView.ConstructionButtons.SetGridState(_gridMode);
+            }
+        }
+
+        /// <summary>
+        /// Places the held piece or ground item where the preview stands and takes one from the
+        /// inventory; refused in a no-build zone and where it doesn't fit.
+        /// </summary>
+        public void PlaceFromPreview()
+        {
+            var item = _currentItem.Item;
+            if (_player.WorldInteractionController.CanBuild == false || PlaceItem(item) == false)
+            {
+                return;
+            }
+
+            _player.GlobalPlayer.InventoryController.PlayerInventory.RemoveAmountResource(item, 1);
+            if (_currentItem.Amount <= 0)
+            {
+                Equip(ItemHolder.ItemHolderNull);
+            }
+        }
+
+        private bool PlaceItem(ItemBase item)
+        {
+            var constructionsManager = GameManager.Instance.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager;
+            if (_constructionTemplate != null)
+            {
+                if (_selectedPlacer != null)
+                {
+                    constructionsManager.ConstructionManager.PlaceConstructionObjectOnSelectedPlacer(_selectedPlacer, item, _constructionTemplate.CachedTransform.eulerAngles.y);
+                    return true;
+                }
+
+                return _templateOnGround && constructionsManager.ConstructionManager.PlaceConstructionObjectFromTemplate(_constructionTemplate.gameObject, item) != null;
+            }
+
+            if (item.Construction.ConstructionCustomProperties.Initialized)
+            {
+                var customPlacer = FindPlacerInView<ConstructionCustomPartPlacer>();
+                if (customPlacer == null || customPlacer.CanPlaceHere(item.Construction.ConstructionCustomProperties.ConstructionTypeName) == false)
+                {
+                    return false;
+                }
+
+                customPlacer.MainObject.PlaceCustomObject(item, customPlacer);
+                return true;
+            }
+
+            if (_groundPlacementSelector != null && _groundPlacementSelector.CanPlaceHere())
+            {
+                var preview = _groundPlacementSelector.transform;
+                constructionsManager.GroundPlacedItemsManager.PlaceGroundPlacedObjectFromTemplate(item, preview.position, preview.eulerAngles);
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// A piece's preview stands on the free placer in view that takes its type; a foundation's
+        /// also on the ground in view.
+        /// </summary>
+        private void Update()
+        {
+            if (_constructionTemplate == null)
+            {
+                return;
+            }
+
+            string typeName = _currentItem.Item.Construction.ConstructionDetailProperties.ConstructionTypeName;
+            _selectedPlacer = FindPlacerInView<ConstructionPartPlacer>();
+            if (_selectedPlacer != null && _selectedPlacer.CanPlaceHere(typeName) == false)
+            {
+                _selectedPlacer = null;
+            }
+
+            _templateOnGround = false;
+            RaycastHit hit;
+            if (_selectedPlacer != null)
+            {
+                _constructionTemplate.SetCurrentPlacer(_selectedPlacer);
+            }
+            else if (typeName == ConstructionManager.GroundConstructionType
+                     && _player.WorldInteractionController.RaycastIgnorePlayer(ViewRay(), out hit, BuildDistance) && hit.collider is TerrainCollider)
+            {
+                _constructionTemplate.CachedTransform.position = hit.point;
+                _templateOnGround = true;
+            }
+        }
+
+        private T FindPlacerInView<T>() where T : Component
+        {
+            RaycastHit hit;
+            return Physics.Raycast(ViewRay(), out hit, BuildDistance, 1 << ConstructionManager.PlacersLayer) ? hit.collider.GetComponent<T>() : null;
+        }
+
+        private Ray ViewRay()
+        {
+            var eyes = _player.PlayerMovementController.CameraPivot;
+            return new Ray(eyes.position, eyes.forward);
+        }
+
+        /// <summary>
+        /// The held item's preview, and the HUD with the construction buttons while there is one.
+        /// </summary>
+        private void ShowPlacementPreview()
+        {
+            RemovePlacementPreview();
+            var item = _currentItem.Item;
+            var screen = _player.PlayerUiController.GameScreenView;
+            string templatePrefab = item.PrefabsProperties.TemplatePrefab;
+            bool constructionPiece = item.Construction.ConstructionDetailProperties.Initialized || item.Construction.ConstructionCustomProperties.Initialized;
+            if (item.Construction.ConstructionDetailProperties.Initialized)
+            {
+                _constructionTemplate = AssetResourcesManager.InstantiateFromReference(templatePrefab).GetComponent<ConstructionTemplate>();
+                _constructionTemplate.ResetRotation();
+            }
+            else if (constructionPiece == false && string.IsNullOrEmpty(templatePrefab) == false)
+            {
+                _groundPlacementSelector = AssetResourcesManager.InstantiateFromReference(templatePrefab).GetComponent<GroundPlacementRuntimePlaceSelector>();
+                _groundPlacementSelector.Init(_player);
+                _gridMode = true;
+            }
+
+            if (constructionPiece)
+            {
+                screen.SetScreenMode("HUD_Construction");
+            }
+            else if (_groundPlacementSelector != null)
+            {
+                screen.SetScreenMode("HUD_Groundplaced");
+            }
+            else if (screen.ScreenMode == "HUD_Construction" || screen.ScreenMode == "HUD_Groundplaced")
+            {
+                screen.SetScreenMode("HUD_Simple");
+            }
+        }
+
+        private void RemovePlacementPreview()
+        {
+            if (_constructionTemplate != null)
+            {
+                Destroy(_constructionTemplate.gameObject);
+            }
+
+            if (_groundPlacementSelector != null)
+            {
+                Destroy(_groundPlacementSelector.gameObject);
+            }
+
+            _constructionTemplate = null;
+            _groundPlacementSelector = null;
+            _selectedPlacer = null;
+        }
+
+        private void OnDestroy()
+        {
+            RemovePlacementPreview();
+        }
+
         private void TakeVehicleControls(Hands hands)
         {
             _previousItem = _currentItem;
@@ -182,6 +372,7 @@ namespace Controllers.Characters.PlayerControllers
         {
             AttackStopped();
             _currentItem = itemHolder ?? ItemHolder.ItemHolderNull;
+            ShowPlacementPreview();
             if (AutoAimEnabled == false && _player.PlayerAutoAimController.AutoAimMode)
             {
                 _player.PlayerAutoAimController.DisableAutoAim();
