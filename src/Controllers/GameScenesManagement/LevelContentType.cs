@@ -2,13 +2,15 @@ namespace Controllers.GameScenesManagement
 {
     /// <summary>
     /// The parts a scene may have; MapBounds is the scene's rect on the ground (x, z);
-    /// SpawnZones names the prefab of the scene's spawn zones.
+    /// SpawnZones names the prefab of the scene's spawn zones; PrePlacedBuildings the prefab of the
+    /// buildings and doors that stand in the scene.
     /// </summary>
     public enum LevelContentType
     {
         MapBounds,
         Constructions,
         SkyboxAndWeather,
-        SpawnZones
+        SpawnZones,
+        PrePlacedBuildings
     }
 }

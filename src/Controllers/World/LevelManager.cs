@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
 using Controllers.World.Spawn;
 using Models.MovementObjects;
 using Models.SaveModels;
+using Models.SaveModels.NewSaveSystem;
 using UnityEngine;
 
 namespace Controllers.World
@@ -33,6 +35,8 @@ namespace Controllers.World
 
         private LevelGameLogicManager _levelGameLogicManager;
 
+        private PrePlacedBuilding[] _prePlacedBuildings = new PrePlacedBuilding[0];
+
         public void Initialize(GameSceneData selectedScene, SceneSaveModel sceneSaveModel)
         {
             SelectedScene = selectedScene;
@@ -40,9 +44,18 @@ namespace Controllers.World
             ObjectPoolController = AssetResourcesManager.CreateEmptyGameObject("ObjectPoolController", transform).AddComponent<ObjectPoolController>();
             ObjectPoolController.Initialize();
 
+            // The scene's buildings stand before the player comes, as scene objects do: the
+            // player's interaction finds the safe-house terminals among them while it is made.
+            var buildingsPrefab = selectedScene.GetLevelContent(LevelContentType.PrePlacedBuildings) as JSONObject;
+            if (buildingsPrefab != null)
+            {
+                _prePlacedBuildings = AssetResourcesManager.InstantiateFromReference(buildingsPrefab.str, gameObject).GetComponentsInChildren<PrePlacedBuilding>();
+            }
+
             // The player's controllers look the player up here while they are made.
             Player = AssetResourcesManager.InstantiateFromReference("Player").GetComponent<PlayerViewController>();
             Player.Initialize();
+            SetPrePlacedBuildingsModels(sceneSaveModel);
 
             ItemCreationManager = AssetResourcesManager.CreateEmptyGameObject("ItemCreationManager", transform).AddComponent<ItemCreationManager>();
             ItemCreationManager.Initialize();
@@ -80,6 +93,13 @@ namespace Controllers.World
             TerrainResourcesManager.AddDataToSaveModel(sceneSaveModel);
             _levelGameLogicManager.AddDataToSaveModel(sceneSaveModel);
             PlayerConstructionsManager.AddPlayerConstructionsDataToSaveModel(sceneSaveModel);
+
+            sceneSaveModel.PrePlacedBuildingsSaveModels = new List<BaseComponentsSaveModel>();
+            foreach (var building in _prePlacedBuildings)
+            {
+                sceneSaveModel.PrePlacedBuildingsSaveModels.Add(building.GetModel());
+            }
+
             return sceneSaveModel;
         }
 
@@ -89,6 +109,11 @@ namespace Controllers.World
         public void ManualDestroy()
         {
             PlayerBagSpawnController.ManualDestroy();
+            foreach (var building in _prePlacedBuildings)
+            {
+                building.ManualDestroy();
+            }
+
             ItemCreationManager.ManualDestroy();
             PlayerConstructionsManager.ManualDestroy();
             Player.ManualDestroy();
@@ -98,6 +123,39 @@ namespace Controllers.World
         public void ManualUpdate(float deltaTime)
         {
             TerrainResourcesManager.ManualUpdate(deltaTime);
+            foreach (var building in _prePlacedBuildings)
+            {
+                building.ManualUpdate(deltaTime);
+            }
+        }
+
+        /// <summary>
+        /// A building the scene's save has (by its BuildingId) is restored from it; the others, or
+        /// all in a scene never saved, start fresh from their data.
+        /// </summary>
+        private void SetPrePlacedBuildingsModels(SceneSaveModel sceneSaveModel)
+        {
+            var saveModels = new Dictionary<string, BaseComponentsSaveModel>();
+            if (sceneSaveModel != null && sceneSaveModel.PrePlacedBuildingsSaveModels != null)
+            {
+                foreach (var saveModel in sceneSaveModel.PrePlacedBuildingsSaveModels)
+                {
+                    saveModels[saveModel.TemplateName] = saveModel;
+                }
+            }
+
+            foreach (var building in _prePlacedBuildings)
+            {
+                BaseComponentsSaveModel saveModel;
+                if (saveModels.TryGetValue(building.BuildingId, out saveModel))
+                {
+                    building.SetModel(saveModel);
+                }
+                else
+                {
+                    building.Initialize(null);
+                }
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.SpawnZone;
 using Tools.WorkWithFiles;
 
@@ -28,6 +29,12 @@ namespace Models.SaveModels
 
         public List<GroundItemSaveModel> GroundItems { get; set; }
 
+        /// <summary>
+        /// The pre-placed buildings of the scene (market, oil refinery, safe-house terminals), by
+        /// BuildingId as TemplateName.
+        /// </summary>
+        public List<BaseComponentsSaveModel> PrePlacedBuildingsSaveModels { get; set; }
+
         public SceneSaveModel()
         {
         }
@@ -55,6 +62,7 @@ namespace Models.SaveModels
             BaseBuildingItems = ReadList(json["BaseBuildingItems"], item => new GroundItemSaveModel(item));
             ConstructionObjects = ReadList(json["ConstructionObjects"], item => new ConstructionObjectSaveModel(item));
             GroundItems = ReadList(json["GroundItems"], item => new GroundItemSaveModel(item));
+            PrePlacedBuildingsSaveModels = ReadList(json["PrePlacedBuildingsSaveModels"], item => new BaseComponentsSaveModel(item));
         }
 
         public JSONObject GetSerializedJson()
@@ -81,6 +89,7 @@ namespace Models.SaveModels
             WriteList(json, "BaseBuildingItems", BaseBuildingItems, item => item.GetSerializedJson());
             WriteList(json, "ConstructionObjects", ConstructionObjects, item => item.GetSerializedJson());
             WriteList(json, "GroundItems", GroundItems, item => item.GetSerializedJson());
+            WriteList(json, "PrePlacedBuildingsSaveModels", PrePlacedBuildingsSaveModels, item => item.GetSerializedJson());
             return json;
         }
 

@@ -63,6 +63,23 @@ namespace Tools.WorkWithFiles
             return dictionary;
         }
     
+        /// <summary>
+        /// The object's fields by name, each value its JSONObject.
+        /// </summary>
+        public static Dictionary<string, object> ConvertToDictStringObject(this JSONObject json)
+        {
+            var dictionary = new Dictionary<string, object>();
+            if (json != null)
+            {
+                for (int index = 0; index < json.keys.Count; index++)
+                {
+                    dictionary[json.keys[index]] = json.list[index];
+                }
+            }
+
+            return dictionary;
+        }
+
         public static Vector3 GetVector3Field(this JSONObject json, string name)
         {
             var field = json.GetField(name);

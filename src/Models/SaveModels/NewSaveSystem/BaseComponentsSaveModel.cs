@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Models.SaveModels.NewSaveSystem.StaticEnviroment;
+using Tools.WorkWithFiles;
 
 namespace Models.SaveModels.NewSaveSystem
 {
@@ -18,11 +20,60 @@ namespace Models.SaveModels.NewSaveSystem
         }
 
         /// <summary>
+        /// A component model of a type this game does not know is left out.
+        /// </summary>
+        public BaseComponentsSaveModel(JSONObject json) : this()
+        {
+            TemplateName = json.GetStringField("TemplateName");
+            var components = json.GetField("Components");
+            if (components != null)
+            {
+                foreach (var component in components.list)
+                {
+                    var componentModel = CreateComponent(component);
+                    if (componentModel != null)
+                    {
+                        Components.Add(componentModel);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// The component model of the given type name, or null when there is none.
         /// </summary>
         public ComponentOfSaveModel GetComponentByType(string typeName)
         {
             return Components.Find(component => component.TypeName == typeName);
+        }
+
+        public JSONObject GetSerializedJson()
+        {
+            var components = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var component in Components)
+            {
+                components.list.Add(component.GetSerializedJson());
+            }
+
+            var json = new JSONObject();
+            json.AddField("TemplateName", TemplateName);
+            json.AddField("Components", components);
+            return json;
+        }
+
+        private static ComponentOfSaveModel CreateComponent(JSONObject json)
+        {
+            switch (json.GetStringField("TypeName"))
+            {
+                case MarketSaveModelComponent.StringName:
+                    return new MarketSaveModelComponent(json);
+                case OilRefinerySaveModelComponent.StringName:
+                    return new OilRefinerySaveModelComponent(json);
+                case SafehouseTerminalSaveModelComponent.StringName:
+                    return new SafehouseTerminalSaveModelComponent(json);
+                default:
+                    return null;
+            }
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Models.SaveModels.NewSaveSystem.StaticEnviroment
             FuelSlotSaveModel = new ItemHolderSlotSaveModel(json["FuelSlotSaveModel"]);
         }
 
-        public JSONObject GetSerializedJson()
+        public override JSONObject GetSerializedJson()
         {
             var json = new JSONObject();
             json.AddField("TypeName", TypeName);
