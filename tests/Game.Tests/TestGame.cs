@@ -29,8 +29,10 @@ namespace Game.Tests
 
         /// <summary>
         /// With keepData the game finds the data of the previous start, as a player reopening it.
+        /// The scene action places the scene's own objects before the game starts, as Unity loads
+        /// them with the scene.
         /// </summary>
-        public static GameManager Start(bool keepData = false)
+        public static GameManager Start(bool keepData = false, Action scene = null)
         {
             EngineLoop.Reset();
             Errors.Clear();
@@ -38,6 +40,11 @@ namespace Game.Tests
             {
                 string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
                 Environment.SetEnvironmentVariable("GAME_DATA_DIR", folder);
+            }
+
+            if (scene != null)
+            {
+                scene();
             }
 
             return new GameObject("GameManager").AddComponent<GameManager>();

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using Controllers.Characters.PlayerControllers;
 using Controllers.GameScenesManagement;
+using Controllers.World.Locations;
+using Controllers.World.SceneEnvironment;
 using Controllers.World.Spawn;
+using Controllers.World.Technics.SafeHouse;
 using Models.MovementObjects;
 using Models.SaveModels;
 using Models.SaveModels.NewSaveSystem;
@@ -31,11 +34,22 @@ namespace Controllers.World
 
         public WayPointController WayPointController { get; private set; }
 
+        public WorldEnvironmentController WorldEnvironmentController { get; private set; }
+
         public bool EnableDebug { get; set; }
 
         private LevelGameLogicManager _levelGameLogicManager;
 
         private PrePlacedBuilding[] _prePlacedBuildings = new PrePlacedBuilding[0];
+
+        private EnvironmentDirector _environmentDirector;
+
+        private LocationsManager _locationsManager;
+
+        /// <summary>
+        /// How near a safe-house terminal the player must stand to be in its safe house.
+        /// </summary>
+        private const float SafePlaceRadius = 20f;
 
         public void Initialize(GameSceneData selectedScene, SceneSaveModel sceneSaveModel)
         {
@@ -56,6 +70,10 @@ namespace Controllers.World
             Player = AssetResourcesManager.InstantiateFromReference("Player").GetComponent<PlayerViewController>();
             Player.Initialize();
             SetPrePlacedBuildingsModels(sceneSaveModel);
+
+            // The environment's parts look the controller up here while they are made.
+            WorldEnvironmentController = AssetResourcesManager.CreateEmptyGameObject("WorldEnvironmentController", transform).AddComponent<WorldEnvironmentController>();
+            WorldEnvironmentController.Initialize(selectedScene);
 
             ItemCreationManager = AssetResourcesManager.CreateEmptyGameObject("ItemCreationManager", transform).AddComponent<ItemCreationManager>();
             ItemCreationManager.Initialize();
@@ -80,11 +98,50 @@ namespace Controllers.World
             PlayerBagSpawnController = AssetResourcesManager.CreateEmptyGameObject("PlayerBagSpawnController", transform).AddComponent<PlayerBagSpawnController>();
             PlayerBagSpawnController.Initialize();
             PlayerBagSpawnController.SpawnBagViewsOnSceneLoading();
+
+            _environmentDirector = AssetResourcesManager.CreateEmptyGameObject("EnvironmentDirector", transform).AddComponent<EnvironmentDirector>();
+            _environmentDirector.Initialize();
+            _locationsManager = AssetResourcesManager.CreateEmptyGameObject("LocationsManager", transform).AddComponent<LocationsManager>();
+            _locationsManager.Initialize();
+            if (sceneSaveModel != null)
+            {
+                _environmentDirector.SetModel(sceneSaveModel);
+            }
+            else
+            {
+                _environmentDirector.SetNewGameSettings();
+            }
+
+            if (sceneSaveModel != null && sceneSaveModel.LocationsSaveModels != null)
+            {
+                _locationsManager.RestoreState(sceneSaveModel.LocationsSaveModels);
+            }
+            else
+            {
+                _locationsManager.SetNewGameSettings();
+            }
         }
 
         public Vector3 GetDefaultSpawnPositionOnCurrentScene()
         {
             return SelectedScene.RespawnPosition;
+        }
+
+        /// <summary>
+        /// The player is in a safe place while standing in a safe house, near its terminal.
+        /// </summary>
+        public bool IsPlayerInSafePlace()
+        {
+            var playerPosition = Player.CachedTransform.position;
+            foreach (var terminal in FindObjectsOfType<SafeHouseTerminalController>())
+            {
+                if ((terminal.transform.position - playerPosition).sqrMagnitude <= SafePlaceRadius * SafePlaceRadius)
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         public SceneSaveModel GetModel()
@@ -100,6 +157,8 @@ namespace Controllers.World
                 sceneSaveModel.PrePlacedBuildingsSaveModels.Add(building.GetModel());
             }
 
+            sceneSaveModel.EnvironmentDirectorSaveModel = _environmentDirector.GetSaveModel();
+            sceneSaveModel.LocationsSaveModels = _locationsManager.GetLocationSaveModels();
             return sceneSaveModel;
         }
 
@@ -108,6 +167,8 @@ namespace Controllers.World
         /// </summary>
         public void ManualDestroy()
         {
+            _locationsManager.ManualDestroy();
+            _environmentDirector.ManualDestroy();
             PlayerBagSpawnController.ManualDestroy();
             foreach (var building in _prePlacedBuildings)
             {
@@ -122,11 +183,14 @@ namespace Controllers.World
 
         public void ManualUpdate(float deltaTime)
         {
+            WorldEnvironmentController.ManualUpdate(deltaTime);
             TerrainResourcesManager.ManualUpdate(deltaTime);
             foreach (var building in _prePlacedBuildings)
             {
                 building.ManualUpdate(deltaTime);
             }
+            _environmentDirector.ManualUpdate(deltaTime);
+            _locationsManager.ManualUpdate(deltaTime);
         }
 
         /// <summary>

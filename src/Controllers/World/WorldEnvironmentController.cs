@@ -1,6 +1,5 @@
 using Controllers.GameScenesManagement;
 using Controllers.World.Wheather;
-using Models.GameWorldData;
 using UnityEngine;
 
 namespace Controllers.World

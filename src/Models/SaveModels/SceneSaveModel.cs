@@ -35,6 +35,13 @@ namespace Models.SaveModels
         /// </summary>
         public List<BaseComponentsSaveModel> PrePlacedBuildingsSaveModels { get; set; }
 
+        public EnvironmentDirectorSaveModel EnvironmentDirectorSaveModel { get; set; }
+
+        /// <summary>
+        /// Every location of the scene, by LocationId as TemplateName.
+        /// </summary>
+        public List<BaseComponentsSaveModel> LocationsSaveModels { get; set; }
+
         public SceneSaveModel()
         {
         }
@@ -63,6 +70,13 @@ namespace Models.SaveModels
             ConstructionObjects = ReadList(json["ConstructionObjects"], item => new ConstructionObjectSaveModel(item));
             GroundItems = ReadList(json["GroundItems"], item => new GroundItemSaveModel(item));
             PrePlacedBuildingsSaveModels = ReadList(json["PrePlacedBuildingsSaveModels"], item => new BaseComponentsSaveModel(item));
+            var director = json.GetField("EnvironmentDirectorSaveModel");
+            if (director != null)
+            {
+                EnvironmentDirectorSaveModel = new EnvironmentDirectorSaveModel(director);
+            }
+
+            LocationsSaveModels = ReadList(json["LocationsSaveModels"], item => new BaseComponentsSaveModel(item));
         }
 
         public JSONObject GetSerializedJson()
@@ -90,6 +104,12 @@ namespace Models.SaveModels
             WriteList(json, "ConstructionObjects", ConstructionObjects, item => item.GetSerializedJson());
             WriteList(json, "GroundItems", GroundItems, item => item.GetSerializedJson());
             WriteList(json, "PrePlacedBuildingsSaveModels", PrePlacedBuildingsSaveModels, item => item.GetSerializedJson());
+            if (EnvironmentDirectorSaveModel != null)
+            {
+                json.AddField("EnvironmentDirectorSaveModel", EnvironmentDirectorSaveModel.GetSerializedJson());
+            }
+
+            WriteList(json, "LocationsSaveModels", LocationsSaveModels, item => item.GetSerializedJson());
             return json;
         }
 

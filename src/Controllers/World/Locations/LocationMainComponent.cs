@@ -4,6 +4,7 @@ using Controllers.MainManagers.EventBus.Messages;
 using Models;
 using Models.Interactive;
 using Models.SaveModels.NewSaveSystem;
+using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using UnityEngine;
 
 namespace Controllers.World.Locations

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
 using Controllers.World.Locations;
-using General;
 using Models;
 using Models.SaveModels;
 using UnityEngine;
+using PlayerStats = Models.PlayerStats;
 
 namespace Controllers.World.SceneEnvironment
 {

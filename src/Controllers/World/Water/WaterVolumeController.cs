@@ -17,10 +17,19 @@ namespace Controllers.World.Water
         private BoxCollider _volume;
         private PlayerViewController _player;
         private bool _playerUnderWater;
+        private int _waterQuality;
 
         public void Initialize()
         {
             _volume = GetComponent<BoxCollider>();
+        }
+
+        /// <summary>
+        /// The graphics preset's water quality; the water here is not drawn, so it is only kept.
+        /// </summary>
+        public void SetWaterQuality(int quality)
+        {
+            _waterQuality = quality;
         }
 
         public void EnableWaterMesh(bool enable)

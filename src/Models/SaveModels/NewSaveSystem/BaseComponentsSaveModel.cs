@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
 using Models.SaveModels.NewSaveSystem.StaticEnviroment;
 using Tools.WorkWithFiles;
 
@@ -69,6 +70,12 @@ namespace Models.SaveModels.NewSaveSystem
                     return new MarketSaveModelComponent(json);
                 case OilRefinerySaveModelComponent.StringName:
                     return new OilRefinerySaveModelComponent(json);
+                case LootPointSaveModel.StringName:
+                    return new LootPointSaveModel(json);
+                case StaticLootPointSaveModel.StringName:
+                    return new StaticLootPointSaveModel(json);
+                case RebelBaseSaveModelComponent.StringName:
+                    return new RebelBaseSaveModelComponent(json);
                 case SafehouseTerminalSaveModelComponent.StringName:
                     return new SafehouseTerminalSaveModelComponent(json);
                 default:

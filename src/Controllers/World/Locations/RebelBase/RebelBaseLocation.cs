@@ -4,7 +4,6 @@ using Controllers.Characters.LifeForm;
 using Controllers.Characters.PlayerControllers;
 using Controllers.Target;
 using Controllers.World.LifeFormNavigation;
-using Controllers.World.Serialization;
 using Controllers.World.Spawn;
 using Models;
 using Models.SaveModels.NewSaveSystem;

@@ -1,4 +1,4 @@
-namespace Controllers.World.Locations
+namespace Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes
 {
     /// <summary>
     /// The kinds of location modifier that a waking location publishes.

@@ -1,0 +1,277 @@
+using System;
+using System.Linq;
+using Controllers;
+using Controllers.Characters.LifeForm;
+using Controllers.Characters.PlayerControllers;
+using Controllers.World;
+using Controllers.World.LifeFormNavigation;
+using Controllers.World.Locations;
+using Controllers.World.Locations.RebelBase;
+using Controllers.World.Loot;
+using Controllers.World.Water;
+using Controllers.ZoneSystem;
+using Controllers.World.Wheather;
+using Models.Environment;
+using Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes;
+using Models.SaveModels.NewSaveSystem.StaticEnviroment;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class WorldAroundThePlayerTests
+    {
+        private static readonly Vector3 BasePosition = new Vector3(650f, 0f, 650f);
+
+        private static PlayerViewController Player(GameManager game)
+        {
+            return game.DataManager.MainGameLogic.LevelManager.Player;
+        }
+
+        private static string[] PlayingLoops(GameManager game)
+        {
+            return game.SoundManager.GetComponents<AudioSource>().Where(source => source.isPlaying && source.volume > 0.5f)
+                .Select(source => source.clip.name).ToArray();
+        }
+
+        /// <summary>
+        /// Steps the game in longer frames, for jobs that take game minutes.
+        /// </summary>
+        private static void RunLong(float seconds, float step = 0.5f)
+        {
+            for (float time = 0f; time < seconds; time += step)
+            {
+                EngineLoop.Step(step);
+            }
+        }
+
+        /// <summary>
+        /// A rebel base far from the start: its zone, two spawn points, a reinforcement point, the
+        /// campfire and the alert speaker.
+        /// </summary>
+        private static void PlaceRebelBase()
+        {
+            var root = new GameObject("RebelBase");
+            root.transform.position = BasePosition;
+            var trigger = new GameObject("Zone").AddComponent<ZoneTrigger>();
+            trigger.transform.SetParent(root.transform, false);
+            trigger.Size = new Vector3(200f, 50f, 200f);
+            var campfire = new GameObject("Campfire").AddComponent<RebelBaseCampfire>();
+            campfire.transform.SetParent(root.transform, false);
+            campfire.CampfireParticleSystem = campfire.gameObject.AddComponent<ParticleSystem>();
+            campfire.CampfireSmokeParticleSystem = campfire.CampfireParticleSystem;
+            campfire.CampfireLight = new GameObject("Light");
+            var speaker = new GameObject("Speaker").AddComponent<RebelBaseAlertSpeaker>();
+            speaker.transform.SetParent(root.transform, false);
+            speaker.AlertAudioSource = speaker.gameObject.AddComponent<AudioSource>();
+            speaker.PointLight = speaker.gameObject.AddComponent<Light>();
+            speaker.gameObject.AddComponent<BoxCollider>();
+            foreach (var type in "SpawnPoint SpawnPoint SpawnPoint SpawnPoint SpawnPoint ReinforcementPoint ReinforcementPoint ReinforcementPoint".Split(' '))
+            {
+                var point = new GameObject(type).AddComponent<NavigationWaypoint>();
+                point.Type = type;
+                point.transform.SetParent(root.transform, false);
+                point.transform.localPosition = new Vector3(UnityEngine.Random.Range(-20f, 20f), 0f, 20f);
+            }
+
+            var location = root.AddComponent<LocationMainComponent>();
+            location.LocationId = "rebel_base";
+            location.Trigger = trigger;
+            var rebelBase = root.AddComponent<RebelBaseLocation>();
+            rebelBase.CooldownMinutes = 60;
+            rebelBase.Campfire = campfire;
+            rebelBase.AlertSpeaker = speaker;
+        }
+
+        private static EnemyHumanoid[] Guards()
+        {
+            return UnityEngine.Object.FindObjectOfType<RebelBaseLocation>().GetComponentsInChildren<EnemyHumanoid>();
+        }
+
+        [Fact]
+        public void SkyHourFollowsTheGameClock()
+        {
+            TOD_Sky sky = null;
+            TestGame.Start(scene: () => sky = new GameObject("Sky").AddComponent<TOD_Sky>());
+            TestGame.Run(0.5f);
+            Assert.InRange(sky.Cycle.Hour, 24f * 350f / 1200f, 24f * 351f / 1200f);
+
+            GameTimeController.Instance.SetCurrentCycleTime(1140f);
+            TestGame.Run(0.1f);
+            Assert.InRange(sky.Cycle.Hour, 22.8f, 22.9f);
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void RainMayStartEachDayFollowsThePlayerAndStopsWithItsEvent()
+        {
+            var game = TestGame.Start(scene: () => new GameObject("Sky").AddComponent<TOD_Sky>());
+            var weather = game.DataManager.MainGameLogic.LevelManager.WorldEnvironmentController.NatureEnvironmentController.WeatherManager;
+            Assert.False(weather.RainObject.activeSelf);
+
+            // July: half the days are rainy.
+            GameTimeController.Instance.SetCurrentGameDay(6 * 30);
+            for (int day = 0; day < 60 && weather.RainObject.activeSelf == false; day++)
+            {
+                GameTimeController.Instance.SetCurrentCycleTime(1199.99f);
+                TestGame.Run(0.1f);
+            }
+
+            Assert.True(weather.RainObject.activeSelf);
+            Assert.True(weather.RainParticleSystem.isPlaying);
+            Player(game).CachedTransform.position = new Vector3(30f, 0f, -20f);
+            TestGame.Run(0.1f);
+            Assert.Equal(new Vector3(30f, 15f, -20f), weather.RainObject.transform.position);
+
+            RunLong(360f);
+            Assert.False(weather.RainObject.activeSelf);
+            Assert.DoesNotContain("rain_looped", PlayingLoops(game));
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void AmbientLoopFollowsThePlayersSurroundings()
+        {
+            LocalSoundZone zone = null;
+            var game = TestGame.Start(scene: () =>
+            {
+                zone = new GameObject("Cave").AddComponent<LocalSoundZone>();
+                zone.GetComponent<BoxCollider>().isTrigger = true;
+                zone.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+                zone.transform.position = new Vector3(-300f, 0f, 0f);
+                zone.SoundZoneType = PlayerGlobalSoundZone.Beach;
+            });
+            var player = Player(game);
+            TestGame.Run(11f);
+            Assert.Equal(new[] { "birds_sounds" }, PlayingLoops(game));
+
+            GameTimeController.Instance.SetCurrentCycleTime(1150f);
+            TestGame.Run(16f);
+            Assert.Equal(new[] { "night_nature_sounds" }, PlayingLoops(game));
+
+            var sea = new GameObject("Sea");
+            sea.AddComponent<BoxCollider>().isTrigger = true;
+            sea.GetComponent<BoxCollider>().size = new Vector3(20f, 2f, 20f);
+            sea.transform.position = new Vector3(40f, 0f, 40f);
+            sea.AddComponent<WaterVolumeController>();
+            TestGame.Run(16f);
+            Assert.Equal(new[] { "sea_shore_sounds" }, PlayingLoops(game));
+
+            player.SetUnderwaterMode(true);
+            TestGame.Run(0.1f);
+            Assert.Empty(PlayingLoops(game));
+            player.SetUnderwaterMode(false);
+
+            player.CachedTransform.position = new Vector3(-300f, 0f, 0f);
+            TestGame.Run(16f);
+            Assert.True(zone.TargetInZone);
+            Assert.Equal(new[] { "sea_shore_sounds" }, PlayingLoops(game));
+            player.CachedTransform.position = new Vector3(-350f, 0f, 0f);
+            TestGame.Run(2f);
+            Assert.Equal(new[] { "night_nature_sounds" }, PlayingLoops(game));
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void StormMayComeOnLoadingASaveAndNotifiesThePlayer()
+        {
+            var game = TestGame.Start();
+            var logic = game.DataManager.MainGameLogic;
+            var label = Player(game).PlayerUiController.GameScreenView.NotificationWidget.NotificationLabel;
+            for (int load = 0; load < 100 && label.text != "ui-storm_event_notification"; load++)
+            {
+                logic.SaveLoadManager.GrabGameWorldDataToSaveModel();
+                var scene = logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["Island"];
+                scene.EnvironmentDirectorSaveModel.LastStormEventTime = DateTime.Now.AddHours(-1);
+                logic.LoadLevel(logic.LevelManager.SelectedScene);
+                TestGame.Run(0.1f);
+                label = Player(game).PlayerUiController.GameScreenView.NotificationWidget.NotificationLabel;
+            }
+
+            Assert.Equal("ui-storm_event_notification", label.text);
+            logic.SaveLoadManager.GrabGameWorldDataToSaveModel();
+            Assert.InRange(logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["Island"]
+                .EnvironmentDirectorSaveModel.LastStormEventTime, DateTime.Now.AddMinutes(-1), DateTime.Now);
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void EnvironmentObjectsAndStaticLootKeepTheirStateByWorldId()
+        {
+            Action scene = () =>
+            {
+                var box = new GameObject("Box").AddComponent<EnvironmentObject>();
+                box.WorldId = "camp_box";
+                box.EnviromentItemTemplateName = "coast_loot_box";
+                box.gameObject.AddComponent<StaticLootPoint>();
+            };
+            var game = TestGame.Start(scene: scene);
+            var saved = ((StaticLootPointSaveModel)UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel()
+                .GetComponentByType(StaticLootPointSaveModel.StringName)).InventorySaveModel.GetSerializedJson().ToString();
+            SaveAndPlayerTests_Save(game);
+
+            TestGame.Start(keepData: true, scene: scene);
+            var restored = UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel();
+            Assert.Equal("coast_loot_box", restored.TemplateName);
+            Assert.Equal(saved, ((StaticLootPointSaveModel)restored.GetComponentByType(StaticLootPointSaveModel.StringName))
+                .InventorySaveModel.GetSerializedJson().ToString());
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void LocationWakesWithItsCellsAndItsModifierHolds()
+        {
+            var game = TestGame.Start(scene: PlaceRebelBase);
+            var location = UnityEngine.Object.FindObjectOfType<LocationMainComponent>();
+            TestGame.Run(4f);
+            Assert.False(location.IsActivated);
+
+            Player(game).CachedTransform.position = BasePosition;
+            TestGame.Run(4f);
+            Assert.True(location.IsActivated);
+
+            Player(game).CachedTransform.position = Vector3.zero;
+            TestGame.Run(4f);
+            Assert.False(location.IsActivated);
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void RebelBaseGuardsAlarmWavesAndSavedState()
+        {
+            var game = TestGame.Start(scene: PlaceRebelBase);
+            var player = Player(game);
+            player.CachedTransform.position = BasePosition;
+            TestGame.Run(4f);
+            int guards = Guards().Length;
+            Assert.InRange(guards, 3, 5);
+
+            UnityEngine.Object.FindObjectOfType<RebelBaseAlertSpeaker>().Use(player);
+            Assert.True(UnityEngine.Object.FindObjectOfType<RebelBaseLocation>().IsAlertEnabled());
+            Assert.True(UnityEngine.Object.FindObjectOfType<RebelBaseAlertSpeaker>().PointLight.enabled);
+
+            var model = UnityEngine.Object.FindObjectOfType<LocationMainComponent>().GetModel();
+            Assert.Equal("rebel_base", model.TemplateName);
+            Assert.Equal(guards, ((RebelBaseSaveModelComponent)model.GetComponentByType(RebelBaseSaveModelComponent.StringName)).AvailableUnitsCount);
+
+            player.CachedTransform.position = Vector3.zero;
+            TestGame.Run(4f);
+            Assert.Empty(Guards());
+            Assert.False(UnityEngine.Object.FindObjectOfType<RebelBaseAlertSpeaker>().PointLight.enabled);
+            Assert.Empty(TestGame.Errors);
+        }
+
+        private static void SaveAndPlayerTests_Save(GameManager game)
+        {
+            var network = game.DataManager.NetworkPart.NetworkApi;
+            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+
+            EngineLoop.Step(1f / 30f);
+        }
+    }
+}
