@@ -1,8 +1,11 @@
-// Stand-in of the RagdollHelper plug-in script for running the game here: it keeps whether its
-// character is ragdolled and simulates nothing.
+// Stand-in of the RagdollHelper script (the ragdoll switch of a humanoid body) for running the game
+// here: it keeps whether the body is ragdolled; no bones fall.
 using UnityEngine;
 
-public class RagdollHelper : MonoBehaviour
+namespace Tools
 {
-    public bool ragdolled;
+    public class RagdollHelper : MonoBehaviour
+    {
+        public bool ragdolled { get; set; }
+    }
 }

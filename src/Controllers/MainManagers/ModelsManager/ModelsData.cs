@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Models;
 using Models.Interactive;
 using Models.Items;
 using Models.Transport;
@@ -23,6 +24,8 @@ namespace Controllers.MainManagers.ModelsManager
 
         public static List<VehicleTemplate> Vehicles { get; private set; }
 
+        public static Dictionary<string, PetTemplate> Pets { get; private set; }
+
         public static void Initialize()
         {
             AllItemsList = new List<ItemBase>();
@@ -37,6 +40,13 @@ namespace Controllers.MainManagers.ModelsManager
             foreach (var vehicle in new JSONObject(Resources.Load<TextAsset>("Data/vehicles").text).list)
             {
                 Vehicles.Add(new VehicleTemplate(vehicle));
+            }
+
+            Pets = new Dictionary<string, PetTemplate>();
+            foreach (var pet in new JSONObject(Resources.Load<TextAsset>("Data/pets").text).list)
+            {
+                var template = new PetTemplate(pet);
+                Pets.Add(template.Name, template);
             }
 
             CustomPanelViews = new Dictionary<string, PlayerCustomPanelDataModel>();

@@ -1,0 +1,32 @@
+using Models.SaveModels.Pet;
+
+namespace Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes
+{
+    /// <summary>
+    /// The saved state of a doghouse: its dog.
+    /// </summary>
+    public class DoghouseSaveModelComponent : ComponentOfSaveModel
+    {
+        public const string StringName = "doghouse";
+
+        public PetSaveModel PetSaveModel { get; set; }
+
+        public DoghouseSaveModelComponent()
+        {
+            TypeName = StringName;
+        }
+
+        public DoghouseSaveModelComponent(JSONObject json) : this()
+        {
+            PetSaveModel = new PetSaveModel(json["PetSaveModel"]);
+        }
+
+        public JSONObject GetSerializedJson()
+        {
+            var json = new JSONObject();
+            json.AddField("TypeName", TypeName);
+            json.AddField("PetSaveModel", PetSaveModel.GetSerializedJson());
+            return json;
+        }
+    }
+}
