@@ -34,6 +34,8 @@ namespace Game.Tests
         /// </summary>
         public static GameManager Start(bool keepData = false, Action scene = null)
         {
+            // A save job the last game queued must not write into this one.
+            WaitForSaveJobs();
             EngineLoop.Reset();
             Errors.Clear();
             if (keepData == false)
@@ -56,6 +58,8 @@ namespace Game.Tests
         public static void Save(GameManager game)
         {
             var network = game.DataManager.NetworkPart.NetworkApi;
+            WaitForSaveJobs();
+            network.HasUpdate = false;
             game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
             var watch = Stopwatch.StartNew();
             while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
@@ -64,6 +68,17 @@ namespace Game.Tests
             }
 
             EngineLoop.Step(1f / 30f);
+        }
+
+        private static void WaitForSaveJobs()
+        {
+            var watch = Stopwatch.StartNew();
+            while (ThreadPool.PendingWorkItemCount > 0 && watch.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                Thread.Sleep(5);
+            }
+
+            Thread.Sleep(20);
         }
 
         public static void Run(float seconds)

@@ -208,7 +208,7 @@ namespace Game.Tests
             var game = TestGame.Start(scene: scene);
             var saved = ((StaticLootPointSaveModel)UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel()
                 .GetComponentByType(StaticLootPointSaveModel.StringName)).InventorySaveModel.GetSerializedJson().ToString();
-            SaveAndPlayerTests_Save(game);
+            TestGame.Save(game);
 
             TestGame.Start(keepData: true, scene: scene);
             var restored = UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel();
@@ -259,19 +259,6 @@ namespace Game.Tests
             Assert.Empty(Guards());
             Assert.False(UnityEngine.Object.FindObjectOfType<RebelBaseAlertSpeaker>().PointLight.enabled);
             Assert.Empty(TestGame.Errors);
-        }
-
-        private static void SaveAndPlayerTests_Save(GameManager game)
-        {
-            var network = game.DataManager.NetworkPart.NetworkApi;
-            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-
-            EngineLoop.Step(1f / 30f);
         }
     }
 }

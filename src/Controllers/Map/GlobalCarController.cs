@@ -1,5 +1,7 @@
 using Controllers.World.GlobalWorldScripts;
+using Controllers.InventoryData;
 using Controllers.World.Technics.TransportCustomization;
+using Models.SaveModels;
 using Models.Transport;
 
 namespace Controllers.Map
@@ -29,6 +31,31 @@ namespace Controllers.Map
         public VehicleBodyController BodyController { get; private set; }
 
         public CarTrunkController TrunkController { get; private set; }
+
+        /// <summary>
+        /// Besides the place and position, the fuel in the tank and the trunk's items.
+        /// </summary>
+        public override void RestoreFromSaveModel(VehicleSaveModel saveModel)
+        {
+            base.RestoreFromSaveModel(saveModel);
+            if (saveModel.FuelSlot != null)
+            {
+                GasTank.FuelSlot.PlaceItem(new ItemHolderSlot(saveModel.FuelSlot).PlacedItem, true);
+            }
+
+            if (saveModel.Trunk != null)
+            {
+                TrunkController.RestoreFromSaveModel(saveModel.Trunk);
+            }
+        }
+
+        public override VehicleSaveModel GetSaveModel()
+        {
+            var saveModel = base.GetSaveModel();
+            saveModel.FuelSlot = GasTank.FuelSlot.GetModel();
+            saveModel.Trunk = TrunkController.GetInventory().GetInventoryBaseSaveModel();
+            return saveModel;
+        }
 
         protected override void OnManualUpdate(float deltaTime)
         {

@@ -1,4 +1,5 @@
 using Controllers.World.GlobalWorldScripts;
+using Models.SaveModels;
 using Models.Transport;
 using UnityEngine;
 
@@ -32,6 +33,26 @@ namespace Controllers.Map
         public void SetCurrentSpeed(float speed)
         {
             CurrentSpeed = speed;
+        }
+
+        /// <summary>
+        /// The saved place is the scene's; the place of that name on the map is taken.
+        /// </summary>
+        public virtual void RestoreFromSaveModel(VehicleSaveModel saveModel)
+        {
+            SetData(_globalWorldController.GlobalMapPlaceManager.GetMapPlaceBySceneName(saveModel.SceneName),
+                saveModel.Position, saveModel.Rotation);
+        }
+
+        public virtual VehicleSaveModel GetSaveModel()
+        {
+            return new VehicleSaveModel
+            {
+                Name = VehicleTemplate.Name,
+                SceneName = CurrentPlaceOnGlobalMap.PlaceData.SceneName,
+                Position = LocalPosition,
+                Rotation = LocalRotation
+            };
         }
     }
 }

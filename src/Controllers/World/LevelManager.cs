@@ -28,6 +28,8 @@ namespace Controllers.World
 
         public PlayerBagSpawnController PlayerBagSpawnController { get; private set; }
 
+        public SceneVehiclesSpawnController SceneVehiclesSpawnController { get; private set; }
+
         public TerrainResourcesManager TerrainResourcesManager { get; private set; }
 
         public PlayerConstructionsManager PlayerConstructionsManager { get; private set; }
@@ -120,6 +122,12 @@ namespace Controllers.World
             {
                 _locationsManager.SetNewGameSettings();
             }
+
+            SceneVehiclesSpawnController = AssetResourcesManager.CreateEmptyGameObject("SceneVehiclesSpawnController", transform).AddComponent<SceneVehiclesSpawnController>();
+            SceneVehiclesSpawnController.Initialize();
+            SceneVehiclesSpawnController.SpawnVehiclesOnSceneLoading();
+
+            CreateMapBounds();
         }
 
         public Vector3 GetDefaultSpawnPositionOnCurrentScene()
@@ -175,6 +183,7 @@ namespace Controllers.World
                 building.ManualDestroy();
             }
 
+            SceneVehiclesSpawnController.ManualDestroy();
             ItemCreationManager.ManualDestroy();
             PlayerConstructionsManager.ManualDestroy();
             Player.ManualDestroy();
@@ -220,6 +229,33 @@ namespace Controllers.World
                     building.Initialize(null);
                 }
             }
+        }
+
+        /// <summary>
+        /// The map's edge: a trigger wall along each side of the scene's map bounds, which opens the
+        /// map when the player walks into it. The bounds' position is the scene's centre, as the
+        /// space cells take it.
+        /// </summary>
+        private void CreateMapBounds()
+        {
+            var bounds = (Rect)SelectedScene.GetLevelContent(LevelContentType.MapBounds);
+            float halfWidth = bounds.width / 2f;
+            float halfHeight = bounds.height / 2f;
+            var root = AssetResourcesManager.CreateEmptyGameObject("MapBounds", transform);
+            CreateMapBoundsWall(root, new Vector3(bounds.x - halfWidth, 0f, bounds.y), new Vector3(1f, 100f, bounds.height));
+            CreateMapBoundsWall(root, new Vector3(bounds.x + halfWidth, 0f, bounds.y), new Vector3(1f, 100f, bounds.height));
+            CreateMapBoundsWall(root, new Vector3(bounds.x, 0f, bounds.y - halfHeight), new Vector3(bounds.width, 100f, 1f));
+            CreateMapBoundsWall(root, new Vector3(bounds.x, 0f, bounds.y + halfHeight), new Vector3(bounds.width, 100f, 1f));
+        }
+
+        private static void CreateMapBoundsWall(GameObject root, Vector3 position, Vector3 size)
+        {
+            var wall = AssetResourcesManager.CreateEmptyGameObject("MapBoundsTrigger", root.transform);
+            wall.transform.position = position;
+            var collider = wall.AddComponent<BoxCollider>();
+            collider.isTrigger = true;
+            collider.size = size;
+            wall.AddComponent<MapBoundsTrigger>();
         }
     }
 }

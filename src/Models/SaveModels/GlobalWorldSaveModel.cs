@@ -7,7 +7,7 @@ namespace Models.SaveModels
 {
     /// <summary>
     /// Where the player is in the global world: the scene, and the position and rotation in it;
-    /// and the backpacks the player left in the world.
+    /// the backpacks the player left in the world; and the vehicles.
     /// </summary>
     public class GlobalWorldSaveModel
     {
@@ -15,10 +15,12 @@ namespace Models.SaveModels
         public Vector3 PlayerPosition { get; set; }
         public Vector3 PlayerRotation { get; set; }
         public List<PlayerWorldBagSaveModel> PlayerBags { get; set; }
+        public List<VehicleSaveModel> Vehicles { get; set; }
 
         public GlobalWorldSaveModel()
         {
             PlayerBags = new List<PlayerWorldBagSaveModel>();
+            Vehicles = new List<VehicleSaveModel>();
         }
 
         public GlobalWorldSaveModel(JSONObject json)
@@ -33,6 +35,16 @@ namespace Models.SaveModels
                 foreach (var bag in bags.list)
                 {
                     PlayerBags.Add(new PlayerWorldBagSaveModel(bag));
+                }
+            }
+
+            Vehicles = new List<VehicleSaveModel>();
+            var vehicles = json["Vehicles"];
+            if (vehicles != null)
+            {
+                foreach (var vehicle in vehicles.list)
+                {
+                    Vehicles.Add(new VehicleSaveModel(vehicle));
                 }
             }
         }
@@ -50,6 +62,13 @@ namespace Models.SaveModels
             }
 
             json.AddField("PlayerBags", bags);
+            var vehicles = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var vehicle in Vehicles)
+            {
+                vehicles.list.Add(vehicle.GetSerializedJson());
+            }
+
+            json.AddField("Vehicles", vehicles);
             return json;
         }
     }

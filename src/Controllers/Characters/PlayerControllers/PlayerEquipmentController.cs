@@ -361,11 +361,15 @@ namespace Controllers.Characters.PlayerControllers
             RemovePlacementPreview();
         }
 
+        /// <summary>
+        /// The hands go to the vehicle's controls, and the HUD shows that vehicle's control panel.
+        /// </summary>
         private void TakeVehicleControls(Hands hands)
         {
             _previousItem = _currentItem;
             Equip(ItemHolder.ItemHolderNull);
             _hands = hands;
+            _player.PlayerUiController.GameScreenView.SetScreenMode(hands == Hands.Car ? "HUD_Car" : "HUD_Boat");
         }
 
         private void Equip(ItemHolder itemHolder)

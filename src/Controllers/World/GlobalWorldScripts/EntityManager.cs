@@ -15,17 +15,27 @@ namespace Controllers.World.GlobalWorldScripts
 
         public EntityManager(GlobalWorldController globalWorldController)
         {
-            TransportManager = new TransportManager();
+            TransportManager = new TransportManager(globalWorldController);
             BackpacksManager = new BackpacksManager(globalWorldController);
+        }
+
+        /// <summary>
+        /// A new game starts with the new-game vehicles and no backpacks.
+        /// </summary>
+        public void SetNewGameData()
+        {
+            TransportManager.SetNewGameData();
         }
 
         public void RestoreFromSaveModel(GlobalWorldSaveModel saveModel)
         {
+            TransportManager.RestoreFromSaveModel(saveModel.Vehicles);
             BackpacksManager.RestoreFromSaveModel(saveModel.PlayerBags);
         }
 
         public void AddDataToSaveModel(GlobalWorldSaveModel saveModel)
         {
+            saveModel.Vehicles = TransportManager.GetSaveModels();
             saveModel.PlayerBags = BackpacksManager.GetSaveModels();
         }
 

@@ -48,6 +48,10 @@ namespace Controllers.World.GlobalWorldScripts
             {
                 EntityManager.RestoreFromSaveModel(saveModel.GlobalWorldSaveModel);
             }
+            else
+            {
+                EntityManager.SetNewGameData();
+            }
 
             GlobalMapView = AssetResourcesManager.AddChildFromReference(gameObject, "GlobalMap").GetComponent<GlobalMapView>();
             GlobalMapView.Initialize();
