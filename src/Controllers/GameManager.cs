@@ -1,5 +1,6 @@
 using Controllers.MainManagers;
 using Controllers.UiManagerScripts;
+using Models.Achievements;
 using UnityEngine;
 
 namespace Controllers
@@ -32,6 +33,9 @@ namespace Controllers
             SoundManager.Initialize();
 
             DataManager.PostInitialization();
+
+            // Achievements count what the running level publishes, from the loaded data.
+            AssetResourcesManager.CreateEmptyGameObject("AchievementsController", transform).AddComponent<AchievementsController>().Init(this);
             Debug.Log("Game started");
         }
 

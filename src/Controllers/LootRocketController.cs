@@ -1,5 +1,4 @@
 using System.Collections;
-using UI.Tools;
 using UnityEngine;
 
 namespace Controllers

@@ -10,5 +10,7 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
 
         public Vector3 velocity { get; set; }
+
+        public float mass { get; set; } = 1f;
     }
 }

@@ -132,6 +132,8 @@ namespace Models.Achievements
                 Unlocked = CurrentValue >= AchievementTemplate.FinishValue;
                 // Progress is sent on every increment, including the one that unlocks.
                 _achievementsController.SendAchievementProgress(this);
+                // and kept in PlayerPrefs at once, so it outlives a restart.
+                _achievementsController.SaveLocalAchievements();
                 if (Unlocked)
                 {
                     OnUnlock();

@@ -9,5 +9,12 @@ namespace Models.MovementObjects
     /// </summary>
     public class WayPointController : MonoBehaviour
     {
+        /// <summary>
+        /// The way points under this object, the ones added since included.
+        /// </summary>
+        public WayPoint[] WayPoints
+        {
+            get { return GetComponentsInChildren<WayPoint>(); }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Models;
+using Models.Achievements;
 using Models.Interactive;
 using Models.Items;
 using Models.Transport;
@@ -25,6 +26,11 @@ namespace Controllers.MainManagers.ModelsManager
         public static List<VehicleTemplate> Vehicles { get; private set; }
 
         public static Dictionary<string, PetTemplate> Pets { get; private set; }
+
+        /// <summary>
+        /// The achievement templates by their key.
+        /// </summary>
+        public static Dictionary<string, AchievementTemplate> Achievements { get; private set; }
 
         public static void Initialize()
         {
@@ -54,6 +60,13 @@ namespace Controllers.MainManagers.ModelsManager
             for (int index = 0; index < customPanelViews.keys.Count; index++)
             {
                 CustomPanelViews.Add(customPanelViews.keys[index], new PlayerCustomPanelDataModel(customPanelViews.list[index]));
+            }
+
+            Achievements = new Dictionary<string, AchievementTemplate>();
+            var achievements = new JSONObject(Resources.Load<TextAsset>("Data/achievements").text);
+            for (int index = 0; index < achievements.keys.Count; index++)
+            {
+                Achievements.Add(achievements.keys[index], new AchievementTemplate(achievements.list[index]));
             }
         }
     }

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+namespace Controllers.ScriptedScenesControllers
+{
+    /// <summary>
+    /// Runs a scripted scene's events: it starts the scene's events by their id, and its skip
+    /// widget's button skips the current main event (the scene sets the first one, each main event
+    /// sets itself when it starts).
+    /// </summary>
+    public class ScriptedEventsController : MonoBehaviour
+    {
+        public ScriptedEventSkipWidget SkipWidget;
+
+        public ScriptedSceneEvent CurrentMainEvent;
+
+        private void Awake()
+        {
+            SkipWidget.Initialize(this);
+        }
+
+        /// <summary>
+        /// Starts the active event of the scene with the given id; with none a warning is logged.
+        /// </summary>
+        public void StartEventById(string eventId)
+        {
+            foreach (var sceneEvent in FindObjectsOfType<ScriptedSceneEvent>())
+            {
+                if (sceneEvent.EventId == eventId)
+                {
+                    sceneEvent.Initialize(this);
+                    sceneEvent.StartEvent();
+                    return;
+                }
+            }
+
+            Debug.LogWarning("No scripted scene event with id " + eventId);
+        }
+
+        public void SkipCurrentMainEvent()
+        {
+            if (CurrentMainEvent != null)
+            {
+                CurrentMainEvent.SkipEvent();
+            }
+        }
+    }
+}
