@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Models.MultiplayerWorld
 {
     /// <summary>
-    /// Puts items into the world as world items, from the item's prefab or its default spawn
+    /// Puts items into the world as world items, from the item's default spawn prefab or else its
     /// prefab.
     /// </summary>
     public class WorldItemObjectCreator : MonoBehaviour
@@ -21,7 +21,9 @@ namespace Models.MultiplayerWorld
 
         public WorldItem DropOnGround(ItemBase item, int amount, Vector3 position)
         {
-            string prefabName = item.PrefabsProperties.Initialized && !string.IsNullOrEmpty(item.PrefabsProperties.Prefab)
+            // The default spawn prefab is the item lying loose; the item's own prefab may be the
+            // object it builds, such as a construction piece.
+            string prefabName = string.IsNullOrEmpty(item.BaseProperties.DefaultSpawnPrefab)
                 ? item.PrefabsProperties.Prefab
                 : item.BaseProperties.DefaultSpawnPrefab;
             var worldItem = AssetResourcesManager.InstantiateFromReference(prefabName, _itemsRoot).GetComponent<WorldItem>();
