@@ -10,6 +10,14 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
 
+        public Material()
+        {
+        }
+
+        public Material(Shader shader)
+        {
+        }
+
         public void SetFloat(string name, float value)
         {
             _floats[name] = value;

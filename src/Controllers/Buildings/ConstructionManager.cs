@@ -79,6 +79,25 @@ namespace Controllers.Buildings
         }
 
         /// <summary>
+        /// Ticks the components of the pieces and of the furniture and devices on them.
+        /// </summary>
+        public void ManualUpdate(float deltaTime)
+        {
+            for (int i = 0, count = _constructionObjects.Count; i < count; i++)
+            {
+                var constructionObject = _constructionObjects[i];
+                constructionObject.ManualUpdate(deltaTime);
+                foreach (var placer in constructionObject.CustomPartsPlacers)
+                {
+                    if (placer.PlacedObject != null)
+                    {
+                        placer.PlacedObject.ManualUpdate(deltaTime);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// The level is going: the pieces' components are told, and the pieces go with their root.
         /// </summary>
         public void ManualDestroy()

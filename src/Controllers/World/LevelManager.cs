@@ -85,6 +85,9 @@ namespace Controllers.World
             TerrainResourcesManager.Initialize(selectedScene);
             TerrainResourcesManager.SetModel(sceneSaveModel);
 
+            // The lifts among the constructions take their way points from here when restored.
+            WayPointController = AssetResourcesManager.CreateEmptyGameObject("WayPointController", transform).AddComponent<WayPointController>();
+
             PlayerConstructionsManager = AssetResourcesManager.CreateEmptyGameObject("PlayerConstructionsManager", transform).AddComponent<PlayerConstructionsManager>();
             PlayerConstructionsManager.Initialize(this);
             if (sceneSaveModel != null)
@@ -92,7 +95,7 @@ namespace Controllers.World
                 PlayerConstructionsManager.RestoreFromModel(sceneSaveModel);
             }
 
-            WayPointController = AssetResourcesManager.CreateEmptyGameObject("WayPointController", transform).AddComponent<WayPointController>();
+            AssetResourcesManager.CreateEmptyGameObject("ActivatedObjectsManager", transform).AddComponent<ActivatedObjectsManager>().Init(GameManager.Instance);
 
             _levelGameLogicManager = AssetResourcesManager.CreateEmptyGameObject("LevelGameLogicManager", transform).AddComponent<LevelGameLogicManager>();
             _levelGameLogicManager.Initialize(GameManager.Instance);
@@ -194,6 +197,7 @@ namespace Controllers.World
         {
             WorldEnvironmentController.ManualUpdate(deltaTime);
             TerrainResourcesManager.ManualUpdate(deltaTime);
+            PlayerConstructionsManager.ManualUpdate(deltaTime);
             foreach (var building in _prePlacedBuildings)
             {
                 building.ManualUpdate(deltaTime);

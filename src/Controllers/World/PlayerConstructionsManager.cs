@@ -84,6 +84,11 @@ namespace Controllers.World
             }
         }
 
+        public void ManualUpdate(float deltaTime)
+        {
+            ConstructionManager.ManualUpdate(deltaTime);
+        }
+
         public void ManualDestroy()
         {
             if (GroundPlacedItemsManager != null)

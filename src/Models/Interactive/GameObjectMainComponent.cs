@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Controllers.InventoryData;
 using Models.Interactive.Electricity;
+using Models.Interactive.Interfaces;
 using Models.SaveModels.NewSaveSystem;
 using UnityEngine;
 
@@ -28,7 +30,8 @@ namespace Models.Interactive
 
         /// <summary>
         /// A saved state: the owner takes its own part first, then each component finds its model
-        /// in the same save model.
+        /// in the same save model. A component holding inventories gets them back before its model,
+        /// which may already use them.
         /// </summary>
         public void SetModel(BaseComponentsSaveModel saveModel)
         {
@@ -36,6 +39,12 @@ namespace Models.Interactive
             SetBaseSaveModel(saveModel);
             foreach (var component in _independentComponents)
             {
+                var inventoryThing = component as IInventoryThing;
+                if (inventoryThing != null && saveModel.Inventories.Count > 0)
+                {
+                    inventoryThing.SetInventoryList(saveModel.Inventories.ConvertAll(inventory => new Inventory(inventory)));
+                }
+
                 component.SetModel(saveModel);
             }
         }
@@ -52,6 +61,16 @@ namespace Models.Interactive
                 if (componentModel != null)
                 {
                     saveModel.Components.Add(componentModel);
+                }
+
+                // An object has one component with inventories at most.
+                var inventoryThing = component as IInventoryThing;
+                if (inventoryThing != null)
+                {
+                    foreach (var inventory in inventoryThing.GetInventoryList())
+                    {
+                        saveModel.Inventories.Add(inventory.GetInventoryBaseSaveModel());
+                    }
                 }
             }
 

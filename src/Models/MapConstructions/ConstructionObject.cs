@@ -72,11 +72,6 @@ namespace Models.MapConstructions
         /// </summary>
         public new void ManualDestroy()
         {
-            if (OnConstructionDestroy != null)
-            {
-                OnConstructionDestroy();
-            }
-
             base.ManualDestroy();
             foreach (var placer in CustomPartsPlacers)
             {
@@ -97,6 +92,13 @@ namespace Models.MapConstructions
             if (ParentPlacer != null)
             {
                 ParentPlacer.SetPlacedObject(null);
+            }
+
+            // Listeners hear of it once the piece is off its placer, so a chain of pieces they
+            // walk again (a lift's shaft) no longer has it.
+            if (OnConstructionDestroy != null)
+            {
+                OnConstructionDestroy();
             }
 
             Destroy(gameObject);

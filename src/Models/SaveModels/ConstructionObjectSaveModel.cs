@@ -6,8 +6,8 @@ using UnityEngine;
 namespace Models.SaveModels
 {
     /// <summary>
-    /// The saved state of a construction piece with the pieces standing on its placers and the
-    /// custom objects on its custom placers; PlacerIndex is the index of the placer it stands on in
+    /// The saved state of a construction piece (its components' models among it) with the pieces
+    /// standing on its placers and the custom objects on its custom placers; PlacerIndex is the index of the placer it stands on in
     /// its parent's list, -1 for a piece on the ground.
     /// </summary>
     public class ConstructionObjectSaveModel : BaseComponentsSaveModel
@@ -29,9 +29,14 @@ namespace Models.SaveModels
             CustomObjects = new List<ConstructionObjectSaveModel>();
         }
 
-        public ConstructionObjectSaveModel(JSONObject json) : this()
+        /// <summary>
+        /// The template name and the components' models are read by the base.
+        /// </summary>
+        public ConstructionObjectSaveModel(JSONObject json) : base(json)
         {
-            TemplateName = json.GetStringField("TemplateName");
+            PlacerIndex = -1;
+            Children = new List<ConstructionObjectSaveModel>();
+            CustomObjects = new List<ConstructionObjectSaveModel>();
             Position = json.GetVector3Field("Position");
             Rotation = json.GetVector3Field("Rotation");
             PlacerIndex = json.GetIntField("PlacerIndex");
@@ -39,10 +44,9 @@ namespace Models.SaveModels
             ReadList(json["CustomObjects"], CustomObjects);
         }
 
-        public JSONObject GetSerializedJson()
+        public new JSONObject GetSerializedJson()
         {
-            var json = new JSONObject();
-            json.AddField("TemplateName", TemplateName);
+            var json = base.GetSerializedJson();
             json.AddField("Position", Position);
             json.AddField("Rotation", Rotation);
             json.AddField("PlacerIndex", PlacerIndex);

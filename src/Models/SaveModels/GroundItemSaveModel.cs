@@ -5,7 +5,8 @@ using UnityEngine;
 namespace Models.SaveModels
 {
     /// <summary>
-    /// The saved state of an item placed on the ground: its template's name, position and rotation.
+    /// The saved state of an item placed on the ground: its template's name, position and rotation,
+    /// and its components' models.
     /// </summary>
     public class GroundItemSaveModel : BaseComponentsSaveModel
     {
@@ -17,17 +18,18 @@ namespace Models.SaveModels
         {
         }
 
-        public GroundItemSaveModel(JSONObject json)
+        /// <summary>
+        /// The template name and the components' models are read by the base.
+        /// </summary>
+        public GroundItemSaveModel(JSONObject json) : base(json)
         {
-            TemplateName = json.GetStringField("TemplateName");
             Position = json.GetVector3Field("Position");
             Rotation = json.GetVector3Field("Rotation");
         }
 
-        public JSONObject GetSerializedJson()
+        public new JSONObject GetSerializedJson()
         {
-            var json = new JSONObject();
-            json.AddField("TemplateName", TemplateName);
+            var json = base.GetSerializedJson();
             json.AddField("Position", Position);
             json.AddField("Rotation", Rotation);
             return json;

@@ -222,13 +222,12 @@ namespace Controllers.Mechanics.HouseElevator
             while (currentFloor.GetObjectInPlacerType("elevator_shaft") != null)
             {
                 _maxFoorId++;
-                // Takes the floor component from the piece the chain is standing on, not from the
-                // shaft piece just found.
+                // The floor component is taken from the shaft piece just found.
+                currentFloor = currentFloor.GetObjectInPlacerType("elevator_shaft");
                 var foundationFloor = GetFloor(currentFloor);
                 foundationFloor.ElevatorController = this;
                 foundationFloor.FloorId = _maxFoorId;
                 Floors.Add(foundationFloor.FloorId, foundationFloor);
-                currentFloor = currentFloor.GetObjectInPlacerType("elevator_shaft");
             }
 
             List<WayPoint> newWayPoints = new List<WayPoint>();

@@ -15,9 +15,15 @@ namespace Models.SaveModels.NewSaveSystem
 
         public List<ComponentOfSaveModel> Components { get; private set; }
 
+        /// <summary>
+        /// The inventories of the object's component that holds some (IInventoryThing).
+        /// </summary>
+        public List<InventoryBaseSaveModel> Inventories { get; private set; }
+
         public BaseComponentsSaveModel()
         {
             Components = new List<ComponentOfSaveModel>();
+            Inventories = new List<InventoryBaseSaveModel>();
         }
 
         /// <summary>
@@ -38,6 +44,15 @@ namespace Models.SaveModels.NewSaveSystem
                     }
                 }
             }
+
+            var inventories = json.GetField("Inventories");
+            if (inventories != null)
+            {
+                foreach (var inventory in inventories.list)
+                {
+                    Inventories.Add(new InventoryBaseSaveModel(inventory));
+                }
+            }
         }
 
         /// <summary>
@@ -56,9 +71,16 @@ namespace Models.SaveModels.NewSaveSystem
                 components.list.Add(component.GetSerializedJson());
             }
 
+            var inventories = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var inventory in Inventories)
+            {
+                inventories.list.Add(inventory.GetSerializedJson());
+            }
+
             var json = new JSONObject();
             json.AddField("TemplateName", TemplateName);
             json.AddField("Components", components);
+            json.AddField("Inventories", inventories);
             return json;
         }
 
@@ -78,6 +100,20 @@ namespace Models.SaveModels.NewSaveSystem
                     return new RebelBaseSaveModelComponent(json);
                 case SafehouseTerminalSaveModelComponent.StringName:
                     return new SafehouseTerminalSaveModelComponent(json);
+                case FuelTankSaveModelComponent.StringName:
+                    return new FuelTankSaveModelComponent(json);
+                case PowerControlUnitSaveModelComponent.StringName:
+                    return new PowerControlUnitSaveModelComponent(json);
+                case ElectricHomeLampInteractiveSaveModelComponent.StringName:
+                    return new ElectricHomeLampInteractiveSaveModelComponent();
+                case RgbLampSaveModelComponent.StringName:
+                    return new RgbLampSaveModelComponent(json);
+                case ElectricSwitchInteractiveSaveModelComponent.StringName:
+                    return new ElectricSwitchInteractiveSaveModelComponent();
+                case ConversionSaveModelComponent.StringName:
+                    return new ConversionSaveModelComponent(json);
+                case TurretSaveModelComponent.StringName:
+                    return new TurretSaveModelComponent(json);
                 default:
                     return null;
             }
