@@ -151,8 +151,9 @@ namespace Game.Tests
 
             var sea = new GameObject("Sea");
             sea.AddComponent<BoxCollider>().isTrigger = true;
-            sea.GetComponent<BoxCollider>().size = new Vector3(20f, 2f, 20f);
-            sea.transform.position = new Vector3(40f, 0f, 40f);
+            // Its top stands above any item lying on the ground there, so the downward checks meet the water first.
+            sea.GetComponent<BoxCollider>().size = new Vector3(20f, 4f, 20f);
+            sea.transform.position = new Vector3(40f, 1f, 40f);
             sea.AddComponent<WaterVolumeController>();
             TestGame.Run(16f);
             Assert.Equal(new[] { "sea_shore_sounds" }, PlayingLoops(game));
@@ -216,6 +217,30 @@ namespace Game.Tests
             Assert.Equal(saved, ((StaticLootPointSaveModel)restored.GetComponentByType(StaticLootPointSaveModel.StringName))
                 .InventorySaveModel.GetSerializedJson().ToString());
             Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void EnemyEventsBringAFoxNearThePlayerByDayAndKeepAtMostThree()
+        {
+            var player = Player(TestGame.Start());
+            player.GlobalPlayer.PlayerSkillsController.RestoreFromSaveModel(new Models.SaveModels.Player.PlayerSkillsSaveModel { PlayerLevel = 6 });
+            foreach (var weapon in new[] { "ak47", "m16", "p90", "mp5", "desert_eagle", "svd", "barrett", "rg6", "rocket_launcher" })
+            {
+                player.GlobalPlayer.InventoryController.PlayerInventory.AddItem(weapon, 1);
+            }
+
+            // The enemy manager finds ground below a point at the player's height, so the player stands above
+            // the flat ground, in the middle of a cell so that the cells awake reach 150 units ahead.
+            player.LockMovement(true);
+            player.CachedTransform.position = new Vector3(-350f, 5f, -350f);
+            UnityEngine.Random.InitState(3);
+
+            RunLong(600f);
+
+            var enemies = UnityEngine.Object.FindObjectsOfType<BasicLifeForm>()
+                .Where(enemy => Vector3.Distance(enemy.transform.position, player.CachedTransform.position) < 160f).ToList();
+            Assert.InRange(enemies.Count, 1, 3);
+            Assert.All(enemies, enemy => Assert.Equal("Fox", enemy.BasicLifeFormTemplate.LifeFormName));
         }
 
         [Fact]

@@ -30,9 +30,13 @@ namespace Models.Items
             Initialized = true;
             Ammo = json.GetStringField("ammo");
             ShotSound = json.GetStringField("shot_sound");
-            foreach (var level in json["upgrades"].list)
+            var upgrades = json["upgrades"];
+            if (upgrades != null)
             {
-                Upgrades.Add(new UpgradeLevelData(Upgrades.Count, level));
+                foreach (var level in upgrades.list)
+                {
+                    Upgrades.Add(new UpgradeLevelData(Upgrades.Count, level));
+                }
             }
         }
     }
