@@ -244,6 +244,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LootPointShowsItsRolledLootAndRollsAgainOnlyAfterItsCooldown()
+        {
+            var game = TestGame.Start(scene: () =>
+            {
+                var crate = new GameObject("Crate").AddComponent<EnvironmentObject>();
+                crate.WorldId = "crate";
+                crate.EnviromentItemTemplateName = "coast_loot_box";
+                crate.gameObject.AddComponent<LootPoint>();
+            });
+            var lootPoint = UnityEngine.Object.FindObjectOfType<LootPoint>();
+            Func<string[]> shownLoot = () => UnityEngine.Object.FindObjectOfType<UI.GameUi.GameInventory.InventoryBoxPanel>()
+                .GetComponentsInChildren<UI.GameUi.GameInventory.ItemHolderSlotViewController>()
+                .Where(slot => slot.ItemHolder != null && slot.ItemHolder.Amount > 0).Select(slot => slot.ItemHolder.Item.Names[0]).ToArray();
+
+            lootPoint.Use(Player(game));
+            Assert.Contains("wood", shownLoot());
+
+            var model = (LootPointSaveModel)UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel().GetComponentByType(LootPointSaveModel.StringName);
+            Assert.True(model.Looted);
+            model.LastOpentTime = DateTime.Now.AddMinutes(-lootPoint.Cooldown - 1);
+            var saveModel = UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel();
+            saveModel.Components.RemoveAll(component => component.TypeName == LootPointSaveModel.StringName);
+            saveModel.Components.Add(model);
+            UnityEngine.Object.FindObjectOfType<EnvironmentObject>().SetModel(saveModel);
+            lootPoint.Use(Player(game));
+            Assert.Contains("wood", shownLoot());
+        }
+
+        [Fact]
         public void LocationWakesWithItsCellsAndItsModifierHolds()
         {
             var game = TestGame.Start(scene: PlaceRebelBase);
