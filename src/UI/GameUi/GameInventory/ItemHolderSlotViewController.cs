@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Controllers.InventoryData;
 using Controllers.World.Base;
 using UI.UiBaseControllers;
@@ -48,6 +49,25 @@ namespace UI.GameUi.GameInventory
             _itemHolderSlot = null;
             _inventory = inventory;
             _slotIndex = slotIndex;
+        }
+
+        /// <summary>
+        /// Hides the template and makes a copy of it beside it for each slot of the inventory.
+        /// </summary>
+        public static List<ItemHolderSlotViewController> CreateInventorySlotViews(ItemHolderSlotViewController template, Inventory inventory)
+        {
+            var slotViews = new List<ItemHolderSlotViewController>();
+            template.gameObject.SetActive(false);
+            for (int index = 0; index < inventory.Slots.Count; index++)
+            {
+                var slotView = Instantiate(template, template.transform.parent);
+                slotView.gameObject.SetActive(true);
+                slotView.Initialize();
+                slotView.SetInventorySlot(inventory, index);
+                slotViews.Add(slotView);
+            }
+
+            return slotViews;
         }
 
         public void UpdateView()

@@ -19,7 +19,7 @@ namespace UI.GameUi.GameInventory
         [SerializeField]
         private ItemHolderSlotViewController _slotTemplate;
 
-        private readonly List<ItemHolderSlotViewController> _slotViews = new List<ItemHolderSlotViewController>();
+        private List<ItemHolderSlotViewController> _slotViews;
         private PlayerInventory _inventory;
         private UiBasePanelView _customPanel;
 
@@ -28,15 +28,7 @@ namespace UI.GameUi.GameInventory
             Player = GameManager.DataManager.MainGameLogic.LevelManager.Player;
             _inventory = Player.GlobalPlayer.InventoryController.PlayerInventory;
 
-            _slotTemplate.gameObject.SetActive(false);
-            for (int index = 0; index < _inventory.Slots.Count; index++)
-            {
-                var slotView = Instantiate(_slotTemplate, _slotTemplate.transform.parent);
-                slotView.gameObject.SetActive(true);
-                slotView.Initialize();
-                slotView.SetInventorySlot(_inventory, index);
-                _slotViews.Add(slotView);
-            }
+            _slotViews = ItemHolderSlotViewController.CreateInventorySlotViews(_slotTemplate, _inventory);
 
             _inventory.OnChange += Refresh;
             UIEventListener.Get(_closeButton).onClick += CloseButtonPressed;
