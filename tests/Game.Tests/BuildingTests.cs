@@ -1,7 +1,4 @@
-using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Controllers;
 using Controllers.Characters.PlayerControllers;
 using Controllers.MainManagers;
@@ -68,18 +65,6 @@ namespace Game.Tests
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
         }
 
-        private static void SaveAndWait(GameManager game)
-        {
-            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
-            var watch = Stopwatch.StartNew();
-            while (game.DataManager.NetworkPart.NetworkApi.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Thread.Sleep(10);
-            }
-
-            EngineLoop.Step(1f / 30f);
-        }
-
         [Fact]
         public void PiecesGoOnTheGroundAndOnPlacersThatTakeTheirType()
         {
@@ -137,7 +122,7 @@ namespace Game.Tests
             var box = ItemBasePool.GetItem("wooden_box");
             groundItems.PlaceGroundPlacedObjectFromTemplate(box, new Vector3(2f, 0f, 3f), new Vector3(0f, 30f, 0f));
             groundItems.PlaceGroundPlacedObjectFromTemplate(box, new Vector3(2f, -1f, 5f), Vector3.zero);
-            SaveAndWait(game);
+            TestGame.Save(game);
 
             var counter = new RestoreCounter();
             EventBus.Instance.Subscribe(Topic.ConstructionRestoreFinished, counter);

@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Controllers;
 using Controllers.Characters.PlayerControllers;
 using Controllers.World;
@@ -79,15 +77,7 @@ namespace Game.Tests
             Assert.True(Notice("ui-not_enough_place"));
             Assert.Equal(15, inventory.GetAmountResourceByName("ticket"));
 
-            var network = game.DataManager.NetworkPart.NetworkApi;
-            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
-            var watch = Stopwatch.StartNew();
-            while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Thread.Sleep(10);
-            }
-
-            EngineLoop.Step(1f / 30f);
+            TestGame.Save(game);
             game = TestGame.Start(keepData: true);
             UseInFront(Player(game), Object.FindObjectOfType<MarketController>());
             Assert.Equal("11", Text(Object.FindObjectOfType<MarketPanel>(), "BuyList/water_bottle/Price"));

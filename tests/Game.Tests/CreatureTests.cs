@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Controllers;
 using Controllers.Characters.LifeForm;
 using Controllers.Characters.LifeForm.Pet;
@@ -221,7 +219,7 @@ namespace Game.Tests
             Hit(foxes[0], player, 10f);
             Hit(foxes[1], player, 1f);
             float health = foxes[1].GetCurrentHp();
-            SaveAndWait(game);
+            TestGame.Save(game);
 
             player = Player(TestGame.Start(keepData: true));
             player.CachedTransform.position = FoxZoneCentre;
@@ -269,19 +267,6 @@ namespace Game.Tests
 
             dog.Use(player);
             Assert.NotNull(Object.FindObjectOfType<UI.GameUi.GameInventory.PetPanel>());
-        }
-
-        private static void SaveAndWait(GameManager game)
-        {
-            var network = game.DataManager.NetworkPart.NetworkApi;
-            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
-            var watch = Stopwatch.StartNew();
-            while (network.HasUpdate == false && watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Thread.Sleep(10);
-            }
-
-            EngineLoop.Step(1f / 30f);
         }
     }
 }

@@ -47,13 +47,7 @@ namespace Game.Tests
 
             car.CachedTransform.position = new Vector3(20f, 0f, 8f);
             TestGame.Run(0.1f);
-            game.DataManager.MainGameLogic.SaveLoadManager.SaveGame();
-            while (game.DataManager.NetworkPart.NetworkApi.HasUpdate == false)
-            {
-                System.Threading.Thread.Sleep(10);
-            }
-
-            EngineLoop.Step(1f / 30f);
+            TestGame.Save(game);
             game = TestGame.Start(keepData: true);
             TestGame.Run(0.2f);
             car = Object.FindObjectOfType<SceneCarViewController>();
