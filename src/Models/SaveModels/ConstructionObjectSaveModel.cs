@@ -34,14 +34,11 @@ namespace Models.SaveModels
         /// </summary>
         public ConstructionObjectSaveModel(JSONObject json) : base(json)
         {
-            PlacerIndex = -1;
-            Children = new List<ConstructionObjectSaveModel>();
-            CustomObjects = new List<ConstructionObjectSaveModel>();
             Position = json.GetVector3Field("Position");
             Rotation = json.GetVector3Field("Rotation");
             PlacerIndex = json.GetIntField("PlacerIndex");
-            ReadList(json["Children"], Children);
-            ReadList(json["CustomObjects"], CustomObjects);
+            Children = json.GetListField("Children", model => new ConstructionObjectSaveModel(model)) ?? new List<ConstructionObjectSaveModel>();
+            CustomObjects = json.GetListField("CustomObjects", model => new ConstructionObjectSaveModel(model)) ?? new List<ConstructionObjectSaveModel>();
         }
 
         public new JSONObject GetSerializedJson()
@@ -50,30 +47,8 @@ namespace Models.SaveModels
             json.AddField("Position", Position);
             json.AddField("Rotation", Rotation);
             json.AddField("PlacerIndex", PlacerIndex);
-            json.AddField("Children", WriteList(Children));
-            json.AddField("CustomObjects", WriteList(CustomObjects));
-            return json;
-        }
-
-        private static void ReadList(JSONObject json, List<ConstructionObjectSaveModel> models)
-        {
-            if (json != null)
-            {
-                foreach (var model in json.list)
-                {
-                    models.Add(new ConstructionObjectSaveModel(model));
-                }
-            }
-        }
-
-        private static JSONObject WriteList(List<ConstructionObjectSaveModel> models)
-        {
-            var json = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var model in models)
-            {
-                json.list.Add(model.GetSerializedJson());
-            }
-
+            json.AddListField("Children", Children, model => model.GetSerializedJson());
+            json.AddListField("CustomObjects", CustomObjects, model => model.GetSerializedJson());
             return json;
         }
     }

@@ -28,25 +28,8 @@ namespace Models.SaveModels
             PlayerScene = json.GetStringField("PlayerScene");
             PlayerPosition = json.GetVector3Field("PlayerPosition");
             PlayerRotation = json.GetVector3Field("PlayerRotation");
-            PlayerBags = new List<PlayerWorldBagSaveModel>();
-            var bags = json["PlayerBags"];
-            if (bags != null)
-            {
-                foreach (var bag in bags.list)
-                {
-                    PlayerBags.Add(new PlayerWorldBagSaveModel(bag));
-                }
-            }
-
-            Vehicles = new List<VehicleSaveModel>();
-            var vehicles = json["Vehicles"];
-            if (vehicles != null)
-            {
-                foreach (var vehicle in vehicles.list)
-                {
-                    Vehicles.Add(new VehicleSaveModel(vehicle));
-                }
-            }
+            PlayerBags = json.GetListField("PlayerBags", bag => new PlayerWorldBagSaveModel(bag)) ?? new List<PlayerWorldBagSaveModel>();
+            Vehicles = json.GetListField("Vehicles", vehicle => new VehicleSaveModel(vehicle)) ?? new List<VehicleSaveModel>();
         }
 
         public JSONObject GetSerializedJson()
@@ -55,20 +38,8 @@ namespace Models.SaveModels
             json.AddField("PlayerScene", PlayerScene);
             json.AddField("PlayerPosition", PlayerPosition);
             json.AddField("PlayerRotation", PlayerRotation);
-            var bags = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var bag in PlayerBags)
-            {
-                bags.list.Add(bag.GetSerializedJson());
-            }
-
-            json.AddField("PlayerBags", bags);
-            var vehicles = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var vehicle in Vehicles)
-            {
-                vehicles.list.Add(vehicle.GetSerializedJson());
-            }
-
-            json.AddField("Vehicles", vehicles);
+            json.AddListField("PlayerBags", PlayerBags, bag => bag.GetSerializedJson());
+            json.AddListField("Vehicles", Vehicles, vehicle => vehicle.GetSerializedJson());
             return json;
         }
     }

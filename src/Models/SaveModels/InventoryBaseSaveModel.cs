@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tools.WorkWithFiles;
 
 namespace Models.SaveModels
 {
@@ -16,23 +17,13 @@ namespace Models.SaveModels
 
         public InventoryBaseSaveModel(JSONObject json)
         {
-            Slots = new List<ItemHolderSaveModel>();
-            foreach (var slot in json["Slots"].list)
-            {
-                Slots.Add(slot.IsNull ? null : new ItemHolderSaveModel(slot));
-            }
+            Slots = json.GetListField("Slots", slot => slot.IsNull ? null : new ItemHolderSaveModel(slot));
         }
 
         public JSONObject GetSerializedJson()
         {
-            var slots = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var slot in Slots)
-            {
-                slots.list.Add(slot == null ? new JSONObject(JSONObject.Type.NULL) : slot.GetSerializedJson());
-            }
-
             var json = new JSONObject();
-            json.AddField("Slots", slots);
+            json.AddListField("Slots", Slots, slot => slot == null ? new JSONObject(JSONObject.Type.NULL) : slot.GetSerializedJson());
             return json;
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tools.WorkWithFiles;
 
 namespace Models.SaveModels
 {
@@ -16,23 +17,13 @@ namespace Models.SaveModels
 
         public ListItemBaseSaveModel(JSONObject json)
         {
-            Items = new List<ItemBaseSaveModel>();
-            foreach (var name in json["Items"].list)
-            {
-                Items.Add(new ItemBaseSaveModel(name.str));
-            }
+            Items = json.GetListField("Items", name => new ItemBaseSaveModel(name.str));
         }
 
         public JSONObject GetSerializedJson()
         {
-            var names = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var item in Items)
-            {
-                names.list.Add(new JSONObject(JSONObject.Type.STRING) { str = item.ItemName });
-            }
-
             var json = new JSONObject();
-            json.AddField("Items", names);
+            json.AddListField("Items", Items, item => new JSONObject(JSONObject.Type.STRING) { str = item.ItemName });
             return json;
         }
     }

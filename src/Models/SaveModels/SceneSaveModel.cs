@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Models.SaveModels.NewSaveSystem;
 using Models.SaveModels.SpawnZone;
@@ -50,33 +49,24 @@ namespace Models.SaveModels
         {
             SceneName = json.GetStringField("SceneName");
 
-            var spawnZones = json.GetField("SpawnZonesSaveModels");
-            if (spawnZones != null)
-            {
-                SpawnZonesSaveModels = new List<SpawnZoneSaveModel>();
-                foreach (var spawnZone in spawnZones.list)
-                {
-                    SpawnZonesSaveModels.Add(new SpawnZoneSaveModel(spawnZone));
-                }
-            }
-
+            SpawnZonesSaveModels = json.GetListField("SpawnZonesSaveModels", item => new SpawnZoneSaveModel(item));
             var underfoot = json.GetField("UnderfootResourcesSpawnSaveModel");
             if (underfoot != null)
             {
                 UnderfootResourcesSpawnSaveModel = new UnderfootResourcesSpawnSaveModel(underfoot);
             }
 
-            BaseBuildingItems = ReadList(json["BaseBuildingItems"], item => new GroundItemSaveModel(item));
-            ConstructionObjects = ReadList(json["ConstructionObjects"], item => new ConstructionObjectSaveModel(item));
-            GroundItems = ReadList(json["GroundItems"], item => new GroundItemSaveModel(item));
-            PrePlacedBuildingsSaveModels = ReadList(json["PrePlacedBuildingsSaveModels"], item => new BaseComponentsSaveModel(item));
+            BaseBuildingItems = json.GetListField("BaseBuildingItems", item => new GroundItemSaveModel(item));
+            ConstructionObjects = json.GetListField("ConstructionObjects", item => new ConstructionObjectSaveModel(item));
+            GroundItems = json.GetListField("GroundItems", item => new GroundItemSaveModel(item));
+            PrePlacedBuildingsSaveModels = json.GetListField("PrePlacedBuildingsSaveModels", item => new BaseComponentsSaveModel(item));
             var director = json.GetField("EnvironmentDirectorSaveModel");
             if (director != null)
             {
                 EnvironmentDirectorSaveModel = new EnvironmentDirectorSaveModel(director);
             }
 
-            LocationsSaveModels = ReadList(json["LocationsSaveModels"], item => new BaseComponentsSaveModel(item));
+            LocationsSaveModels = json.GetListField("LocationsSaveModels", item => new BaseComponentsSaveModel(item));
         }
 
         public JSONObject GetSerializedJson()
@@ -84,48 +74,23 @@ namespace Models.SaveModels
             var json = new JSONObject();
             json.AddField("SceneName", SceneName);
 
-            if (SpawnZonesSaveModels != null)
-            {
-                var spawnZones = new JSONObject(JSONObject.Type.ARRAY);
-                foreach (var spawnZone in SpawnZonesSaveModels)
-                {
-                    spawnZones.list.Add(spawnZone.GetSerializedJson());
-                }
-
-                json.AddField("SpawnZonesSaveModels", spawnZones);
-            }
-
+            json.AddListField("SpawnZonesSaveModels", SpawnZonesSaveModels, item => item.GetSerializedJson());
             if (UnderfootResourcesSpawnSaveModel != null)
             {
                 json.AddField("UnderfootResourcesSpawnSaveModel", UnderfootResourcesSpawnSaveModel.GetSerializedJson());
             }
 
-            WriteList(json, "BaseBuildingItems", BaseBuildingItems, item => item.GetSerializedJson());
-            WriteList(json, "ConstructionObjects", ConstructionObjects, item => item.GetSerializedJson());
-            WriteList(json, "GroundItems", GroundItems, item => item.GetSerializedJson());
-            WriteList(json, "PrePlacedBuildingsSaveModels", PrePlacedBuildingsSaveModels, item => item.GetSerializedJson());
+            json.AddListField("BaseBuildingItems", BaseBuildingItems, item => item.GetSerializedJson());
+            json.AddListField("ConstructionObjects", ConstructionObjects, item => item.GetSerializedJson());
+            json.AddListField("GroundItems", GroundItems, item => item.GetSerializedJson());
+            json.AddListField("PrePlacedBuildingsSaveModels", PrePlacedBuildingsSaveModels, item => item.GetSerializedJson());
             if (EnvironmentDirectorSaveModel != null)
             {
                 json.AddField("EnvironmentDirectorSaveModel", EnvironmentDirectorSaveModel.GetSerializedJson());
             }
 
-            WriteList(json, "LocationsSaveModels", LocationsSaveModels, item => item.GetSerializedJson());
+            json.AddListField("LocationsSaveModels", LocationsSaveModels, item => item.GetSerializedJson());
             return json;
-        }
-
-        private static List<T> ReadList<T>(JSONObject json, Func<JSONObject, T> read)
-        {
-            return json == null ? null : json.list.ConvertAll(item => read(item));
-        }
-
-        private static void WriteList<T>(JSONObject json, string name, List<T> items, Func<T, JSONObject> write)
-        {
-            if (items != null)
-            {
-                var list = new JSONObject(JSONObject.Type.ARRAY);
-                list.list.AddRange(items.ConvertAll(item => write(item)));
-                json.AddField(name, list);
-            }
         }
     }
 }

@@ -105,5 +105,27 @@ namespace Tools.WorkWithFiles
         {
             json.AddField(name, value.ToString("o", CultureInfo.InvariantCulture));
         }
+
+        /// <summary>
+        /// The named array read item by item; null when the field is missing.
+        /// </summary>
+        public static List<T> GetListField<T>(this JSONObject json, string name, Func<JSONObject, T> read)
+        {
+            var field = json.GetField(name);
+            return field == null ? null : field.list.ConvertAll(item => read(item));
+        }
+
+        /// <summary>
+        /// Writes the items as an array under the name; a null list writes nothing.
+        /// </summary>
+        public static void AddListField<T>(this JSONObject json, string name, List<T> items, Func<T, JSONObject> write)
+        {
+            if (items != null)
+            {
+                var list = new JSONObject(JSONObject.Type.ARRAY);
+                list.list.AddRange(items.ConvertAll(item => write(item)));
+                json.AddField(name, list);
+            }
+        }
     }
 }

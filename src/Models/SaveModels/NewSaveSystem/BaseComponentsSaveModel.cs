@@ -45,14 +45,7 @@ namespace Models.SaveModels.NewSaveSystem
                 }
             }
 
-            var inventories = json.GetField("Inventories");
-            if (inventories != null)
-            {
-                foreach (var inventory in inventories.list)
-                {
-                    Inventories.Add(new InventoryBaseSaveModel(inventory));
-                }
-            }
+            Inventories = json.GetListField("Inventories", inventory => new InventoryBaseSaveModel(inventory)) ?? Inventories;
         }
 
         /// <summary>
@@ -65,22 +58,10 @@ namespace Models.SaveModels.NewSaveSystem
 
         public JSONObject GetSerializedJson()
         {
-            var components = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var component in Components)
-            {
-                components.list.Add(component.GetSerializedJson());
-            }
-
-            var inventories = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var inventory in Inventories)
-            {
-                inventories.list.Add(inventory.GetSerializedJson());
-            }
-
             var json = new JSONObject();
             json.AddField("TemplateName", TemplateName);
-            json.AddField("Components", components);
-            json.AddField("Inventories", inventories);
+            json.AddListField("Components", Components, component => component.GetSerializedJson());
+            json.AddListField("Inventories", Inventories, inventory => inventory.GetSerializedJson());
             return json;
         }
 

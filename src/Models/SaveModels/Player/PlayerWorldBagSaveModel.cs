@@ -25,15 +25,7 @@ namespace Models.SaveModels.Player
             PlaceTime = json.GetDateTimeField("PlaceTime");
             SceneName = json.GetStringField("SceneName");
             Position = json.GetVector3Field("Position");
-            SavedItems = new List<ItemHolderSaveModel>();
-            var items = json["SavedItems"];
-            if (items != null)
-            {
-                foreach (var item in items.list)
-                {
-                    SavedItems.Add(new ItemHolderSaveModel(item));
-                }
-            }
+            SavedItems = json.GetListField("SavedItems", item => new ItemHolderSaveModel(item)) ?? new List<ItemHolderSaveModel>();
         }
 
         public JSONObject GetSerializedJson()
@@ -42,13 +34,7 @@ namespace Models.SaveModels.Player
             json.AddField("PlaceTime", PlaceTime);
             json.AddField("SceneName", SceneName);
             json.AddField("Position", Position);
-            var items = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var item in SavedItems)
-            {
-                items.list.Add(item.GetSerializedJson());
-            }
-
-            json.AddField("SavedItems", items);
+            json.AddListField("SavedItems", SavedItems, item => item.GetSerializedJson());
             return json;
         }
     }

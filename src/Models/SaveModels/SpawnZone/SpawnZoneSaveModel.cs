@@ -31,17 +31,9 @@ namespace Models.SaveModels.SpawnZone
             PlacersType = json.GetStringField("PlacersType");
             ExploredByPlayer = json.GetBoolField("ExploredByPlayer");
 
-            PlacerSaveModels = new List<PlacerBaseSaveModel>();
-            var placers = json.GetField("PlacerSaveModels");
-            if (placers != null)
-            {
-                foreach (var placer in placers.list)
-                {
-                    PlacerSaveModels.Add(PlacersType == LifeFormPlacers
-                        ? (PlacerBaseSaveModel)new LifeFormPlacerSaveModel(placer)
-                        : new ResourcePlacerSaveModel(placer));
-                }
-            }
+            PlacerSaveModels = json.GetListField("PlacerSaveModels", placer => PlacersType == LifeFormPlacers
+                ? (PlacerBaseSaveModel)new LifeFormPlacerSaveModel(placer)
+                : new ResourcePlacerSaveModel(placer)) ?? new List<PlacerBaseSaveModel>();
         }
 
         public JSONObject GetSerializedJson()
@@ -51,14 +43,7 @@ namespace Models.SaveModels.SpawnZone
             json.AddField("SpawnTime", SpawnTime);
             json.AddField("PlacersType", PlacersType);
             json.AddField("ExploredByPlayer", ExploredByPlayer);
-
-            var placers = new JSONObject(JSONObject.Type.ARRAY);
-            foreach (var placer in PlacerSaveModels)
-            {
-                placers.list.Add(placer.GetSerializedJson());
-            }
-
-            json.AddField("PlacerSaveModels", placers);
+            json.AddListField("PlacerSaveModels", PlacerSaveModels, placer => placer.GetSerializedJson());
             return json;
         }
     }
