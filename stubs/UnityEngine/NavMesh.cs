@@ -1,5 +1,5 @@
 // Stand-in of Unity's UnityEngine.AI.NavMesh for running the game here: the navigation mesh is the
-// flat ground (height 0, 2,000 units square around the origin), all of it of the "Walkable" area.
+// terrain's ground (2,000 units square around the origin), all of it of the "Walkable" area.
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus

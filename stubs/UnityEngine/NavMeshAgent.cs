@@ -1,4 +1,4 @@
-// Stand-in of Unity's UnityEngine.AI.NavMeshAgent for running the game here: on the flat ground a
+// Stand-in of Unity's UnityEngine.AI.NavMeshAgent for running the game here: on the ground a
 // path is the straight line, so the agent heads straight toward its destination at its speed
 // (desiredVelocity) and stops within its stopping distance. It simulates no body of its own: its
 // position is its object's, which its owner moves (the game turns updatePosition off and moves the

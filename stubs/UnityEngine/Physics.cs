@@ -36,7 +36,8 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             bool found = false;
-            foreach (var collider in ActiveColliders())
+            // The ground comes last, looked for only as far as the nearest hit so far.
+            foreach (var collider in ActiveColliders().OrderBy(collider => collider is TerrainCollider))
             {
                 if ((layerMask & (1 << collider.gameObject.layer)) == 0
                     || (collider.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore))
@@ -46,10 +47,11 @@ namespace UnityEngine
 
                 float distance;
                 Vector3 normal;
-                if (Intersect(ray, collider.bounds, out distance, out normal) && distance <= maxDistance && (found == false || distance < hitInfo.distance))
+                if (collider.Intersect(ray, found ? Mathf.Min(maxDistance, hitInfo.distance) : maxDistance, out distance, out normal)
+                    && (found == false || distance < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = ray.GetPoint(distance), normal = normal };
+                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = collider.OnSurface(ray.GetPoint(distance)), normal = normal };
                 }
             }
 
@@ -71,26 +73,18 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> ActiveColliders()
         {
-            // The ground is made on first use.
-            _ = Terrain.activeTerrain;
             return Object.FindObjectsOfType<Collider>().Where(collider => collider.enabled);
         }
 
         /// <summary>
-        /// The distance along the ray to where it enters the box; a ray that starts inside the box
-        /// does not hit it.
+        /// Where the ray's line enters (near) and leaves (far) the box, as distances along it, with
+        /// the normal of the side it enters by; false when it misses the box or the box lies behind.
         /// </summary>
-        private static bool Intersect(Ray ray, Bounds box, out float distance, out Vector3 normal)
+        internal static bool Slab(Ray ray, Bounds box, out float near, out float far, out Vector3 normal)
         {
-            distance = 0f;
             normal = Vector3.zero;
-            if (box.Contains(ray.origin))
-            {
-                return false;
-            }
-
-            float near = float.NegativeInfinity;
-            float far = float.PositiveInfinity;
+            near = float.NegativeInfinity;
+            far = float.PositiveInfinity;
             for (int axis = 0; axis < 3; axis++)
             {
                 float origin = ray.origin[axis];
@@ -120,13 +114,12 @@ namespace UnityEngine
                 far = Mathf.Min(far, Mathf.Max(t1, t2));
             }
 
-            distance = near;
-            return near <= far && near >= 0f;
+            return near <= far && far >= 0f;
         }
 
         /// <summary>
         /// Each falling body moves down by its speed until its colliders' bottom reaches the top of
-        /// a solid collider under it.
+        /// a solid collider under it, or the ground under its centre.
         /// </summary>
         internal static void MoveBodies(float deltaTime)
         {
@@ -152,11 +145,10 @@ namespace UnityEngine
                 float support = float.NegativeInfinity;
                 foreach (var solid in solids)
                 {
-                    var top = solid.bounds;
-                    if (own.Contains(solid) == false && top.max.y <= box.min.y + 0.001f
-                        && top.min.x < box.max.x && top.max.x > box.min.x && top.min.z < box.max.z && top.max.z > box.min.z)
+                    float top;
+                    if (own.Contains(solid) == false && solid.Supports(box, out top))
                     {
-                        support = Mathf.Max(support, top.max.y);
+                        support = Mathf.Max(support, top);
                     }
                 }
 
@@ -185,7 +177,8 @@ namespace UnityEngine
                 {
                     var a = colliders[first];
                     var b = colliders[second];
-                    if (bounds[first].Intersects(bounds[second]) == false || a.gameObject == b.gameObject)
+                    if (bounds[first].Intersects(bounds[second]) == false || a.gameObject == b.gameObject
+                        || a.Touches(bounds[second]) == false || b.Touches(bounds[first]) == false)
                     {
                         continue;
                     }

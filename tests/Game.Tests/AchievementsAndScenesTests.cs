@@ -211,6 +211,7 @@ namespace Game.Tests
         public void AirdropBoxSinksSlowlyUntilItTouchesSomethingThenFalls()
         {
             EngineLoop.Reset();
+            new GameObject("Ground", typeof(Terrain), typeof(TerrainCollider));
             var box = new GameObject("AirdropBox").AddComponent<AirdropBoxController>();
             box.gameObject.AddComponent<BoxCollider>();
             box.RigBody = box.gameObject.AddComponent<Rigidbody>();

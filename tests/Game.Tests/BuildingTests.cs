@@ -61,7 +61,7 @@ namespace Game.Tests
 
         private static void Place(PlayerViewController player, Vector3 target)
         {
-            LookAt(player, new Vector3(0f, 0f, -3f), target);
+            LookAt(player, TestGame.Ground(0f, -3f), target);
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
         }
 
@@ -72,37 +72,37 @@ namespace Game.Tests
             TestGame.Run(1.1f);
 
             Hold(player, "brick_wall");
-            Place(player, Vector3.zero);
+            Place(player, TestGame.Ground(0f, 0f));
             Assert.Empty(Object.FindObjectsOfType<ConstructionObject>());
             Assert.Equal("HUD_Construction", player.PlayerUiController.GameScreenView.ScreenMode);
 
             Hold(player, "brick_foundation");
-            Place(player, Vector3.zero);
+            Place(player, TestGame.Ground(0f, 0f));
             var foundation = Object.FindObjectOfType<ConstructionObject>();
-            Assert.Equal(Vector3.zero, foundation.transform.position);
+            Assert.Equal(0f, Vector3.Distance(TestGame.Ground(0f, 0f), foundation.transform.position), 3);
             Assert.Equal(0, Count(player, "brick_foundation"));
 
             Hold(player, "brick_wall");
-            Place(player, new Vector3(0f, 2f, -1.5f));
+            Place(player, TestGame.Ground(0f, -1.5f, 2f));
             var wall = foundation.PartPlacers[4].PlacedObject;
-            Assert.Equal(new Vector3(0f, 0.5f, -1.5f), wall.transform.position);
+            Assert.Equal(0f, Vector3.Distance(TestGame.Ground(0f, -1.5f, 0.5f), wall.transform.position), 3);
             Assert.Equal(1, Count(player, "brick_wall"));
 
             Hold(player, "wood_roof_edge");
-            Place(player, new Vector3(0f, 3.6f, 0f));
+            Place(player, TestGame.Ground(0f, 0f, 3.6f));
             Assert.Equal("wood_roof_edge", wall.PartPlacers[2].PlacedObject.BaseItem.Names[0]);
             Hold(player, "wood_ceiling");
-            Place(player, new Vector3(0f, 4f, -1.5f));
+            Place(player, TestGame.Ground(0f, -1.5f, 4f));
             Assert.Equal("wood_ceiling", wall.GetObjectInPlacerType("ceiling").BaseItem.Names[0]);
 
             Hold(player, "wood_window");
-            Place(player, new Vector3(-0.75f, 2f, -1.3f));
+            Place(player, TestGame.Ground(-0.75f, -1.3f, 2f));
             Assert.Null(wall.CustomPartsPlacers[0].PlacedObject);
             Hold(player, "wall_picture_1");
-            Place(player, new Vector3(-0.75f, 2f, -1.3f));
+            Place(player, TestGame.Ground(-0.75f, -1.3f, 2f));
             Assert.Equal("wall_picture_1", wall.CustomPartsPlacers[0].PlacedObject.BaseItem.Names[0]);
             Hold(player, "fuel_tank");
-            Place(player, new Vector3(-0.75f, 0.8f, 0.75f));
+            Place(player, TestGame.Ground(-0.75f, 0.75f, 0.8f));
             Assert.Same(foundation, foundation.CustomPartsPlacers[0].PlacedObject.Parent);
             Assert.Equal(4, Object.FindObjectsOfType<ConstructionObject>().Length);
             Assert.Equal(2, Object.FindObjectsOfType<ConstructionCustomObject>().Length);
@@ -114,13 +114,13 @@ namespace Game.Tests
             var game = TestGame.Start();
             var manager = Constructions(game).ConstructionManager;
             var template = new GameObject("Template");
-            template.transform.position = new Vector3(6f, 0f, 6f);
+            template.transform.position = TestGame.Ground(6f, 6f);
             var foundation = manager.PlaceConstructionObjectFromTemplate(template, ItemBasePool.GetItem("wood_foundation"));
             var wall = manager.PlaceConstructionObjectOnSelectedPlacer(foundation.PartPlacers[5], ItemBasePool.GetItem("wood_wall_door"), 180f);
             wall.CustomPartsPlacers[0].MainObject.PlaceCustomObject(ItemBasePool.GetItem("wood_door"), wall.CustomPartsPlacers[0]);
             var groundItems = Constructions(game).GroundPlacedItemsManager;
             var box = ItemBasePool.GetItem("wooden_box");
-            groundItems.PlaceGroundPlacedObjectFromTemplate(box, new Vector3(2f, 0f, 3f), new Vector3(0f, 30f, 0f));
+            groundItems.PlaceGroundPlacedObjectFromTemplate(box, TestGame.Ground(2f, 3f), new Vector3(0f, 30f, 0f));
             groundItems.PlaceGroundPlacedObjectFromTemplate(box, new Vector3(2f, -1f, 5f), Vector3.zero);
             TestGame.Save(game);
 
@@ -131,13 +131,13 @@ namespace Game.Tests
 
             Assert.Equal(1, counter.Count);
             foundation = Object.FindObjectsOfType<ConstructionObject>().Single(piece => piece.ParentPlacer == null);
-            Assert.Equal(new Vector3(6f, 0f, 6f), foundation.transform.position);
+            Assert.Equal(TestGame.Ground(6f, 6f), foundation.transform.position);
             wall = foundation.PartPlacers[5].PlacedObject;
             Assert.Equal("wood_wall_door", wall.BaseItem.Names[0]);
             Assert.False(foundation.PartPlacers[5].Collider.enabled);
             Assert.Equal("wood_door", wall.CustomPartsPlacers[0].PlacedObject.BaseItem.Names[0]);
             var placed = Constructions(game).GroundPlacedItemsManager.PlacedItems.Keys.Single();
-            Assert.Equal(new Vector3(2f, 0f, 3f), placed.CachedTransform.position);
+            Assert.Equal(TestGame.Ground(2f, 3f), placed.CachedTransform.position);
             Assert.Equal(30f, placed.CachedTransform.eulerAngles.y, 3);
             Assert.Equal(1, Count(Player(game), "wooden_box"));
         }
@@ -151,8 +151,8 @@ namespace Game.Tests
             Assert.Equal("HUD_Groundplaced", player.PlayerUiController.GameScreenView.ScreenMode);
             var preview = Object.FindObjectOfType<GroundPlacementRuntimePlaceSelector>();
 
-            LookAt(player, Vector3.zero, new Vector3(0.5f, 0f, 2f));
-            Assert.True((preview.transform.position - new Vector3(0.5f, 0f, 2f)).magnitude < 0.01f);
+            LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0.5f, 2f));
+            Assert.True((preview.transform.position - TestGame.Ground(0.5f, 2f)).magnitude < 0.01f);
             Assert.True(preview.CanPlaceHere());
             Assert.Equal(new Color(0.1f, 0.8f, 0.1f, 0.7f), preview.TemplateMaterial.color);
             player.InputController.InputPlayerBinder.RotateButtonClicked(null);
@@ -161,16 +161,16 @@ namespace Game.Tests
 
             var rock = new GameObject("Rock").AddComponent<BoxCollider>();
             rock.size = new Vector3(4f, 4f, 1f);
-            rock.transform.position = new Vector3(0f, 1.6f, 2f);
-            LookAt(player, Vector3.zero, new Vector3(0f, 1.6f, 1.5f));
+            rock.transform.position = TestGame.Ground(0f, 2f, 1.6f);
+            LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0f, 1.5f, 1.6f));
             Assert.False(preview.CanPlaceHere());
             Assert.Equal(new Color(0.8f, 0.1f, 0.1f, 0.7f), preview.TemplateMaterial.color);
             Object.DestroyImmediate(rock.gameObject);
 
             var template = new GameObject("Template");
-            template.transform.position = new Vector3(0.03f, 0f, 3.07f);
+            template.transform.position = TestGame.Ground(0.03f, 3.07f);
             Constructions(game).ConstructionManager.PlaceConstructionObjectFromTemplate(template, ItemBasePool.GetItem("wood_foundation"));
-            LookAt(player, new Vector3(0f, 0f, 2.2f), new Vector3(0.86f, 0.5f, 3.2f));
+            LookAt(player, TestGame.Ground(0f, 2.2f), TestGame.Ground(0.86f, 3.2f, 0.5f));
             float gridX = (preview.transform.position.x - 0.03f) / 0.1f;
             Assert.Equal(Mathf.Round(gridX), gridX, 3);
             player.InputController.InputPlayerBinder.GridButtonClicked(null);
@@ -182,18 +182,18 @@ namespace Game.Tests
         public void GroundItemsFallOrStayAsTheGravitySettingSays()
         {
             var groundItems = Constructions(TestGame.Start()).GroundPlacedItemsManager;
-            var box = groundItems.PlaceGroundPlacedObjectFromTemplate(ItemBasePool.GetItem("wooden_box"), new Vector3(0f, 2f, 5f), Vector3.zero);
+            var box = groundItems.PlaceGroundPlacedObjectFromTemplate(ItemBasePool.GetItem("wooden_box"), TestGame.Ground(0f, 5f, 2f), Vector3.zero);
             TestGame.Run(1f);
-            Assert.Equal(2f, box.CachedTransform.position.y);
+            Assert.Equal(TestGame.Ground(0f, 5f, 2f), box.CachedTransform.position);
 
             groundItems.ApplyGravitySetting(true);
             TestGame.Run(1f);
-            Assert.Equal(0f, box.CachedTransform.position.y, 3);
+            Assert.Equal(TestGame.Ground(0f, 5f).y, box.CachedTransform.position.y, 3);
 
             groundItems.ApplyGravitySetting(false);
-            box.CachedTransform.position = new Vector3(0f, 2f, 5f);
+            box.CachedTransform.position = TestGame.Ground(0f, 5f, 2f);
             TestGame.Run(1f);
-            Assert.Equal(2f, box.CachedTransform.position.y);
+            Assert.Equal(TestGame.Ground(0f, 5f, 2f), box.CachedTransform.position);
         }
 
         [Fact]
@@ -201,6 +201,7 @@ namespace Game.Tests
         {
             var game = TestGame.Start();
             var zone = new GameObject("NoConstructionZone");
+            zone.transform.position = TestGame.Ground(0f, 0f);
             var mesh = zone.AddComponent<MeshRenderer>();
             zone.AddComponent<BoxCollider>().size = new Vector3(20f, 10f, 20f);
             zone.AddComponent<NoConstructionZoneController>();
@@ -212,7 +213,7 @@ namespace Game.Tests
             Assert.False(player.WorldInteractionController.CanBuild);
             Assert.True(player.PlayerUiController.GameScreenView.NoConstructionGo.activeSelf);
             Hold(player, "brick_foundation");
-            Place(player, Vector3.zero);
+            Place(player, TestGame.Ground(0f, 0f));
             Assert.Empty(Object.FindObjectsOfType<ConstructionObject>());
             Assert.Equal(1, Count(player, "brick_foundation"));
         }
@@ -227,7 +228,7 @@ namespace Game.Tests
             Assert.Equal(146, pieces.Length);
             Assert.Equal(31, Object.FindObjectsOfType<ConstructionCustomObject>().Length);
             var grounded = pieces.Where(piece => piece.ParentPlacer == null).Select(piece => piece.transform.position);
-            Assert.Equal(new[] { new Vector3(18f, 0f, 80f), new Vector3(18f, 0f, 100f), new Vector3(40f, 0f, 80f) }, grounded);
+            Assert.Equal(new[] { TestGame.Ground(18f, 80f), TestGame.Ground(18f, 100f), TestGame.Ground(40f, 80f) }, grounded);
             Assert.Empty(TestGame.Errors);
         }
     }

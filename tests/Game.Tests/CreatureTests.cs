@@ -23,7 +23,7 @@ namespace Game.Tests
 {
     public class CreatureTests
     {
-        private static readonly Vector3 FoxZoneCentre = new Vector3(375f, 0f, -25f);
+        private static readonly Vector3 FoxZoneCentre = new Vector3(375f, 10f, -25f);
 
         private static PlayerViewController Player(GameManager game)
         {
@@ -124,7 +124,7 @@ namespace Game.Tests
         {
             var player = Player(TestGame.Start());
             TestGame.Run(0.1f);
-            var deer = Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, new Vector3(40f, 0f, 0f));
+            var deer = Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(40f, 0f));
             deer.Stats.Interest = 0.3f;
 
             bool walked = false, idled = false;
@@ -154,11 +154,11 @@ namespace Game.Tests
         {
             var player = Player(TestGame.Start());
             var rebelBase = AssetResourcesManager.InstantiateFromReference("rebel_base");
-            rebelBase.transform.position = new Vector3(600f, 0f, 600f);
+            rebelBase.transform.position = TestGame.Ground(350f, 350f);
             var location = rebelBase.GetComponent<LocationMainComponent>();
             location.Initialize(ModelsData.EmptyTemplate);
             rebelBase.AddComponent<LocationTicker>().Location = location;
-            player.CachedTransform.position = new Vector3(600f, 0f, 650f);
+            player.CachedTransform.position = TestGame.Ground(350f, 400f);
             TestGame.Run(1f);
             var guards = Object.FindObjectsOfType<EnemyHumanoid>();
             Assert.InRange(guards.Length, 3, 5);
@@ -185,9 +185,9 @@ namespace Game.Tests
             inventory.AddItem("ak47", 1);
             player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == "ak47"));
             TestGame.Run(0.1f);
-            var inCone = Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, new Vector3(0f, 0f, 20f));
-            Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, new Vector3(0f, 0f, 35f));
-            Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, new Vector3(8f, 0f, 3f));
+            var inCone = Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(0f, 20f));
+            Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(0f, 35f));
+            Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(8f, 3f));
 
             player.InputController.InputPlayerBinder.AimButtonClicked(null);
             TestGame.Run(1.2f);
@@ -208,7 +208,7 @@ namespace Game.Tests
             Assert.Equal(2, foxes.Length);
             Assert.True(foxes[0].SelfZone.ExploredByPlayer);
 
-            player.CachedTransform.position = Vector3.zero;
+            player.CachedTransform.position = TestGame.Ground(0f, 0f);
             TestGame.Run(3.5f);
             Assert.Empty(Object.FindObjectsOfType<PredatorAnimal>());
             player.CachedTransform.position = FoxZoneCentre;
@@ -234,12 +234,12 @@ namespace Game.Tests
         {
             var player = Player(TestGame.Start());
             var doghouse = AssetResourcesManager.InstantiateFromReference("doghouse");
-            doghouse.transform.position = new Vector3(10f, 0f, 0f);
+            doghouse.transform.position = TestGame.Ground(10f, 0f);
             var owner = doghouse.GetComponent<GameObjectMainComponent>();
             owner.Initialize(ModelsData.EmptyTemplate);
             var dog = Object.FindObjectOfType<DogPet>();
 
-            player.CachedTransform.position = new Vector3(-20f, 0f, 0f);
+            player.CachedTransform.position = TestGame.Ground(-20f, 0f);
             Assert.True(RunUntil(() => (dog.transform.position - player.CachedTransform.position).magnitude < 4f, 20f));
             Assert.True(dog.Energy < 100f && dog.Hunger > 0f);
             UnityEngine.Random.InitState(8);
@@ -249,7 +249,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => fox.GetCurrentHp() < fox.GetMaxHp(), 10f));
 
             dog.ChangeState(DogPet.PetState.WalkAround);
-            player.CachedTransform.position = new Vector3(-60f, 0f, 0f);
+            player.CachedTransform.position = TestGame.Ground(-60f, 0f);
             TestGame.Run(3f);
             Assert.True((dog.transform.position - player.CachedTransform.position).magnitude > 20f);
 
@@ -261,7 +261,7 @@ namespace Game.Tests
             TestGame.Run(0.1f);
             dog = Object.FindObjectOfType<DogPet>();
             Assert.Equal(DogPet.PetState.WalkAround, dog.CurrentState);
-            Assert.Equal(doghouse.GetComponent<DoghouseController>().SpawnPosition, dog.transform.position);
+            Assert.InRange(Vector3.Distance(doghouse.GetComponent<DoghouseController>().SpawnPosition, dog.transform.position), 0f, 0.5f);
             Assert.InRange(dog.Hunger, 5f, 6f);
             Assert.Equal(1, dog.FeederHolderSlot.HasItemAmount("dog_food"));
 

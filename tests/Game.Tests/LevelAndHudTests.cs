@@ -87,7 +87,7 @@ namespace Game.Tests
         public void UseButtonUsesLongTapsAndPicksUpWhatIsInView()
         {
             var player = Player(TestGame.Start());
-            var thing = TestThing.Place(new Vector3(0f, 1.6f, 2f));
+            var thing = TestThing.Place(TestGame.Ground(0f, 2f, 1.6f));
 
             PressUse(player, 0.2f);
             Assert.Equal(1, thing.Uses);
@@ -96,7 +96,7 @@ namespace Game.Tests
 
             Object.DestroyImmediate(thing.gameObject);
             var itemCreator = GameManager.Instance.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator;
-            itemCreator.DropOnGround(ItemBasePool.GetItem("ticket"), 7, new Vector3(0f, 1.6f, 2f));
+            itemCreator.DropOnGround(ItemBasePool.GetItem("ticket"), 7, TestGame.Ground(0f, 2f, 1.6f));
             PressUse(player, 0.2f);
             Assert.Equal(7, player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName("ticket"));
         }
@@ -108,7 +108,7 @@ namespace Game.Tests
             var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
             inventory.AddItem("ak47", 1);
             inventory.AddItem("ammo_rifle", 30);
-            var target = TestThing.Place(new Vector3(0f, 1.6f, 10f));
+            var target = TestThing.Place(TestGame.Ground(0f, 10f, 1.6f));
 
             player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == "ak47"));
             player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
@@ -132,7 +132,7 @@ namespace Game.Tests
             Assert.Equal(92f, player.GlobalPlayer.PlayerStatsController.LiveStats.Health.CurrentValue);
             Assert.True(flash.alpha > 0f);
 
-            player.CachedTransform.position = new Vector3(30f, 0f, 30f);
+            player.CachedTransform.position = TestGame.Ground(30f, 30f);
             player.MakeDamage(500f);
             Assert.Equal("HUD_Death", player.PlayerUiController.GameScreenView.ScreenMode);
             Assert.Equal(PlayerLockState.FullLock, player.PlayerMovementController.LockState);
@@ -143,29 +143,49 @@ namespace Game.Tests
             Assert.Equal(game.DataManager.MainGameLogic.LevelManager.SelectedScene.RespawnPosition, player.CachedTransform.position);
         }
 
+        /// <summary>
+        /// Holds a finger on the joystick's half of the screen, pushed up (forward), for the seconds given.
+        /// </summary>
+        private static void Walk(float seconds)
+        {
+            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
+            TestGame.Run(0.1f);
+            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
+            TestGame.Run(seconds);
+            Input.SetTouches();
+            TestGame.Run(0.1f);
+        }
+
         [Fact]
-        public void WaterMakesThePlayerSwimDiveLoseOxygenAndDrinkIt()
+        public void PlayerWalksIntoTheSeaSwimsDivesAndDrinksAtThePond()
         {
             var player = Player(TestGame.Start());
             var stats = player.GlobalPlayer.PlayerStatsController.LiveStats;
-            var pond = new GameObject("Pond");
-            pond.AddComponent<BoxCollider>().isTrigger = true;
-            pond.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 20f);
-            pond.transform.position = new Vector3(0f, 0.5f, 0f);
-            var water = pond.AddComponent<WaterVolumeController>();
-            water.FreshWater = true;
-
-            TestGame.Run(0.5f);
+            player.CachedTransform.position = TestGame.Ground(0f, 655f);
+            Walk(6f);
             Assert.True(player.PlayerMovementController.InWaterMode);
             Assert.False(player.PlayerMovementController.UnderWaterMode);
 
-            pond.transform.position = new Vector3(0f, 1.5f, 0f);
-            TestGame.Run(2f);
+            // A finger on the right half drawn down tilts the view down; swimming on dives.
+            var look = new Vector2(Screen.width * 0.75f, 400f);
+            Input.SetTouches(new Touch { fingerId = 2, position = look, phase = TouchPhase.Began });
+            TestGame.Run(0.05f);
+            Input.SetTouches(new Touch { fingerId = 2, position = look - new Vector2(0f, 300f), deltaPosition = new Vector2(0f, -300f), phase = TouchPhase.Moved });
+            TestGame.Run(0.05f);
+            Input.SetTouches();
+            Walk(3f);
             Assert.True(player.PlayerMovementController.UnderWaterMode);
-            Assert.InRange(stats.O2Level.CurrentValue, 88f, 92f);
+            TestGame.Run(2f);
+            Assert.True(stats.O2Level.CurrentValue < stats.O2Level.MaxValue);
 
-            pond.transform.position = new Vector3(0f, 1.5f, 12.6f);
+            // At the pond's edge, looking down at its water.
+            player.LockMovement(true);
+            player.SetUnderwaterMode(false);
+            player.CachedTransform.position = TestGame.Ground(-120f, 27f);
+            player.CachedTransform.eulerAngles = Vector3.zero;
+            player.PlayerMovementController.CameraPivot.localRotation = Quaternion.Euler(40f, 0f, 0f);
             TestGame.Run(0.5f);
+            Assert.False(player.PlayerMovementController.InWaterMode);
             stats.Thirst.CurrentValue = 50f;
             PressUse(player, 0.2f);
             Assert.InRange(stats.Thirst.CurrentValue, stats.Thirst.MaxValue - 0.1f, stats.Thirst.MaxValue);

@@ -36,7 +36,7 @@ namespace Game.Tests
         {
             var game = TestGame.Start();
             var player = Player(game);
-            game.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position = new Vector3(12f, 0f, -7f);
+            game.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position = TestGame.Ground(12f, -7f);
             player.PlayerStatsController.MakeDamage(25f);
             player.InventoryController.PlayerInventory.AddItem("ticket", 3);
             player.CraftController.StartNewCraft();
@@ -46,7 +46,7 @@ namespace Game.Tests
 
             game = TestGame.Start(keepData: true);
             player = Player(game);
-            Assert.Equal(new Vector3(12f, 0f, -7f), player.LocalPosition);
+            Assert.Equal(TestGame.Ground(12f, -7f), player.LocalPosition);
             Assert.Equal(80f, player.PlayerStatsController.LiveStats.Health.CurrentValue);
             Assert.Equal(3, player.InventoryController.PlayerInventory.GetAmountResourceByName("ticket"));
             Assert.Equal(8, player.InventoryController.PlayerInventory.GetAmountResourceByName("wood"));

@@ -25,11 +25,11 @@ namespace Game.Tests
             var space = level.TerrainResourcesManager.GameSpaceManager;
             TestGame.Run(0.5f);
             var home = space.FastClusterSearch(Vector3.zero);
-            var far = space.FastClusterSearch(new Vector3(600f, 0f, 600f));
+            var far = space.FastClusterSearch(new Vector3(400f, 0f, 400f));
             Assert.True(home.IsActive);
             Assert.False(far.IsActive);
 
-            level.Player.CachedTransform.position = new Vector3(600f, 0f, 600f);
+            level.Player.CachedTransform.position = TestGame.Ground(400f, 400f);
             TestGame.Run(3.5f);
 
             Assert.True(far.IsActive);
@@ -87,7 +87,7 @@ namespace Game.Tests
         {
             var player = Level(TestGame.Start()).Player;
             var box = AssetResourcesManager.InstantiateFromReference("coast_loot_box").GetComponent<CoastLootBox>();
-            box.transform.position = new Vector3(3f, 0f, 3f);
+            box.transform.position = TestGame.Ground(3f, 3f);
             box.Initialize(ItemBasePool.GetItem("coast_loot_box"));
             int items = Object.FindObjectsOfType<WorldItem>().Length;
 
@@ -109,7 +109,7 @@ namespace Game.Tests
             TestGame.Run(0.5f);
             Assert.Empty(Object.FindObjectsOfType<FishController>());
 
-            player.CachedTransform.position = new Vector3(-400f, 0f, 400f);
+            player.CachedTransform.position = new Vector3(-600f, -5f, 600f);
             TestGame.Run(3.5f);
             var fish = Object.FindObjectsOfType<FishController>();
             Assert.NotEmpty(fish);
@@ -118,10 +118,10 @@ namespace Game.Tests
                 fish[0].Hit(HitMessage.Create(player.ThisTarget, ItemBasePool.GetItem("stone_axe")));
             }
 
-            player.CachedTransform.position = Vector3.zero;
+            player.CachedTransform.position = TestGame.Ground(0f, 0f);
             TestGame.Run(3.5f);
             Assert.Empty(Object.FindObjectsOfType<FishController>());
-            player.CachedTransform.position = new Vector3(-400f, 0f, 400f);
+            player.CachedTransform.position = new Vector3(-600f, -5f, 600f);
             TestGame.Run(3.5f);
             Assert.Equal(fish.Length - 1, Object.FindObjectsOfType<FishController>().Count(alive => alive.IsDead == false));
         }

@@ -81,6 +81,16 @@ namespace Game.Tests
             Thread.Sleep(20);
         }
 
+        /// <summary>
+        /// The point of the loaded scene's ground at x, z, raised by the height given.
+        /// </summary>
+        public static Vector3 Ground(float x, float z, float above = 0f)
+        {
+            var point = new Vector3(x, 0f, z);
+            point.y = Terrain.activeTerrain.SampleHeight(point) + above;
+            return point;
+        }
+
         public static void Run(float seconds)
         {
             for (float time = 0f; time < seconds; time += 1f / 30f)

@@ -41,17 +41,17 @@ namespace Game.Tests
             TestGame.Run(0.2f);
             var level = game.DataManager.MainGameLogic.LevelManager;
             var car = Object.FindObjectOfType<SceneCarViewController>();
-            Assert.Equal(new Vector3(6f, 0f, 4f), car.CachedTransform.position);
+            Assert.Equal(TestGame.Ground(6f, 4f), car.CachedTransform.position);
             Assert.NotNull(Object.FindObjectOfType<SceneBoatViewController>());
             Assert.Same(car, level.SceneVehiclesSpawnController.FindNearestToPlayerVehicle(level.Player.CachedTransform.position));
 
-            car.CachedTransform.position = new Vector3(20f, 0f, 8f);
+            car.CachedTransform.position = TestGame.Ground(20f, 8f);
             TestGame.Run(0.1f);
             TestGame.Save(game);
             game = TestGame.Start(keepData: true);
             TestGame.Run(0.2f);
             car = Object.FindObjectOfType<SceneCarViewController>();
-            Assert.Equal(new Vector3(20f, 0f, 8f), car.CachedTransform.position);
+            Assert.Equal(TestGame.Ground(20f, 8f), car.CachedTransform.position);
 
             car.CachedTransform.localEulerAngles = new Vector3(0f, 0f, 180f);
             car.Use(Player(game));
@@ -134,10 +134,11 @@ namespace Game.Tests
             var screen = player.PlayerUiController.GameScreenView;
             var boat = Object.FindObjectOfType<SceneBoatViewController>();
 
+            float start = boat.transform.position.x;
             boat.Use(player);
             Assert.Equal("HUD_Boat", screen.ScreenMode);
             Hold(screen.BoatControlPanel, "ThrottleButton", 1f);
-            Assert.InRange(boat.transform.position.x, -3f, -1f);
+            Assert.InRange(boat.transform.position.x - start, 7f, 9f);
             Assert.Equal(boat.transform.position, boat.GetGlobalModel().LocalPosition);
 
             Click(screen.BoatControlPanel, "ExitButton");
@@ -154,7 +155,7 @@ namespace Game.Tests
             var screen = player.PlayerUiController.GameScreenView;
             var car = world.EntityManager.TransportManager.Vehicles[0];
 
-            player.CachedTransform.position = new Vector3(10f, 0f, 10f);
+            player.CachedTransform.position = TestGame.Ground(10f, 10f);
             TestGame.Run(0.1f);
             player.InputController.InputPlayerBinder.MapButtonClicked(null);
             TestGame.Run(0.1f);
@@ -182,7 +183,7 @@ namespace Game.Tests
 
             var level = game.DataManager.MainGameLogic.LevelManager;
             Assert.Equal("Islet", level.SelectedScene.SceneName);
-            Assert.Equal(new Vector3(5f, 0f, 5f), level.Player.CachedTransform.position);
+            Assert.Equal(TestGame.Ground(5f, 5f), level.Player.CachedTransform.position);
             Assert.Null(Object.FindObjectOfType<SceneCarViewController>());
             Assert.False(world.GlobalMapView.MapRoot.activeSelf);
 
@@ -200,12 +201,12 @@ namespace Game.Tests
             var world = game.DataManager.MainGameLogic.GlobalWorldController;
             var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
 
-            player.CachedTransform.position = new Vector3(30f, 0f, 30f);
+            player.CachedTransform.position = TestGame.Ground(30f, 30f);
             TestGame.Run(0.1f);
             player.MakeDamage(500f);
             var bag = world.EntityManager.BackpacksManager.PlayerBags.Single();
             var bagView = Object.FindObjectOfType<BackpackSceneView>();
-            Assert.Equal(new Vector3(30f, 0f, 30f), bagView.transform.position);
+            Assert.Equal(TestGame.Ground(30f, 30f), bagView.transform.position);
             Assert.Equal(world.GlobalMapView.ToGlobalMapPosition(bag.LocalPosition, bag.CurrentPlaceOnGlobalMap),
                 world.GlobalMapView.MapRoot.GetComponentInChildren<GlobalMapBackpackView>(true).transform.position);
             Assert.Equal(0, inventory.GetAmountResourceByName("wood"));

@@ -21,7 +21,7 @@ namespace Game.Tests
 {
     public class WorldAroundThePlayerTests
     {
-        private static readonly Vector3 BasePosition = new Vector3(650f, 0f, 650f);
+        private static readonly Vector3 BasePosition = new Vector3(350f, 10f, 350f);
 
         private static PlayerViewController Player(GameManager game)
         {
@@ -119,9 +119,9 @@ namespace Game.Tests
 
             Assert.True(weather.RainObject.activeSelf);
             Assert.True(weather.RainParticleSystem.isPlaying);
-            Player(game).CachedTransform.position = new Vector3(30f, 0f, -20f);
+            Player(game).CachedTransform.position = TestGame.Ground(30f, -20f);
             TestGame.Run(0.1f);
-            Assert.Equal(new Vector3(30f, 15f, -20f), weather.RainObject.transform.position);
+            Assert.Equal(TestGame.Ground(30f, -20f, 15f), weather.RainObject.transform.position);
 
             RunLong(360f);
             Assert.False(weather.RainObject.activeSelf);
@@ -138,7 +138,7 @@ namespace Game.Tests
                 zone = new GameObject("Cave").AddComponent<LocalSoundZone>();
                 zone.GetComponent<BoxCollider>().isTrigger = true;
                 zone.GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
-                zone.transform.position = new Vector3(-300f, 0f, 0f);
+                zone.transform.position = new Vector3(-300f, 10f, 0f);
                 zone.SoundZoneType = PlayerGlobalSoundZone.Beach;
             });
             var player = Player(game);
@@ -149,12 +149,7 @@ namespace Game.Tests
             TestGame.Run(16f);
             Assert.Equal(new[] { "night_nature_sounds" }, PlayingLoops(game));
 
-            var sea = new GameObject("Sea");
-            sea.AddComponent<BoxCollider>().isTrigger = true;
-            // Its top stands above any item lying on the ground there, so the downward checks meet the water first.
-            sea.GetComponent<BoxCollider>().size = new Vector3(20f, 4f, 20f);
-            sea.transform.position = new Vector3(40f, 1f, 40f);
-            sea.AddComponent<WaterVolumeController>();
+            player.CachedTransform.position = TestGame.Ground(0f, 640f);
             TestGame.Run(16f);
             Assert.Equal(new[] { "sea_shore_sounds" }, PlayingLoops(game));
 
@@ -163,11 +158,11 @@ namespace Game.Tests
             Assert.Empty(PlayingLoops(game));
             player.SetUnderwaterMode(false);
 
-            player.CachedTransform.position = new Vector3(-300f, 0f, 0f);
+            player.CachedTransform.position = TestGame.Ground(-300f, 0f);
             TestGame.Run(16f);
             Assert.True(zone.TargetInZone);
             Assert.Equal(new[] { "sea_shore_sounds" }, PlayingLoops(game));
-            player.CachedTransform.position = new Vector3(-350f, 0f, 0f);
+            player.CachedTransform.position = TestGame.Ground(-350f, 0f);
             TestGame.Run(2f);
             Assert.Equal(new[] { "night_nature_sounds" }, PlayingLoops(game));
             Assert.Empty(TestGame.Errors);
@@ -190,6 +185,9 @@ namespace Game.Tests
             }
 
             Assert.Equal("ui-storm_event_notification", label.text);
+            var boxes = UnityEngine.Object.FindObjectsOfType<Controllers.World.Loot.CoastLootBox>();
+            Assert.InRange(boxes.Length, 4, 8);
+            Assert.All(boxes, box => Assert.InRange(box.transform.position.y, 5f, 5.2f));
             logic.SaveLoadManager.GrabGameWorldDataToSaveModel();
             Assert.InRange(logic.SaveLoadManager.GetCurrentSaveModel().AllScenesSaveModel.ScenesData["Island"]
                 .EnvironmentDirectorSaveModel.LastStormEventTime, DateTime.Now.AddMinutes(-1), DateTime.Now);
@@ -229,10 +227,9 @@ namespace Game.Tests
                 player.GlobalPlayer.InventoryController.PlayerInventory.AddItem(weapon, 1);
             }
 
-            // The enemy manager finds ground below a point at the player's height, so the player stands above
-            // the flat ground, in the middle of a cell so that the cells awake reach 150 units ahead.
+            // The player stands in the middle of a cell, so that the cells awake reach 150 units ahead.
             player.LockMovement(true);
-            player.CachedTransform.position = new Vector3(-350f, 5f, -350f);
+            player.CachedTransform.position = TestGame.Ground(-350f, -350f);
             UnityEngine.Random.InitState(3);
 
             RunLong(600f);
@@ -284,7 +281,7 @@ namespace Game.Tests
             TestGame.Run(4f);
             Assert.True(location.IsActivated);
 
-            Player(game).CachedTransform.position = Vector3.zero;
+            Player(game).CachedTransform.position = TestGame.Ground(0f, 0f);
             TestGame.Run(4f);
             Assert.False(location.IsActivated);
             Assert.Empty(TestGame.Errors);
@@ -308,7 +305,7 @@ namespace Game.Tests
             Assert.Equal("rebel_base", model.TemplateName);
             Assert.Equal(guards, ((RebelBaseSaveModelComponent)model.GetComponentByType(RebelBaseSaveModelComponent.StringName)).AvailableUnitsCount);
 
-            player.CachedTransform.position = Vector3.zero;
+            player.CachedTransform.position = TestGame.Ground(0f, 0f);
             TestGame.Run(4f);
             Assert.Empty(Guards());
             Assert.False(UnityEngine.Object.FindObjectOfType<RebelBaseAlertSpeaker>().PointLight.enabled);

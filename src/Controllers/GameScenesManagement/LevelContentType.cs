@@ -3,7 +3,8 @@ namespace Controllers.GameScenesManagement
     /// <summary>
     /// The parts a scene may have; MapBounds is the scene's rect on the ground (x, z);
     /// SpawnZones names the prefab of the scene's spawn zones; PrePlacedBuildings the prefab of the
-    /// buildings and doors that stand in the scene.
+    /// buildings and doors that stand in the scene; Terrain the prefab of the scene's ground and
+    /// its waters.
     /// </summary>
     public enum LevelContentType
     {
@@ -11,6 +12,7 @@ namespace Controllers.GameScenesManagement
         Constructions,
         SkyboxAndWeather,
         SpawnZones,
-        PrePlacedBuildings
+        PrePlacedBuildings,
+        Terrain
     }
 }

@@ -48,6 +48,8 @@ namespace Controllers.World
 
         private LocationsManager _locationsManager;
 
+        private GameObject _terrain;
+
         /// <summary>
         /// How near a safe-house terminal the player must stand to be in its safe house.
         /// </summary>
@@ -56,6 +58,13 @@ namespace Controllers.World
         public void Initialize(GameSceneData selectedScene, SceneSaveModel sceneSaveModel)
         {
             SelectedScene = selectedScene;
+
+            // The scene's ground and waters stand first: what is placed after takes its height.
+            var terrainPrefab = selectedScene.GetLevelContent(LevelContentType.Terrain) as JSONObject;
+            if (terrainPrefab != null)
+            {
+                _terrain = AssetResourcesManager.InstantiateFromReference(terrainPrefab.str, gameObject);
+            }
 
             ObjectPoolController = AssetResourcesManager.CreateEmptyGameObject("ObjectPoolController", transform).AddComponent<ObjectPoolController>();
             ObjectPoolController.Initialize();
@@ -190,6 +199,8 @@ namespace Controllers.World
             ItemCreationManager.ManualDestroy();
             PlayerConstructionsManager.ManualDestroy();
             Player.ManualDestroy();
+            // The next scene's ground comes in this frame, and only one may stand.
+            DestroyImmediate(_terrain);
             Destroy(gameObject);
         }
 
