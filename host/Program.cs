@@ -6,7 +6,8 @@ namespace Host
 {
     /// <summary>
     /// Plays Unity's part: creates the first scene's object with GameManager on it and steps frames
-    /// at 30 a second for the seconds given. Exits with 1 if the game logged an error.
+    /// at 30 a second for the seconds given, then closes the game as Unity does. Exits with 1 if the
+    /// game logged an error.
     /// </summary>
     public static class Program
     {
@@ -29,6 +30,8 @@ namespace Host
             {
                 EngineLoop.Step(FrameTime);
             }
+
+            EngineLoop.Quit();
 
             Debug.Log(string.Format("Ran {0} frames, {1} errors", Time.frameCount, errors));
             return errors == 0 ? 0 : 1;

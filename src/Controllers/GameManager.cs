@@ -1,4 +1,6 @@
+using System.Threading;
 using Controllers.MainManagers;
+using Controllers.Save;
 using Controllers.UiManagerScripts;
 using Models.Achievements;
 using UnityEngine;
@@ -7,7 +9,8 @@ namespace Controllers
 {
     /// <summary>
     /// The program's start: the first object of the first scene. Builds the managers in the order
-    /// their code asks for and drives the game logic each frame.
+    /// their code asks for, drives the game logic each frame and saves the game when the
+    /// application is paused or closed.
     /// </summary>
     public class GameManager : MonoBehaviour
     {
@@ -42,6 +45,36 @@ namespace Controllers
         private void Update()
         {
             DataManager.MainGameLogic.ManualUpdate(Time.deltaTime);
+        }
+
+        private void OnApplicationPause(bool paused)
+        {
+            if (paused)
+            {
+                SaveBeforeLeaving();
+            }
+        }
+
+        private void OnApplicationQuit()
+        {
+            SaveBeforeLeaving();
+        }
+
+        /// <summary>
+        /// The game may end with no frame to come, so the save jobs are awaited and their data
+        /// written at once.
+        /// </summary>
+        private void SaveBeforeLeaving()
+        {
+            var saveLoadManager = DataManager.MainGameLogic.SaveLoadManager;
+            saveLoadManager.SaveGame();
+            var saveDataJob = saveLoadManager.GetComponent<SaveDataJob>();
+            while (saveDataJob.IsRunning)
+            {
+                Thread.Sleep(1);
+            }
+
+            DataManager.NetworkPart.NetworkApi.ManualUpdate();
         }
     }
 }

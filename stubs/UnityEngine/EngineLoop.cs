@@ -61,6 +61,36 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The application is closed: every active script is sent OnApplicationQuit, as Unity does
+        /// before it ends.
+        /// </summary>
+        public static void Quit()
+        {
+            foreach (var behaviour in _behaviours.ToArray())
+            {
+                if (behaviour.isActiveAndEnabled)
+                {
+                    SendMessage(behaviour, "OnApplicationQuit");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The application goes to the background (paused) or comes back: every active script is
+        /// sent OnApplicationPause.
+        /// </summary>
+        public static void Pause(bool paused)
+        {
+            foreach (var behaviour in _behaviours.ToArray())
+            {
+                if (behaviour.isActiveAndEnabled)
+                {
+                    SendMessage(behaviour, "OnApplicationPause", paused);
+                }
+            }
+        }
+
+        /// <summary>
         /// A fresh world: every scene object is destroyed and the clock starts again.
         /// </summary>
         public static void Reset()

@@ -61,6 +61,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClosingOrPausingTheGameSavesWhereThePlayerIsAndWhatItPickedUp()
+        {
+            var game = TestGame.Start();
+            var view = game.DataManager.MainGameLogic.LevelManager.Player;
+            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
+            TestGame.Run(0.1f);
+            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
+            TestGame.Run(1f);
+            Input.SetTouches();
+            TestGame.Run(0.1f);
+            game.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator
+                .DropOnGround(ItemBasePool.GetItem("ticket"), 3, view.CachedTransform.position + new Vector3(0f, 1.6f, 2f));
+            view.InputController.InputPlayerBinder.UseButtonPressed(null, true);
+            TestGame.Run(0.2f);
+            view.InputController.InputPlayerBinder.UseButtonPressed(null, false);
+            TestGame.Run(0.1f);
+            var position = view.CachedTransform.position;
+
+            EngineLoop.Quit();
+            game = TestGame.Start(keepData: true);
+            Assert.Equal(position, Player(game).LocalPosition);
+            Assert.Equal(3, Player(game).InventoryController.PlayerInventory.GetAmountResourceByName("ticket"));
+
+            game.DataManager.MainGameLogic.LevelManager.Player.CachedTransform.position = TestGame.Ground(20f, 20f);
+            TestGame.Run(0.1f);
+            EngineLoop.Pause(true);
+            Assert.Equal(TestGame.Ground(20f, 20f), Player(TestGame.Start(keepData: true)).LocalPosition);
+        }
+
+        [Fact]
         public void LegacySaveTurnsIntoItemCountsOnce()
         {
             var game = TestGame.Start();

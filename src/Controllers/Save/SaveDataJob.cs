@@ -9,6 +9,15 @@ namespace Controllers.Save
     {
         private readonly WaitCallback _callback = WriteSaveData;
         private static Network.NetworkApi _networkApi;
+        private static int _runningJobs;
+
+        /// <summary>
+        /// Whether a save job has not yet handed its data to the network part.
+        /// </summary>
+        public bool IsRunning
+        {
+            get { return Volatile.Read(ref _runningJobs) > 0; }
+        }
 
         public void Initialize(Network.NetworkApi networkApi)
         {
@@ -17,6 +26,7 @@ namespace Controllers.Save
 
         public void StartJob(SaveModel saveModel)
         {
+            Interlocked.Increment(ref _runningJobs);
             ThreadPool.QueueUserWorkItem(_callback, saveModel);
         }
 
@@ -26,6 +36,7 @@ namespace Controllers.Save
             _networkApi.User.SaveData = Network.StringCompression.Compress(AES.Encrypt(saveModel.GetSerializedJson().ToString(), "<SAVE_ENCRYPTION_KEY>"));
             _networkApi.EncryptData();
             _networkApi.HasUpdate = true;
+            Interlocked.Decrement(ref _runningJobs);
         }
     }
 }
