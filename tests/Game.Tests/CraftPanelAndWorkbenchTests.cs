@@ -86,5 +86,34 @@ namespace Game.Tests
             Assert.Equal(1, inventory.GetAmountResourceByName("wooden_box"));
             Assert.Empty(TestGame.Errors);
         }
+
+        [Fact]
+        public void RunningCraftShowsItsProgressAndIsCancelledOrSkippedForMoney()
+        {
+            var game = TestGame.Start();
+            var player = Player(game);
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            var panel = OpenCraftPanel(player);
+            Click(panel, "ItemsList/stone_axe");
+            Click(panel, "Settings/StartCraftButton");
+            TestGame.Run(5f);
+            Assert.InRange(panel.transform.Find("Progress/ProgressBar").GetComponent<UISprite>().fillAmount, 0.45f, 0.55f);
+            Assert.Equal("1", Text(panel, "Progress/SkipButton/Price"));
+
+            Click(panel, "Progress/CancelButton");
+            Assert.Equal(10, inventory.GetAmountResourceByName("wood"));
+            Assert.True(Shown(panel, "Settings"));
+
+            Click(panel, "Settings/StartCraftButton");
+            Click(panel, "Progress/SkipButton");
+            TestGame.Run(0.1f);
+            Assert.True(Shown(panel, "Progress"));
+            PlayerPrefs.SetInt("GameMoney", 5);
+            Click(panel, "Progress/SkipButton");
+            TestGame.Run(0.1f);
+            Assert.Equal(1, inventory.GetAmountResourceByName("stone_axe"));
+            Assert.Equal(4, game.DataManager.ShopManager.GameMoney.GetMoneyAmount());
+            Assert.True(Shown(panel, "Settings"));
+        }
     }
 }
