@@ -17,6 +17,12 @@ namespace Controllers.InventoryData
 
         public List<ItemHolder> Slots { get; private set; }
 
+        /// <summary>
+        /// The names of the items the player may put into the slots; null when they take any item,
+        /// empty when the player may only take from them.
+        /// </summary>
+        public ICollection<string> AllowedItemNames { get; set; }
+
         public Inventory(int slotsCount)
         {
             Slots = new List<ItemHolder>();
@@ -47,6 +53,11 @@ namespace Controllers.InventoryData
             }
 
             return amount;
+        }
+
+        public bool CanPlaceItem(ItemBase item)
+        {
+            return AllowedItemNames == null || item.Names.Exists(AllowedItemNames.Contains);
         }
 
         public ItemHolder GetItemHolderAtSlotIndex(int index)

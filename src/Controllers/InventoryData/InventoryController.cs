@@ -176,7 +176,7 @@ namespace Controllers.InventoryData
             return optimized;
         }
 
-        private static int GetMaxInSlot(ItemBase item)
+        public static int GetMaxInSlot(ItemBase item)
         {
             return System.Math.Max(1, item.BaseProperties.MaxInSlot);
         }

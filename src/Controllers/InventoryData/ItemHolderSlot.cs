@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using Controllers.World.Base;
 using Models.FactoryManager;
+using Models.Items;
 using Models.SaveModels;
 
 namespace Controllers.InventoryData
@@ -14,6 +16,11 @@ namespace Controllers.InventoryData
         public Action OnItemChange;
 
         public ItemHolder PlacedItem { get; private set; }
+
+        /// <summary>
+        /// The names of the items the player may put into the slot; null when it takes any item.
+        /// </summary>
+        public ICollection<string> AllowedItemNames { get; set; }
 
         public ItemHolderSlot()
         {
@@ -33,6 +40,11 @@ namespace Controllers.InventoryData
         public int HasItemAmount(string itemName)
         {
             return PlacedItem != ItemHolder.ItemHolderNull && PlacedItem.Item.Names.Contains(itemName) ? PlacedItem.Amount : 0;
+        }
+
+        public bool CanPlaceItem(ItemBase item)
+        {
+            return AllowedItemNames == null || item.Names.Exists(AllowedItemNames.Contains);
         }
 
         /// <summary>

@@ -53,6 +53,7 @@ namespace Controllers.World
             if (oilRefinerySaveModelComponent != null)
             {
                 _resultInventory = new Inventory(oilRefinerySaveModelComponent.ResultInventorySaveModel);
+                _resultInventory.AllowedItemNames = new string[0];
 
                 // Wall-clock time since the save counts as production time, so fuel builds up
                 // while the game is closed.
@@ -70,6 +71,7 @@ namespace Controllers.World
         {
             _progressTimer = 0;
             _resultInventory = new Inventory(1);
+            _resultInventory.AllowedItemNames = new string[0];
         }
 
         private void SetTemplate()

@@ -84,6 +84,7 @@ namespace Models.Interactive
             _processStatus.FullResourceConversionTime = 30f;
             _processStatus.SkipPrice = 0;
             _processStatus.FullSkipPrice = 10;
+            FuelInventory.AllowedItemNames = new[] { "wood" };
             
             // A loaded fire that was burning with a log shows its effects; a stopped fire resets
             // its visuals and notifies listeners.

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Controllers.InventoryData;
+using Controllers.MainManagers.EventBus;
+using Controllers.MainManagers.EventBus.Messages;
 using Controllers.World.Base;
+using Models.Items;
 using UI.UiBaseControllers;
 using UI.UiHelpScripts;
 using UnityEngine;
@@ -9,10 +12,13 @@ namespace UI.GameUi.GameInventory
 {
     /// <summary>
     /// Shows the item in one slot: a device's or part's slot, or a slot of an inventory. An empty
-    /// slot shows no icon and no amount. UpdateView redraws it from the slot.
+    /// slot shows no icon and no amount. UpdateView redraws it from the slot. A tap on it is
+    /// published as ItemHolderSelectedMessage, and a selected slot shows its icon tinted.
     /// </summary>
     public class ItemHolderSlotViewController : UiBaseWidget
     {
+        private static readonly Color SelectedColor = new Color(1f, 0.8f, 0.3f, 1f);
+
         [SerializeField]
         private UISprite _icon;
         [SerializeField]
@@ -70,6 +76,38 @@ namespace UI.GameUi.GameInventory
             return slotViews;
         }
 
+        /// <summary>
+        /// Whether the slot's own rule lets the player put the item into it.
+        /// </summary>
+        public bool CanPlaceItem(ItemBase item)
+        {
+            return _itemHolderSlot != null ? _itemHolderSlot.CanPlaceItem(item) : _inventory.CanPlaceItem(item);
+        }
+
+        /// <summary>
+        /// Puts the item into the slot in place of what it held (ItemHolderNull empties it), tells
+        /// the slot's listeners and redraws the view.
+        /// </summary>
+        public void PlaceItem(ItemHolder itemHolder)
+        {
+            if (_itemHolderSlot != null)
+            {
+                _itemHolderSlot.PlaceItem(itemHolder, true);
+            }
+            else
+            {
+                _inventory.Slots[_slotIndex] = itemHolder;
+                _inventory.NotifyChanged();
+            }
+
+            UpdateView();
+        }
+
+        public void SetSelected(bool selected)
+        {
+            _icon.color = selected ? SelectedColor : Color.white;
+        }
+
         public void UpdateView()
         {
             var itemHolder = ItemHolder;
@@ -81,6 +119,11 @@ namespace UI.GameUi.GameInventory
             }
 
             _amountLabel.text = empty ? string.Empty : itemHolder.Amount.ToString();
+        }
+
+        private void OnClick()
+        {
+            EventBus.Instance.Publish(Topic.ItemHolderSelected, new ItemHolderSelectedMessage(this));
         }
     }
 }

@@ -90,6 +90,7 @@ namespace Controllers.Characters.LifeForm.Pet
                 "Sleep",
             };
             _feedItem = FactoryManager.ItemBasePool.GetItem("dog_food");
+            FeederHolderSlot.AllowedItemNames = _feedItem.Names;
             // Hunger removed by one dog_food item; the feeder logic divides by this, so it must
             // not be zero.
             _foodByFeed = _feedItem.ConsumableProperties.HungerEffect;

@@ -57,6 +57,7 @@ namespace Controllers.World.Technics.SafeHouse
             if (_currentSaveModel != null)
             {
                 FuelSlot = new ItemHolderSlot(_currentSaveModel.FuelSlotSaveModel);
+                FuelSlot.AllowedItemNames = new[] { FuelItemName };
             }
         }
 
@@ -66,6 +67,7 @@ namespace Controllers.World.Technics.SafeHouse
         public override void Initialize(TemplateBase template)
         {
             FuelSlot = new ItemHolderSlot();
+            FuelSlot.AllowedItemNames = new[] { FuelItemName };
         }
 
         /// <summary>

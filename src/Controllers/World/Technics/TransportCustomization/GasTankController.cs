@@ -23,6 +23,7 @@ namespace Controllers.World.Technics.TransportCustomization
         public GasTankController(int startFuel)
         {
             FuelSlot = new ItemHolderSlot();
+            FuelSlot.AllowedItemNames = new[] { GASOLINE_ITEM_NAME };
             MaxFuelAmount = ItemBasePool.GetItem(GASOLINE_ITEM_NAME).BaseProperties.MaxInSlot;
             if (startFuel > 0)
             {

@@ -40,7 +40,9 @@ namespace Controllers.World.Technics.TransportCustomization
             BodyColor = template.BodyColor;
             Condition = template.BodyCondition;
             PaintSlot = new ItemHolderSlot();
+            PaintSlot.AllowedItemNames = _paints.Keys;
             RepairPartsSlot = new ItemHolderSlot();
+            RepairPartsSlot.AllowedItemNames = new[] { _repairPartName };
         }
 
         /// <summary>

@@ -86,6 +86,8 @@ namespace Models.Interactive.Electricity.Base
             {
                 SourceGasolineCellSlot = new ItemHolderSlot();
             }
+
+            SourceGasolineCellSlot.AllowedItemNames = new[] { "gasoline_cell" };
         }
 
         private void SetTemplate()
