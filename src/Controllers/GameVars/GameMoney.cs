@@ -17,6 +17,16 @@ namespace Controllers.GameVars
             return PlayerPrefs.GetInt(MoneyKey);
         }
 
+        public void AddMoney(int amount)
+        {
+            int newAmount = GetMoneyAmount() + amount;
+            PlayerPrefs.SetInt(MoneyKey, newAmount);
+            if (OnMoneyChanged != null)
+            {
+                OnMoneyChanged(newAmount);
+            }
+        }
+
         /// <summary>
         /// Pays the price if the balance covers it; otherwise nothing changes.
         /// </summary>

@@ -104,6 +104,8 @@ namespace Controllers.World
                 PlayerConstructionsManager.RestoreFromModel(sceneSaveModel);
             }
 
+            UI.GameUi.GameDialogs.IngameOptionsPanel.ApplySavedSettings(this);
+
             AssetResourcesManager.CreateEmptyGameObject("ActivatedObjectsManager", transform).AddComponent<ActivatedObjectsManager>().Init(GameManager.Instance);
 
             _levelGameLogicManager = AssetResourcesManager.CreateEmptyGameObject("LevelGameLogicManager", transform).AddComponent<LevelGameLogicManager>();

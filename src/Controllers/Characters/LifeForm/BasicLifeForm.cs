@@ -1,3 +1,5 @@
+using Controllers.MainManagers.EventBus;
+using Controllers.MainManagers.EventBus.Messages;
 using Controllers.Target;
 using Controllers.World;
 using Controllers.World.Base;
@@ -256,6 +258,10 @@ namespace Controllers.Characters.LifeForm
                 // clamps the result at 0.
                 Stats.Health -= Mathf.CeilToInt(hitMessage.Item.BaseProperties.DamagePoints * hitMessage.DamageCoeff * partCoefficient);
                 OnHit(hitMessage);
+                if (IsAlive() == false && hitMessage.Source != null && hitMessage.Source.Player)
+                {
+                    EventBus.Instance.Publish(Topic.KilledByPlayer, new KilledByPlayerMessage());
+                }
             }
         }
 

@@ -49,6 +49,11 @@ namespace Controllers.Characters.PlayerControllers
             get { return _hands == Hands.Item && string.IsNullOrEmpty(AttackItem.Weapon.FireWeaponsProperties.Ammo) == false; }
         }
 
+        public ItemHolder CurrentItem
+        {
+            get { return _currentItem; }
+        }
+
         private ItemBase AttackItem
         {
             get { return _currentItem.Item.Weapon.Initialized ? _currentItem.Item : ItemBasePool.GetItem(HandsItem); }
@@ -141,6 +146,9 @@ namespace Controllers.Characters.PlayerControllers
             }
         }
 
+        /// <summary>
+        /// Aiming a sniper rifle looks through its scope: the HUD shows the scope view while aiming.
+        /// </summary>
         public void AutoAimChanged()
         {
             if (_player.PlayerAutoAimController.AutoAimMode)
@@ -150,6 +158,11 @@ namespace Controllers.Characters.PlayerControllers
             else
             {
                 _player.PlayerAutoAimController.EnableAutoAim();
+            }
+
+            if (AttackItem.Weapon.AttackAction == typeof(SniperAttack).Name)
+            {
+                _player.PlayerUiController.GameScreenView.SetScreenMode(_player.PlayerAutoAimController.AutoAimMode ? "HUD_Sniper_Aim" : "HUD_Weapon");
             }
         }
 
@@ -304,7 +317,8 @@ namespace Controllers.Characters.PlayerControllers
         }
 
         /// <summary>
-        /// The held item's preview, and the HUD with the construction buttons while there is one.
+        /// The held item's preview, and the HUD with the construction buttons while there is one, or
+        /// with the weapon controls while a weapon is held.
         /// </summary>
         private void ShowPlacementPreview()
         {
@@ -333,7 +347,12 @@ namespace Controllers.Characters.PlayerControllers
             {
                 screen.SetScreenMode("HUD_Groundplaced");
             }
-            else if (screen.ScreenMode == "HUD_Construction" || screen.ScreenMode == "HUD_Groundplaced")
+            else if (item.Weapon.Initialized)
+            {
+                screen.SetScreenMode("HUD_Weapon");
+            }
+            else if (screen.ScreenMode == "HUD_Construction" || screen.ScreenMode == "HUD_Groundplaced"
+                     || screen.ScreenMode == "HUD_Weapon" || screen.ScreenMode == "HUD_Sniper_Aim")
             {
                 screen.SetScreenMode("HUD_Simple");
             }

@@ -1,4 +1,5 @@
 using Controllers.GlobalMapViewScripts;
+using Controllers.MainManagers.EventBus;
 using Controllers.Map;
 using Controllers.World.Temperature;
 using Models.SaveModels;
@@ -42,6 +43,7 @@ namespace Controllers.World.GlobalWorldScripts
 
             PlayerController = new GlobalPlayerController(this);
             PlayerController.DataSerializationController.RestoreDataFromSaveModel(saveModel);
+            EventBus.Instance.Subscribe(Topic.KilledByPlayer, PlayerController.PlayerSkillsController);
 
             EntityManager = new EntityManager(this);
             if (saveModel.IsEmpty == false && saveModel.GlobalWorldSaveModel != null)
@@ -107,6 +109,14 @@ namespace Controllers.World.GlobalWorldScripts
             _gameTimeController.ManualUpdate(deltaTime);
             PlayerController.ManualUpdate(deltaTime);
             EntityManager.ManualUpdate(deltaTime);
+        }
+
+        private void OnDestroy()
+        {
+            if (PlayerController != null)
+            {
+                EventBus.Instance.Unsubscribe(Topic.KilledByPlayer, PlayerController.PlayerSkillsController);
+            }
         }
     }
 }

@@ -51,8 +51,9 @@ namespace UI.GameUi.HUD
 
         private void ExitButtonPressed(GameObject go)
         {
-            _player.WorldInteractionController.ExitFromCurrentVehicle();
+            // The simple HUD comes first, so that a weapon taken back in hand shows its controls.
             _player.PlayerUiController.GameScreenView.SetScreenMode("HUD_Simple");
+            _player.WorldInteractionController.ExitFromCurrentVehicle();
         }
 
         private void SteerLeftButtonPressed(GameObject go, bool isPressed)

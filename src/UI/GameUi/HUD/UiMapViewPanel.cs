@@ -64,7 +64,9 @@ namespace UI.GameUi.HUD
 
         protected override void OnShow()
         {
-            Player.PlayerUiController.GameScreenView.SetScreenModeIfItsNotEqualsCurrent("HUD_Map");
+            // The map opened from the boat is the travel map, to sail to the other places.
+            var screen = Player.PlayerUiController.GameScreenView;
+            screen.SetScreenModeIfItsNotEqualsCurrent(screen.ScreenMode == "HUD_Boat" ? "HUD_Map_Travel" : "HUD_Map");
             GameManager.DisplayManager.AddActiveView(this);
             _worldController.ShowMap();
         }
