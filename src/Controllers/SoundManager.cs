@@ -14,6 +14,11 @@ namespace Controllers
 
         private readonly Dictionary<string, AudioSource> _sources = new Dictionary<string, AudioSource>();
 
+        /// <summary>
+        /// The fade each source is in, so that a new fade of the source takes its place.
+        /// </summary>
+        private readonly Dictionary<AudioSource, Coroutine> _fades = new Dictionary<AudioSource, Coroutine>();
+
         public static SoundManager Instance { get; private set; }
 
         public void Initialize()
@@ -46,16 +51,20 @@ namespace Controllers
             Stop(soundName, fadeOutTime);
         }
 
+        /// <summary>
+        /// Starts the loop unless it is playing; a loop still fading out fades back in.
+        /// </summary>
         public void PlayAtmoshere(string soundName, float fadeInTime)
         {
             var source = GetSource(soundName);
             if (source.isPlaying == false)
             {
-                Play(source, soundName, fadeInTime > 0f ? 0f : 1f, 1f, true);
-                if (fadeInTime > 0f)
-                {
-                    StartCoroutine(Fade(source, 1f, fadeInTime));
-                }
+                Play(source, soundName, 0f, 1f, true);
+                FadeTo(source, 1f, fadeInTime);
+            }
+            else if (_fades.ContainsKey(source))
+            {
+                FadeTo(source, 1f, fadeInTime);
             }
         }
 
@@ -100,14 +109,33 @@ namespace Controllers
             AudioSource source;
             if (_sources.TryGetValue(soundName, out source) && source.isPlaying)
             {
-                if (fadeOutTime > 0f)
-                {
-                    StartCoroutine(Fade(source, 0f, fadeOutTime));
-                }
-                else
-                {
-                    source.Stop();
-                }
+                FadeTo(source, 0f, fadeOutTime);
+            }
+        }
+
+        /// <summary>
+        /// Ends the source's fade that runs, then fades to the volume in the time given, or sets it
+        /// at once; a source faded to nothing stops.
+        /// </summary>
+        private void FadeTo(AudioSource source, float targetVolume, float time)
+        {
+            Coroutine fade;
+            if (_fades.TryGetValue(source, out fade))
+            {
+                StopCoroutine(fade);
+                _fades.Remove(source);
+            }
+
+            if (time > 0f)
+            {
+                _fades[source] = StartCoroutine(Fade(source, targetVolume, time));
+                return;
+            }
+
+            source.volume = targetVolume;
+            if (targetVolume <= 0f)
+            {
+                source.Stop();
             }
         }
 
@@ -120,6 +148,7 @@ namespace Controllers
                 yield return null;
             }
 
+            _fades.Remove(source);
             source.volume = targetVolume;
             if (targetVolume <= 0f)
             {

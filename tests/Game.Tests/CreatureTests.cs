@@ -4,10 +4,8 @@ using Controllers;
 using Controllers.Characters.LifeForm;
 using Controllers.Characters.LifeForm.Pet;
 using Controllers.Characters.PlayerControllers;
-using Controllers.MainManagers.ModelsManager;
 using Controllers.World;
 using Controllers.World.Base;
-using Controllers.World.Locations;
 using Controllers.World.Locations.RebelBase;
 using Controllers.World.Spawn;
 using Models.FactoryManager;
@@ -77,19 +75,6 @@ namespace Game.Tests
             UICamera.Notify(button.gameObject, "OnClick", null);
         }
 
-        /// <summary>
-        /// Ticks a location each frame, as the locations manager does.
-        /// </summary>
-        private class LocationTicker : MonoBehaviour
-        {
-            public LocationMainComponent Location;
-
-            private void Update()
-            {
-                Location.ManualUpdate(Time.deltaTime);
-            }
-        }
-
         [Fact]
         public void PredatorChasesAndBitesGivesUpWhenStuckAndDiesWithLoot()
         {
@@ -153,11 +138,6 @@ namespace Game.Tests
         public void EnemyHumanoidsRaiseTheAlarmShootAlertAlliesAndLeaveABackpack()
         {
             var player = Player(TestGame.Start());
-            var rebelBase = AssetResourcesManager.InstantiateFromReference("rebel_base");
-            rebelBase.transform.position = TestGame.Ground(350f, 350f);
-            var location = rebelBase.GetComponent<LocationMainComponent>();
-            location.Initialize(ModelsData.EmptyTemplate);
-            rebelBase.AddComponent<LocationTicker>().Location = location;
             player.CachedTransform.position = TestGame.Ground(350f, 400f);
             TestGame.Run(1f);
             var guards = Object.FindObjectsOfType<EnemyHumanoid>();
@@ -169,7 +149,7 @@ namespace Game.Tests
             TestGame.Run(0.2f);
             Assert.True(guards[0].GetComponent<RagdollHelper>().ragdolled);
 
-            var rebels = rebelBase.GetComponent<RebelBaseLocation>();
+            var rebels = Object.FindObjectOfType<RebelBaseLocation>();
             Assert.True(RunUntil(() => rebels.IsAlertEnabled(), 5f));
             Assert.True(RunUntil(() => Object.FindObjectOfType<HumanoidBackpackController>() != null, 6f));
             TakeLoot(Object.FindObjectOfType<HumanoidBackpackController>(), player);
@@ -232,11 +212,11 @@ namespace Game.Tests
         [Fact]
         public void PetDogFollowsRoamsEatsTiresGuardsOpensItsPanelAndIsSavedWithItsDoghouse()
         {
-            var player = Player(TestGame.Start());
-            var doghouse = AssetResourcesManager.InstantiateFromReference("doghouse");
-            doghouse.transform.position = TestGame.Ground(10f, 0f);
-            var owner = doghouse.GetComponent<GameObjectMainComponent>();
-            owner.Initialize(ModelsData.EmptyTemplate);
+            var game = TestGame.Start();
+            var player = Player(game);
+            var owner = game.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager
+                .PlaceGroundPlacedObjectFromTemplate(ItemBasePool.GetItem("doghouse"), TestGame.Ground(10f, 0f), Vector3.zero);
+            var doghouse = owner.gameObject;
             var dog = Object.FindObjectOfType<DogPet>();
 
             player.CachedTransform.position = TestGame.Ground(-20f, 0f);

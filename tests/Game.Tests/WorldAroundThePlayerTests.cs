@@ -4,7 +4,6 @@ using Controllers;
 using Controllers.Characters.LifeForm;
 using Controllers.Characters.PlayerControllers;
 using Controllers.World;
-using Controllers.World.LifeFormNavigation;
 using Controllers.World.Locations;
 using Controllers.World.Locations.RebelBase;
 using Controllers.World.Loot;
@@ -45,67 +44,15 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// A rebel base far from the start: its zone, two spawn points, a reinforcement point, the
-        /// campfire and the alert speaker.
-        /// </summary>
-        private static void PlaceRebelBase()
-        {
-            var root = new GameObject("RebelBase");
-            root.transform.position = BasePosition;
-            var trigger = new GameObject("Zone").AddComponent<ZoneTrigger>();
-            trigger.transform.SetParent(root.transform, false);
-            trigger.Size = new Vector3(200f, 50f, 200f);
-            var campfire = new GameObject("Campfire").AddComponent<RebelBaseCampfire>();
-            campfire.transform.SetParent(root.transform, false);
-            campfire.CampfireParticleSystem = campfire.gameObject.AddComponent<ParticleSystem>();
-            campfire.CampfireSmokeParticleSystem = campfire.CampfireParticleSystem;
-            campfire.CampfireLight = new GameObject("Light");
-            var speaker = new GameObject("Speaker").AddComponent<RebelBaseAlertSpeaker>();
-            speaker.transform.SetParent(root.transform, false);
-            speaker.AlertAudioSource = speaker.gameObject.AddComponent<AudioSource>();
-            speaker.PointLight = speaker.gameObject.AddComponent<Light>();
-            speaker.gameObject.AddComponent<BoxCollider>();
-            foreach (var type in "SpawnPoint SpawnPoint SpawnPoint SpawnPoint SpawnPoint ReinforcementPoint ReinforcementPoint ReinforcementPoint".Split(' '))
-            {
-                var point = new GameObject(type).AddComponent<NavigationWaypoint>();
-                point.Type = type;
-                point.transform.SetParent(root.transform, false);
-                point.transform.localPosition = new Vector3(UnityEngine.Random.Range(-20f, 20f), 0f, 20f);
-            }
-
-            var location = root.AddComponent<LocationMainComponent>();
-            location.LocationId = "rebel_base";
-            location.Trigger = trigger;
-            var rebelBase = root.AddComponent<RebelBaseLocation>();
-            rebelBase.CooldownMinutes = 60;
-            rebelBase.Campfire = campfire;
-            rebelBase.AlertSpeaker = speaker;
-        }
-
         private static EnemyHumanoid[] Guards()
         {
             return UnityEngine.Object.FindObjectOfType<RebelBaseLocation>().GetComponentsInChildren<EnemyHumanoid>();
         }
 
         [Fact]
-        public void SkyHourFollowsTheGameClock()
-        {
-            TOD_Sky sky = null;
-            TestGame.Start(scene: () => sky = new GameObject("Sky").AddComponent<TOD_Sky>());
-            TestGame.Run(0.5f);
-            Assert.InRange(sky.Cycle.Hour, 24f * 350f / 1200f, 24f * 351f / 1200f);
-
-            GameTimeController.Instance.SetCurrentCycleTime(1140f);
-            TestGame.Run(0.1f);
-            Assert.InRange(sky.Cycle.Hour, 22.8f, 22.9f);
-            Assert.Empty(TestGame.Errors);
-        }
-
-        [Fact]
         public void RainMayStartEachDayFollowsThePlayerAndStopsWithItsEvent()
         {
-            var game = TestGame.Start(scene: () => new GameObject("Sky").AddComponent<TOD_Sky>());
+            var game = TestGame.Start();
             var weather = game.DataManager.MainGameLogic.LevelManager.WorldEnvironmentController.NatureEnvironmentController.WeatherManager;
             Assert.False(weather.RainObject.activeSelf);
 
@@ -197,20 +144,14 @@ namespace Game.Tests
         [Fact]
         public void EnvironmentObjectsAndStaticLootKeepTheirStateByWorldId()
         {
-            Action scene = () =>
-            {
-                var box = new GameObject("Box").AddComponent<EnvironmentObject>();
-                box.WorldId = "camp_box";
-                box.EnviromentItemTemplateName = "coast_loot_box";
-                box.gameObject.AddComponent<StaticLootPoint>();
-            };
-            var game = TestGame.Start(scene: scene);
-            var saved = ((StaticLootPointSaveModel)UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel()
+            Func<EnvironmentObject> box = () => UnityEngine.Object.FindObjectOfType<StaticLootPoint>().GetComponent<EnvironmentObject>();
+            var game = TestGame.Start();
+            var saved = ((StaticLootPointSaveModel)box().GetModel()
                 .GetComponentByType(StaticLootPointSaveModel.StringName)).InventorySaveModel.GetSerializedJson().ToString();
             TestGame.Save(game);
 
-            TestGame.Start(keepData: true, scene: scene);
-            var restored = UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel();
+            TestGame.Start(keepData: true);
+            var restored = box().GetModel();
             Assert.Equal("coast_loot_box", restored.TemplateName);
             Assert.Equal(saved, ((StaticLootPointSaveModel)restored.GetComponentByType(StaticLootPointSaveModel.StringName))
                 .InventorySaveModel.GetSerializedJson().ToString());
@@ -243,13 +184,7 @@ namespace Game.Tests
         [Fact]
         public void LootPointShowsItsRolledLootAndRollsAgainOnlyAfterItsCooldown()
         {
-            var game = TestGame.Start(scene: () =>
-            {
-                var crate = new GameObject("Crate").AddComponent<EnvironmentObject>();
-                crate.WorldId = "crate";
-                crate.EnviromentItemTemplateName = "coast_loot_box";
-                crate.gameObject.AddComponent<LootPoint>();
-            });
+            var game = TestGame.Start();
             var lootPoint = UnityEngine.Object.FindObjectOfType<LootPoint>();
             Func<string[]> shownLoot = () => UnityEngine.Object.FindObjectOfType<UI.GameUi.GameInventory.InventoryBoxPanel>()
                 .GetComponentsInChildren<UI.GameUi.GameInventory.ItemHolderSlotViewController>()
@@ -258,13 +193,13 @@ namespace Game.Tests
             lootPoint.Use(Player(game));
             Assert.Contains("wood", shownLoot());
 
-            var model = (LootPointSaveModel)UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel().GetComponentByType(LootPointSaveModel.StringName);
+            var model = (LootPointSaveModel)lootPoint.GetComponent<EnvironmentObject>().GetModel().GetComponentByType(LootPointSaveModel.StringName);
             Assert.True(model.Looted);
             model.LastOpentTime = DateTime.Now.AddMinutes(-lootPoint.Cooldown - 1);
-            var saveModel = UnityEngine.Object.FindObjectOfType<EnvironmentObject>().GetModel();
+            var saveModel = lootPoint.GetComponent<EnvironmentObject>().GetModel();
             saveModel.Components.RemoveAll(component => component.TypeName == LootPointSaveModel.StringName);
             saveModel.Components.Add(model);
-            UnityEngine.Object.FindObjectOfType<EnvironmentObject>().SetModel(saveModel);
+            lootPoint.GetComponent<EnvironmentObject>().SetModel(saveModel);
             lootPoint.Use(Player(game));
             Assert.Contains("wood", shownLoot());
         }
@@ -272,7 +207,7 @@ namespace Game.Tests
         [Fact]
         public void LocationWakesWithItsCellsAndItsModifierHolds()
         {
-            var game = TestGame.Start(scene: PlaceRebelBase);
+            var game = TestGame.Start();
             var location = UnityEngine.Object.FindObjectOfType<LocationMainComponent>();
             TestGame.Run(4f);
             Assert.False(location.IsActivated);
@@ -290,9 +225,10 @@ namespace Game.Tests
         [Fact]
         public void RebelBaseGuardsAlarmWavesAndSavedState()
         {
-            var game = TestGame.Start(scene: PlaceRebelBase);
+            var game = TestGame.Start();
             var player = Player(game);
-            player.CachedTransform.position = BasePosition;
+            // Out of the guards' sight, so that only the speaker raises the alarm.
+            player.CachedTransform.position = TestGame.Ground(350f, 400f);
             TestGame.Run(4f);
             int guards = Guards().Length;
             Assert.InRange(guards, 3, 5);

@@ -48,8 +48,6 @@ namespace Controllers.World
 
         private LocationsManager _locationsManager;
 
-        private GameObject _terrain;
-
         /// <summary>
         /// How near a safe-house terminal the player must stand to be in its safe house.
         /// </summary>
@@ -60,11 +58,10 @@ namespace Controllers.World
             SelectedScene = selectedScene;
 
             // The scene's ground and waters stand first: what is placed after takes its height.
-            var terrainPrefab = selectedScene.GetLevelContent(LevelContentType.Terrain) as JSONObject;
-            if (terrainPrefab != null)
-            {
-                _terrain = AssetResourcesManager.InstantiateFromReference(terrainPrefab.str, gameObject);
-            }
+            // Its sky and its location stand before the parts that look them up.
+            InstantiateSceneContent(LevelContentType.Terrain);
+            InstantiateSceneContent(LevelContentType.SkyboxAndWeather);
+            InstantiateSceneContent(LevelContentType.Locations);
 
             ObjectPoolController = AssetResourcesManager.CreateEmptyGameObject("ObjectPoolController", transform).AddComponent<ObjectPoolController>();
             ObjectPoolController.Initialize();
@@ -199,9 +196,8 @@ namespace Controllers.World
             ItemCreationManager.ManualDestroy();
             PlayerConstructionsManager.ManualDestroy();
             Player.ManualDestroy();
-            // The next scene's ground comes in this frame, and only one may stand.
-            DestroyImmediate(_terrain);
-            Destroy(gameObject);
+            // The next scene's objects come in this frame, and only one scene's may stand.
+            DestroyImmediate(gameObject);
         }
 
         public void ManualUpdate(float deltaTime)
@@ -215,6 +211,18 @@ namespace Controllers.World
             }
             _environmentDirector.ManualUpdate(deltaTime);
             _locationsManager.ManualUpdate(deltaTime);
+        }
+
+        /// <summary>
+        /// The scene's part of that type, where its data names the part's prefab.
+        /// </summary>
+        private void InstantiateSceneContent(LevelContentType contentType)
+        {
+            var prefab = SelectedScene.GetLevelContent(contentType) as JSONObject;
+            if (prefab != null && string.IsNullOrEmpty(prefab.str) == false)
+            {
+                AssetResourcesManager.InstantiateFromReference(prefab.str, gameObject);
+            }
         }
 
         /// <summary>
