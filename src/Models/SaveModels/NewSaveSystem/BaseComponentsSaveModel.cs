@@ -95,6 +95,8 @@ namespace Models.SaveModels.NewSaveSystem
                     return new ConversionSaveModelComponent(json);
                 case TurretSaveModelComponent.StringName:
                     return new TurretSaveModelComponent(json);
+                case DoghouseSaveModelComponent.StringName:
+                    return new DoghouseSaveModelComponent(json);
                 default:
                     return null;
             }

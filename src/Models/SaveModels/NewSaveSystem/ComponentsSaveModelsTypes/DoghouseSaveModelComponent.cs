@@ -21,10 +21,9 @@ namespace Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes
             PetSaveModel = new PetSaveModel(json["PetSaveModel"]);
         }
 
-        public JSONObject GetSerializedJson()
+        public override JSONObject GetSerializedJson()
         {
-            var json = new JSONObject();
-            json.AddField("TypeName", TypeName);
+            var json = base.GetSerializedJson();
             json.AddField("PetSaveModel", PetSaveModel.GetSerializedJson());
             return json;
         }
