@@ -123,15 +123,17 @@ namespace Game.Tests
         {
             var game = TestGame.Start();
             var player = Player(game);
-            var craft = player.GlobalPlayer.CraftController;
-            craft.SetCraftableItem(craft.GetCraftableItems().First(item => item.Item.Names[0] == "doghouse"));
-            Assert.True(craft.StartNewCraft());
+            player.InputController.InputPlayerBinder.CraftButtonClicked(null);
+            var panel = player.PlayerUiController.GameScreenView.CraftPanel;
+            UICamera.Notify(panel.transform.Find("ItemsList/doghouse").gameObject, "OnClick", null);
+            UICamera.Notify(panel.transform.Find("Settings/StartCraftButton").gameObject, "OnClick", null);
             for (int step = 0; step < 130; step++)
             {
                 EngineLoop.Step(0.5f);
             }
 
             Assert.Equal(1, player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName("doghouse"));
+            panel.Hide();
             Hold(player, "doghouse");
             LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0f, 3f));
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
