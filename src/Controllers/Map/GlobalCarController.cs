@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Controllers.World.GlobalWorldScripts;
 using Controllers.InventoryData;
 using Controllers.World.Technics.TransportCustomization;
@@ -33,7 +34,8 @@ namespace Controllers.Map
         public CarTrunkController TrunkController { get; private set; }
 
         /// <summary>
-        /// Besides the place and position, the fuel in the tank and the trunk's items.
+        /// Besides the place and position, the fuel in the tank, the trunk's items, the body's
+        /// condition and colour and the items in the part slots.
         /// </summary>
         public override void RestoreFromSaveModel(VehicleSaveModel saveModel)
         {
@@ -47,6 +49,16 @@ namespace Controllers.Map
             {
                 TrunkController.RestoreFromSaveModel(saveModel.Trunk);
             }
+
+            if (saveModel.PartSlots != null)
+            {
+                BodyController.RestoreFromSaveModel(saveModel);
+                var partSlots = GetPartSlots();
+                for (int index = 0; index < partSlots.Count && index < saveModel.PartSlots.Count; index++)
+                {
+                    partSlots[index].PlaceItem(new ItemHolderSlot(saveModel.PartSlots[index]).PlacedItem, true);
+                }
+            }
         }
 
         public override VehicleSaveModel GetSaveModel()
@@ -54,7 +66,29 @@ namespace Controllers.Map
             var saveModel = base.GetSaveModel();
             saveModel.FuelSlot = GasTank.FuelSlot.GetModel();
             saveModel.Trunk = TrunkController.GetInventory().GetInventoryBaseSaveModel();
+            saveModel.BodyCondition = BodyController.Condition;
+            saveModel.BodyColor = BodyController.BodyColor;
+            saveModel.PartSlots = GetPartSlots().ConvertAll(slot => slot.GetModel());
             return saveModel;
+        }
+
+        /// <summary>
+        /// The slots of the engine's parts, the wheels and the body, in the order they are saved in.
+        /// </summary>
+        private List<ItemHolderSlot> GetPartSlots()
+        {
+            return new List<ItemHolderSlot>
+            {
+                EngineController.OilPlacer.TechPartSlot,
+                EngineController.BeltPlacer.TechPartSlot,
+                EngineController.SparkPlugsPlacer.TechPartSlot,
+                Chassis.WheelFrontLeft.TechPartSlot,
+                Chassis.WheelFrontRight.TechPartSlot,
+                Chassis.WheelRearLeft.TechPartSlot,
+                Chassis.WheelRearRight.TechPartSlot,
+                BodyController.PaintSlot,
+                BodyController.RepairPartsSlot
+            };
         }
 
         protected override void OnManualUpdate(float deltaTime)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Tools.WorkWithFiles;
 using UnityEngine;
 
@@ -5,7 +6,8 @@ namespace Models.SaveModels
 {
     /// <summary>
     /// The saved state of a vehicle: its template's name, the scene and the position and rotation it
-    /// stands at, and a car's fuel slot and trunk (null for a boat).
+    /// stands at, and a car's fuel slot, trunk, body condition and colour and part slots (a boat has
+    /// none of them: its FuelSlot, Trunk and PartSlots are null).
     /// </summary>
     public class VehicleSaveModel
     {
@@ -15,6 +17,9 @@ namespace Models.SaveModels
         public Vector3 Rotation { get; set; }
         public ItemHolderSlotSaveModel FuelSlot { get; set; }
         public InventoryBaseSaveModel Trunk { get; set; }
+        public float BodyCondition { get; set; }
+        public Color BodyColor { get; set; }
+        public List<ItemHolderSlotSaveModel> PartSlots { get; set; }
 
         public VehicleSaveModel()
         {
@@ -35,6 +40,13 @@ namespace Models.SaveModels
             {
                 Trunk = new InventoryBaseSaveModel(json["Trunk"]);
             }
+
+            if (json.HasField("PartSlots"))
+            {
+                BodyCondition = json.GetFloatField("BodyCondition");
+                BodyColor = json.GetColorField("BodyColor");
+                PartSlots = json.GetListField("PartSlots", slot => new ItemHolderSlotSaveModel(slot));
+            }
         }
 
         public JSONObject GetSerializedJson()
@@ -52,6 +64,13 @@ namespace Models.SaveModels
             if (Trunk != null)
             {
                 json.AddField("Trunk", Trunk.GetSerializedJson());
+            }
+
+            if (PartSlots != null)
+            {
+                json.AddField("BodyCondition", BodyCondition);
+                json.AddField("BodyColor", BodyColor);
+                json.AddListField("PartSlots", PartSlots, slot => slot.GetSerializedJson());
             }
 
             return json;

@@ -86,6 +86,15 @@ namespace Tools.WorkWithFiles
             return field == null ? Vector3.zero : new Vector3((float)field.list[0].n, (float)field.list[1].n, (float)field.list[2].n);
         }
 
+        /// <summary>
+        /// A colour written as an object of its r, g, b and a.
+        /// </summary>
+        public static Color GetColorField(this JSONObject json, string name)
+        {
+            var field = json.GetField(name);
+            return field == null ? Color.clear : new Color(field.GetFloatField("r"), field.GetFloatField("g"), field.GetFloatField("b"), field.GetFloatField("a"));
+        }
+
         public static DateTime GetDateTimeField(this JSONObject json, string name)
         {
             string value = json.GetStringField(name);
@@ -99,6 +108,16 @@ namespace Tools.WorkWithFiles
             vector.list.Add(new JSONObject(JSONObject.Type.NUMBER) { n = value.y });
             vector.list.Add(new JSONObject(JSONObject.Type.NUMBER) { n = value.z });
             json.AddField(name, vector);
+        }
+
+        public static void AddField(this JSONObject json, string name, Color value)
+        {
+            var color = new JSONObject();
+            color.AddField("r", value.r);
+            color.AddField("g", value.g);
+            color.AddField("b", value.b);
+            color.AddField("a", value.a);
+            json.AddField(name, color);
         }
 
         public static void AddField(this JSONObject json, string name, DateTime value)

@@ -83,9 +83,10 @@ namespace Controllers.World.GlobalWorldScripts
         }
 
         /// <summary>
-        /// Travel to the tapped place: the current scene is saved, the player is put at the place's
-        /// respawn point, and the place's scene is loaded. A tap on the player's own place does
-        /// nothing.
+        /// Travel to the tapped place: the player gets out of the vehicle they are in, as by its exit
+        /// button, which stops its engine; the current scene is saved, the player is put at the
+        /// place's respawn point, and the place's scene is loaded. A tap on the player's own place
+        /// does nothing.
         /// </summary>
         public void OnMapPlaceClicked(GlobalMapPlace place)
         {
@@ -95,6 +96,7 @@ namespace Controllers.World.GlobalWorldScripts
             }
 
             var mainGameLogic = GameManager.Instance.DataManager.MainGameLogic;
+            mainGameLogic.LevelManager.Player.WorldInteractionController.ExitFromCurrentVehicle();
             mainGameLogic.SaveLoadManager.SaveGame();
             HideMap();
             GlobalMapView.ClearLocalViews();

@@ -3,6 +3,7 @@ namespace Controllers.World.Technics.TransportCustomization
     using System.Collections.Generic;
     using Controllers.InventoryData;
     using Controllers.MainManagers.ModelViewEvent;
+    using Models.SaveModels;
     using Models.Transport;
     using UnityEngine;
 
@@ -43,6 +44,15 @@ namespace Controllers.World.Technics.TransportCustomization
             PaintSlot.AllowedItemNames = _paints.Keys;
             RepairPartsSlot = new ItemHolderSlot();
             RepairPartsSlot.AllowedItemNames = new[] { _repairPartName };
+        }
+
+        /// <summary>
+        /// The saved condition and colour; the car's views read them when they are built.
+        /// </summary>
+        public void RestoreFromSaveModel(VehicleSaveModel saveModel)
+        {
+            Condition = saveModel.BodyCondition;
+            BodyColor = saveModel.BodyColor;
         }
 
         /// <summary>

@@ -19,20 +19,13 @@ namespace Models.SaveModels.NewSaveSystem.ComponentsSaveModelsTypes
 
         public RgbLampSaveModelComponent(JSONObject json) : this()
         {
-            var color = json["LampColor"];
-            LampColor = new Color(color.GetFloatField("r"), color.GetFloatField("g"), color.GetFloatField("b"), color.GetFloatField("a"));
+            LampColor = json.GetColorField("LampColor");
         }
 
         public override JSONObject GetSerializedJson()
         {
-            var color = new JSONObject();
-            color.AddField("r", LampColor.r);
-            color.AddField("g", LampColor.g);
-            color.AddField("b", LampColor.b);
-            color.AddField("a", LampColor.a);
-
             var json = base.GetSerializedJson();
-            json.AddField("LampColor", color);
+            json.AddField("LampColor", LampColor);
             return json;
         }
     }
