@@ -7,6 +7,7 @@ using UI.GameUi.GameInventory;
 using UI.GameUi.GameWidgets;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -47,6 +48,19 @@ namespace Game.Tests
             TestGame.Run(0.1f);
             player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
             TestGame.Run(0.1f);
+        }
+
+        [Fact]
+        public void GameClosedInsideTheCarStartsAgainWithThePlayerInTheCar()
+        {
+            var game = TestGame.Start();
+            Object.FindObjectOfType<SceneCarViewController>().Use(Player(game));
+            TestGame.Run(0.1f);
+            EngineLoop.Quit();
+
+            var player = Player(TestGame.Start(keepData: true));
+            Assert.Same(Object.FindObjectOfType<SceneCarViewController>(), player.WorldInteractionController.CarViewController);
+            Assert.Equal("HUD_Car", player.PlayerUiController.GameScreenView.ScreenMode);
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using Controllers.World.Locations;
 using Controllers.World.SceneEnvironment;
 using Controllers.World.Spawn;
 using Controllers.World.Technics.SafeHouse;
+using Models.Interactive.Interfaces;
 using Models.MovementObjects;
 using Models.SaveModels;
 using Models.SaveModels.NewSaveSystem;
@@ -137,6 +138,14 @@ namespace Controllers.World
             SceneVehiclesSpawnController = AssetResourcesManager.CreateEmptyGameObject("SceneVehiclesSpawnController", transform).AddComponent<SceneVehiclesSpawnController>();
             SceneVehiclesSpawnController.Initialize();
             SceneVehiclesSpawnController.SpawnVehiclesOnSceneLoading();
+            // A player saved inside a vehicle gets into the nearest one again.
+            var stats = Player.GlobalPlayer.PlayerStatsController;
+            var vehicle = SceneVehiclesSpawnController.FindNearestToPlayerVehicle(Player.CachedTransform.position) as IBaseInteractive;
+            if (stats.IsInsideVehicle && vehicle != null)
+            {
+                stats.IsInsideVehicle = false;
+                vehicle.Use(Player);
+            }
 
             CreateMapBounds();
         }
