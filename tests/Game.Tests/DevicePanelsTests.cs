@@ -1,0 +1,152 @@
+using System.Linq;
+using Controllers;
+using Controllers.Characters.LifeForm;
+using Controllers.Characters.PlayerControllers;
+using Controllers.Mechanics.Turret;
+using Controllers.World.Spawn;
+using Models.Interactive;
+using Models.Interactive.Electricity;
+using Models.Interactive.Electricity.Base;
+using Models.Interactive.Electricity.Base.ControlUnit;
+using UI.GameUi.GameInventory;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    public class DevicePanelsTests
+    {
+        private static PlayerViewController Player(GameManager game)
+        {
+            return game.DataManager.MainGameLogic.LevelManager.Player;
+        }
+
+        /// <summary>
+        /// Takes the item in hand from the inventory, as a tap on its quick slot.
+        /// </summary>
+        private static void Hold(PlayerViewController player, string item)
+        {
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            inventory.AddItem(item, 1);
+            player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == item));
+        }
+
+        /// <summary>
+        /// Stands the player still at the position and turns the view to the target.
+        /// </summary>
+        private static void LookAt(PlayerViewController player, Vector3 position, Vector3 target)
+        {
+            player.LockMovement(true);
+            player.CachedTransform.position = position;
+            var direction = target - (position + new Vector3(0f, 1.6f, 0f));
+            player.CachedTransform.eulerAngles = new Vector3(0f, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
+            player.PlayerMovementController.CameraPivot.localRotation = Quaternion.Euler(-Mathf.Asin(direction.y / direction.magnitude) * Mathf.Rad2Deg, 0f, 0f);
+            TestGame.Run(0.1f);
+        }
+
+        private static void Place(PlayerViewController player, string item, Vector3 position, Vector3 target)
+        {
+            Hold(player, item);
+            LookAt(player, position, target);
+            player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
+            TestGame.Run(0.1f);
+        }
+
+        /// <summary>
+        /// Looks at the device and holds the use button for the seconds given: a short tap uses it,
+        /// a long one is a long tap.
+        /// </summary>
+        private static void Use(PlayerViewController player, Vector3 position, Component device, float seconds = 0.1f)
+        {
+            LookAt(player, position, device.GetComponent<Collider>().bounds.center);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
+            TestGame.Run(seconds);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
+            TestGame.Run(0.1f);
+        }
+
+        private static void Tap(Component panel, string path)
+        {
+            UICamera.Notify(panel.transform.Find(path).gameObject, "OnClick", null);
+        }
+
+        private static string Text(Component panel, string path)
+        {
+            return panel.transform.Find(path).GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// Moves the player's first stack of the item into the slot view, with two taps.
+        /// </summary>
+        private static void Put(PlayerViewController player, string item, Component slotView)
+        {
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            int index = inventory.Slots.FindIndex(slot => slot.Item.Names[0] == item);
+            var mine = player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.GetComponentsInChildren<ItemHolderSlotViewController>();
+            UICamera.Notify(mine[index].gameObject, "OnClick", null);
+            UICamera.Notify(slotView.gameObject, "OnClick", null);
+        }
+
+        [Fact]
+        public void CellsPutInTheTankAndItsLinkLightTheLampAndTheTurretShootsTheKindsEnabled()
+        {
+            var game = TestGame.Start();
+            var player = Player(game);
+            TestGame.Run(1.1f);
+            var inside = TestGame.Ground(0f, 0f, 0.5f);
+            Place(player, "brick_foundation", TestGame.Ground(0f, -3f), TestGame.Ground(0f, 0f));
+            Place(player, "brick_wall", TestGame.Ground(0f, -3f), TestGame.Ground(0f, -1.5f, 2f));
+            Place(player, "brick_wall", TestGame.Ground(0f, 3f), TestGame.Ground(0f, 1.5f, 2f));
+            Place(player, "fuel_tank", inside, TestGame.Ground(-0.75f, 0.75f, 0.8f));
+            Place(player, "electrical_control_unit", inside, TestGame.Ground(-0.75f, -1.35f, 2f));
+            Place(player, "electrical_switch", inside, TestGame.Ground(0.75f, -1.35f, 2f));
+            Place(player, "lamp_interior_1", inside, TestGame.Ground(0.75f, 1.35f, 2f));
+            var tank = Object.FindObjectOfType<FuelTankInteractive>();
+            var unit = Object.FindObjectOfType<PowerControlUnitInteractive>();
+            var lamp = Object.FindObjectOfType<ElectricHomeLampInteractive>();
+            Assert.NotNull(Object.FindObjectOfType<ElectricSwitchInteractive>());
+            player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("gasoline_cell", 5);
+
+            Use(player, inside, tank);
+            var tankPanel = Object.FindObjectOfType<FuelTankPanel>();
+            Put(player, "gasoline_cell", tankPanel.transform.Find("FuelSlot"));
+            Assert.Equal(5, tank.GetFuelAmount());
+            Assert.Equal("5", Text(tankPanel, "FuelSlot/Amount"));
+            TestGame.Run(0.2f);
+            Assert.False(lamp.LightObject.gameObject.activeSelf);
+            Tap(tankPanel, "Units/" + unit.Id);
+            Assert.True(tankPanel.transform.Find("Units/" + unit.Id + "/Linked").gameObject.activeSelf);
+            TestGame.Run(0.2f);
+            Assert.True(lamp.LightObject.gameObject.activeSelf);
+
+            Use(player, inside, unit);
+            var unitPanel = Object.FindObjectOfType<PowerControlUnitPanel>();
+            Assert.Equal("HasPower", Text(unitPanel, "PowerState"));
+            Assert.Equal("5", Text(unitPanel, "FuelAmount"));
+            Use(player, inside, lamp);
+            Assert.Equal("Working", Text(Object.FindObjectOfType<ElectricConsumerPanel>(), "WorkState"));
+
+            var turretStand = TestGame.Ground(10f, -10f);
+            Place(player, "turret", turretStand, TestGame.Ground(10f, -7f));
+            var turret = Object.FindObjectOfType<TurretController>();
+            player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("ammo_rifle", 30);
+            Use(player, turretStand, turret);
+            var turretPanel = Object.FindObjectOfType<TurretPanel>();
+            Put(player, "ammo_rifle", turretPanel.transform.Find("AmmoSlot"));
+            Assert.Equal("30", Text(turretPanel, "AmmoSlot/Amount"));
+            var placer = new BasicLifeFormSpawnPlacer(new GameObject("Creatures"));
+            placer.Position = turret.transform.position + new Vector3(0f, 0f, 8f);
+            placer.SetDefaultModel(BasicLifeFormType.Fox);
+            placer.UpdateOwnerCluster();
+            var fox = Object.FindObjectOfType<PredatorAnimal>();
+            TestGame.Run(2f);
+            Assert.Equal(40, fox.Stats.Health);
+            Tap(turretPanel, "TargetKinds/PredatorAnimals");
+            Assert.True(turretPanel.transform.Find("TargetKinds/PredatorAnimals/Check").gameObject.activeSelf);
+            TestGame.Run(2f);
+            Assert.True(fox.Stats.Health < 40);
+            Assert.Empty(TestGame.Errors);
+        }
+    }
+}
