@@ -17,6 +17,11 @@ namespace Game.Tests
 {
     public class DevicePanelsTests
     {
+        private static Vector3 Inside
+        {
+            get { return TestGame.Ground(0f, 0f, 0.5f); }
+        }
+
         private static PlayerViewController Player(GameManager game)
         {
             return game.DataManager.MainGameLogic.LevelManager.Player;
@@ -88,27 +93,33 @@ namespace Game.Tests
             UICamera.Notify(slotView.gameObject, "OnClick", null);
         }
 
-        [Fact]
-        public void CellsPutInTheTankAndItsLinkLightTheLampAndTheTurretShootsTheKindsEnabled()
+        /// <summary>
+        /// A foundation at the origin with a wall before and behind it: a fuel tank on the floor,
+        /// a power unit and a switch on the front wall, and the lamp given on the back wall.
+        /// </summary>
+        private static void House(PlayerViewController player, string lamp)
         {
-            var game = TestGame.Start();
-            var player = Player(game);
-            TestGame.Run(1.1f);
-            var inside = TestGame.Ground(0f, 0f, 0.5f);
             Place(player, "brick_foundation", TestGame.Ground(0f, -3f), TestGame.Ground(0f, 0f));
             Place(player, "brick_wall", TestGame.Ground(0f, -3f), TestGame.Ground(0f, -1.5f, 2f));
             Place(player, "brick_wall", TestGame.Ground(0f, 3f), TestGame.Ground(0f, 1.5f, 2f));
-            Place(player, "fuel_tank", inside, TestGame.Ground(-0.75f, 0.75f, 0.8f));
-            Place(player, "electrical_control_unit", inside, TestGame.Ground(-0.75f, -1.35f, 2f));
-            Place(player, "electrical_switch", inside, TestGame.Ground(0.75f, -1.35f, 2f));
-            Place(player, "lamp_interior_1", inside, TestGame.Ground(0.75f, 1.35f, 2f));
+            Place(player, "fuel_tank", Inside, TestGame.Ground(-0.75f, 0.75f, 0.8f));
+            Place(player, "electrical_control_unit", Inside, TestGame.Ground(-0.75f, -1.35f, 2f));
+            Place(player, "electrical_switch", Inside, TestGame.Ground(0.75f, -1.35f, 2f));
+            Place(player, lamp, Inside, TestGame.Ground(0.75f, 1.35f, 2f));
+        }
+
+        [Fact]
+        public void CellsPutInTheTankAndItsLinkLightTheLampAndTheTurretShootsTheKindsEnabled()
+        {
+            var player = Player(TestGame.Start());
+            TestGame.Run(1.1f);
+            House(player, "lamp_interior_1");
             var tank = Object.FindObjectOfType<FuelTankInteractive>();
             var unit = Object.FindObjectOfType<PowerControlUnitInteractive>();
             var lamp = Object.FindObjectOfType<ElectricHomeLampInteractive>();
-            Assert.NotNull(Object.FindObjectOfType<ElectricSwitchInteractive>());
             player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("gasoline_cell", 5);
 
-            Use(player, inside, tank);
+            Use(player, Inside, tank);
             var tankPanel = Object.FindObjectOfType<FuelTankPanel>();
             Put(player, "gasoline_cell", tankPanel.transform.Find("FuelSlot"));
             Assert.Equal(5, tank.GetFuelAmount());
@@ -120,11 +131,11 @@ namespace Game.Tests
             TestGame.Run(0.2f);
             Assert.True(lamp.LightObject.gameObject.activeSelf);
 
-            Use(player, inside, unit);
+            Use(player, Inside, unit);
             var unitPanel = Object.FindObjectOfType<PowerControlUnitPanel>();
             Assert.Equal("HasPower", Text(unitPanel, "PowerState"));
             Assert.Equal("5", Text(unitPanel, "FuelAmount"));
-            Use(player, inside, lamp);
+            Use(player, Inside, lamp);
             Assert.Equal("Working", Text(Object.FindObjectOfType<ElectricConsumerPanel>(), "WorkState"));
 
             var turretStand = TestGame.Ground(10f, -10f);
@@ -139,13 +150,68 @@ namespace Game.Tests
             placer.Position = turret.transform.position + new Vector3(0f, 0f, 8f);
             placer.SetDefaultModel(BasicLifeFormType.Fox);
             placer.UpdateOwnerCluster();
-            var fox = Object.FindObjectOfType<PredatorAnimal>();
+            var fox = Object.FindObjectsOfType<PredatorAnimal>().First(creature => creature.GetCachedTransform().position == placer.Position);
+            // The turret comes with no kind of target enabled.
             TestGame.Run(2f);
             Assert.Equal(40, fox.Stats.Health);
             Tap(turretPanel, "TargetKinds/PredatorAnimals");
             Assert.True(turretPanel.transform.Find("TargetKinds/PredatorAnimals/Check").gameObject.activeSelf);
             TestGame.Run(2f);
             Assert.True(fox.Stats.Health < 40);
+
+            // The upgrade and the ammo left change places in the turret's one slot.
+            player.GlobalPlayer.InventoryController.PlayerInventory.AddItem("turret_upgrade_1", 1);
+            Put(player, "turret_upgrade_1", turretPanel.transform.Find("AmmoSlot"));
+            Assert.True(turretPanel.transform.Find("UpgradeButton").gameObject.activeSelf);
+            Tap(turretPanel, "UpgradeButton");
+            Assert.Equal(30f, turret.TargetFinder.MaxRange);
+            Assert.False(turretPanel.transform.Find("UpgradeButton").gameObject.activeSelf);
+            Assert.Empty(TestGame.Errors);
+        }
+
+        [Fact]
+        public void TheSwitchPanelSwitchesTheLightTheColourLampTakesItsColoursAndTheFireplaceStarts()
+        {
+            var player = Player(TestGame.Start());
+            TestGame.Run(1.1f);
+            House(player, "lamp_interior_rgb_1");
+            Place(player, "fireplace", Inside, TestGame.Ground(0.75f, 0.75f, 0.8f));
+            var inventory = player.GlobalPlayer.InventoryController.PlayerInventory;
+            inventory.AddItem("gasoline_cell", 5);
+            Use(player, Inside, Object.FindObjectOfType<FuelTankInteractive>());
+            var tankPanel = Object.FindObjectOfType<FuelTankPanel>();
+            Put(player, "gasoline_cell", tankPanel.transform.Find("FuelSlot"));
+            Tap(tankPanel, "Units/" + Object.FindObjectOfType<PowerControlUnitInteractive>().Id);
+            TestGame.Run(0.2f);
+
+            var lamp = Object.FindObjectOfType<ElectricHomeRgbLampInteractive>();
+            Use(player, Inside, Object.FindObjectOfType<ElectricSwitchInteractive>(), 1.1f);
+            var switchPanel = Object.FindObjectOfType<ElectricSwitchPanel>();
+            Assert.Equal("HasPower", Text(switchPanel, "PowerState"));
+            Assert.Equal("OnState", Text(switchPanel, "ActivityState"));
+            Tap(switchPanel, "SwitchButton");
+            TestGame.Run(0.2f);
+            Assert.Equal("OffState", Text(switchPanel, "ActivityState"));
+            Assert.False(lamp.LightObject.gameObject.activeSelf);
+            Tap(switchPanel, "SwitchButton");
+            TestGame.Run(0.2f);
+
+            Use(player, Inside, lamp);
+            var lampPanel = Object.FindObjectOfType<RgbLampConsumerPanel>();
+            Assert.Equal("Working", Text(lampPanel, "WorkState"));
+            Tap(lampPanel, "Colors/2");
+            TestGame.Run(4.2f);
+            Assert.Equal(Color.blue, lamp.LightObject.color);
+
+            var fireplace = Object.FindObjectOfType<FireplaceInteractive>();
+            Use(player, Inside, fireplace);
+            var firePanel = Object.FindObjectOfType<FireplacePanel>();
+            // The new game's ten logs go into the fireplace, and the fire takes one at its start.
+            Put(player, "wood", firePanel.GetComponentInChildren<ItemHolderSlotViewController>());
+            Tap(firePanel, "StartButton");
+            Assert.True(fireplace.GetWorkStatus().OnProgress);
+            Assert.False(firePanel.transform.Find("StartButton").gameObject.activeSelf);
+            Assert.Equal("9", Text(firePanel.GetComponentInChildren<ItemHolderSlotViewController>(), "Amount"));
             Assert.Empty(TestGame.Errors);
         }
     }
