@@ -1,17 +1,20 @@
 using System.Globalization;
-using Controllers;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Host
 {
     /// <summary>
-    /// Plays Unity's part: creates the first scene's object with GameManager on it and steps frames
-    /// at 30 a second for the seconds given, then closes the game as Unity does. Exits with 1 if the
-    /// game logged an error.
+    /// Plays Unity's part: loads the first scene (its object with GameManager on it), or the scene
+    /// named after the seconds, and steps frames at 30 a second for the seconds given, then closes
+    /// the game as Unity does. Exits with 1 if the game logged an error.
     /// </summary>
     public static class Program
     {
         private const float FrameTime = 1f / 30f;
+
+        private const string FirstScene = "Game";
 
         public static int Main(string[] args)
         {
@@ -25,7 +28,9 @@ namespace Host
                 }
             };
 
-            new GameObject("GameManager").AddComponent<GameManager>();
+            // As in Unity, the game's scripts are loaded before its first scene.
+            Assembly.Load("Game");
+            SceneManager.LoadScene(args.Length > 1 ? args[1] : FirstScene);
             for (float time = 0f; time < seconds; time += FrameTime)
             {
                 EngineLoop.Step(FrameTime);

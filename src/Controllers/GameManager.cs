@@ -9,8 +9,8 @@ namespace Controllers
 {
     /// <summary>
     /// The program's start: the first object of the first scene. Builds the managers in the order
-    /// their code asks for, drives the game logic each frame and saves the game when the
-    /// application is paused or closed.
+    /// their code asks for, starts the benchmark of a scene that has one, drives the game logic each
+    /// frame and saves the game when the application is paused or closed.
     /// </summary>
     public class GameManager : MonoBehaviour
     {
@@ -40,6 +40,13 @@ namespace Controllers
             // Achievements count what the running level publishes, from the loaded data.
             AssetResourcesManager.CreateEmptyGameObject("AchievementsController", transform).AddComponent<AchievementsController>().Init(this);
             Debug.Log("Game started");
+
+            // The benchmark's scene runs its benchmark once the level is up.
+            var benchmark = FindObjectOfType<BenchmarkManager>();
+            if (benchmark != null)
+            {
+                benchmark.StartCoroutine(benchmark.StartBenchmark());
+            }
         }
 
         private void Update()

@@ -8,11 +8,11 @@ namespace Controllers
     public ParticleEmitter RocketSmokeParticlEmitter;
 
     /// <summary>
-    /// Faces the target and flies to it linearly over 4 seconds.
+    /// Faces the target and flies to it linearly over 4 seconds, its smoke on.
     /// </summary>
     public void MoveTo(Vector3 position)
     {
-      RocketSmokeParticlEmitter.emit = false;
+      RocketSmokeParticlEmitter.emit = true;
       transform.LookAt(position);
       Utility.TweenManager.DoMove(transform, position, 4f, () =>
       {
@@ -22,7 +22,7 @@ namespace Controllers
     }
 
     /// <summary>
-    /// Smoke is turned off again 8 seconds after arrival.
+    /// The smoke is turned off 8 seconds after arrival.
     /// </summary>
     private IEnumerator StopParcticleEnumerator()
     {

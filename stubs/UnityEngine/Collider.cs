@@ -34,13 +34,14 @@ namespace UnityEngine
 
         /// <summary>
         /// Whether a falling box is held up by this collider, and at what height: the collider's
-        /// top lies under the box's bottom, their boxes overlapping across.
+        /// top lies under the box's centre (a box that has sunk a little into it rests on it), their
+        /// boxes overlapping across.
         /// </summary>
         internal virtual bool Supports(Bounds box, out float top)
         {
             var own = bounds;
             top = own.max.y;
-            return top <= box.min.y + 0.001f && own.min.x < box.max.x && own.max.x > box.min.x && own.min.z < box.max.z && own.max.z > box.min.z;
+            return top <= box.center.y && own.min.x < box.max.x && own.max.x > box.min.x && own.min.z < box.max.z && own.max.z > box.min.z;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Steps one frame: Start for new scripts, Update, coroutines, LateUpdate, end-of-frame
+        /// Steps one frame: the scene asked for loads, Start for new scripts, Update, coroutines, LateUpdate, end-of-frame
         /// coroutines, then the objects destroyed in this frame go.
         /// </summary>
         public static void Step(float deltaTime)
@@ -31,6 +31,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
+            SceneManagement.SceneManager.LoadPendingScene();
 
             var behaviours = _behaviours.ToArray();
             foreach (var behaviour in behaviours)
@@ -95,14 +96,8 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (var gameObject in _sceneObjects.ToArray())
-            {
-                if (gameObject.transform.parent == null)
-                {
-                    DestroyNow(gameObject);
-                }
-            }
-
+            DestroySceneObjects();
+            SceneManagement.SceneManager.Reset();
             _sceneObjects.Clear();
             _behaviours.Clear();
             _pendingDestroy.Clear();
@@ -110,6 +105,17 @@ namespace UnityEngine
             Time.time = 0f;
             Time.deltaTime = 0f;
             Time.frameCount = 0;
+        }
+
+        internal static void DestroySceneObjects()
+        {
+            foreach (var gameObject in _sceneObjects.ToArray())
+            {
+                if (gameObject.transform.parent == null)
+                {
+                    DestroyNow(gameObject);
+                }
+            }
         }
 
         internal static void Register(GameObject gameObject)

@@ -119,7 +119,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Each falling body moves down by its speed until its colliders' bottom reaches the top of
-        /// a solid collider under it, or the ground under its centre.
+        /// a solid collider or the ground under its centre; one it has sunk into a little lifts it
+        /// back onto its top.
         /// </summary>
         internal static void MoveBodies(float deltaTime)
         {

@@ -37,7 +37,22 @@ namespace UnityEngine
             Type type;
             if (_types.TryGetValue(fullName, out type) == false)
             {
-                type = AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType(fullName)).FirstOrDefault(found => found != null);
+                type = FindLoadedType(fullName);
+                if (type == null)
+                {
+                    // As in Unity, all the game's script assemblies are there: those that the loaded
+                    // ones use are loaded too.
+                    foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                    {
+                        foreach (var reference in assembly.GetReferencedAssemblies())
+                        {
+                            Assembly.Load(reference);
+                        }
+                    }
+
+                    type = FindLoadedType(fullName);
+                }
+
                 if (type == null)
                 {
                     throw new InvalidOperationException("Prefab component type not found: " + fullName);
@@ -47,6 +62,11 @@ namespace UnityEngine
             }
 
             return type;
+        }
+
+        private static Type FindLoadedType(string fullName)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType(fullName)).FirstOrDefault(found => found != null);
         }
 
         private static GameObject BuildNode(JsonElement node, string defaultName, Transform parent, List<Action<GameObject>> fields)

@@ -2,6 +2,7 @@ namespace Controllers.GameScenesManagement
 {
     public enum GameSceneType
     {
-        GameLevel
+        GameLevel,
+        Benchmark
     }
 }

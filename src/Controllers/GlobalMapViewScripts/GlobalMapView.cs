@@ -120,6 +120,12 @@ namespace Controllers.GlobalMapViewScripts
             foreach (var globalMapPlaceItem in _globalWorldController.GlobalMapPlaceManager.GlobalMapPlaces)
             {
                 var gameScene = globalMapPlaceItem.Value.PlaceData;
+                // Only the game's levels are places to travel to.
+                if (gameScene.SceneType != GameSceneType.GameLevel)
+                {
+                    continue;
+                }
+
                 var placeObject = AssetResourcesManager.AddChildFromReference(MapRoot, gameScene.PrefabName);
                 placeObject.transform.position = new Vector3(gameScene.PositionOnMap.x, WaterLevelY, gameScene.PositionOnMap.y);
                 var mapPlaceView = placeObject.GetComponent<GlobalMapPlaceView>();

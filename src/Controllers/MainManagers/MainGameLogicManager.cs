@@ -4,6 +4,7 @@ using Controllers.World;
 using Controllers.World.GlobalWorldScripts;
 using Models.SaveModels;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Controllers.MainManagers
 {
@@ -28,7 +29,11 @@ namespace Controllers.MainManagers
             GlobalWorldController = AssetResourcesManager.CreateEmptyGameObject("GlobalWorldController", transform).AddComponent<GlobalWorldController>();
             GlobalWorldController.Initialize(saveModel);
 
-            CreateLevel(GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap.PlaceData);
+            // A scene of the data that is loaded as such (the benchmark's) plays its own level; the
+            // game's scene plays the level of the player's place.
+            GlobalMapPlace loadedScenePlace;
+            GlobalWorldController.GlobalMapPlaceManager.GlobalMapPlaces.TryGetValue(SceneManager.GetActiveScene().name, out loadedScenePlace);
+            CreateLevel((loadedScenePlace ?? GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap).PlaceData);
         }
 
         /// <summary>

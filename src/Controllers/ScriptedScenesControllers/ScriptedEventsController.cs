@@ -1,11 +1,13 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Controllers.ScriptedScenesControllers
 {
     /// <summary>
-    /// Runs a scripted scene's events: it starts the scene's events by their id, and its skip
-    /// widget's button skips the current main event (the scene sets the first one, each main event
-    /// sets itself when it starts).
+    /// Runs a scripted scene's events: it starts the scene's first main event with the scene and the
+    /// others by their id, and its skip widget's button skips the current main event (the scene sets
+    /// the first one, each main event sets itself when it starts). When the scene's last event has
+    /// finished, the scene named next is loaded.
     /// </summary>
     public class ScriptedEventsController : MonoBehaviour
     {
@@ -13,9 +15,19 @@ namespace Controllers.ScriptedScenesControllers
 
         public ScriptedSceneEvent CurrentMainEvent;
 
+        public ScriptedSceneEvent LastEvent;
+
+        public string NextSceneName;
+
         private void Awake()
         {
             SkipWidget.Initialize(this);
+            LastEvent.OnEventFinished += () => SceneManager.LoadScene(NextSceneName);
+        }
+
+        private void Start()
+        {
+            StartEventById(CurrentMainEvent.EventId);
         }
 
         /// <summary>

@@ -65,6 +65,7 @@ namespace Controllers.Characters.PlayerControllers
 			StartGameTime = DateTime.Now;
 			
 			TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
+			LastAirDropDay = saveModel.LastAirDropDay;
 			// Whole in-game days already played; for example 2500 saved seconds with a 1000-second
 			// cycle gives 2.
 			TotalInGameDays = Mathf.FloorToInt(saveModel.TotalSecondsPlayed / GameTimeController.Instance.GetFullCycleTime());

@@ -50,6 +50,7 @@ namespace Controllers.ScriptedScenesControllers.IntroSceneEvents
                 ScriptedCameraController scriptedCamera = GetComponentInChildren<ScriptedCameraController>();
                 scriptedCamera.TurnOff();
                 _scritedEventsController.SkipWidget.DisableSkipButton();
+                OnEventFinished?.Invoke();
             }
         }
     }

@@ -3,19 +3,28 @@ using System.Collections.Generic;
 using Controllers.MainManagers.EventBus;
 using Controllers.MainManagers.EventBus.Messages;
 using Controllers.World.Locations;
+using Controllers.World.Loot;
 using Models;
 using Models.SaveModels;
 using UnityEngine;
+using FactoryManager = Models.FactoryManager;
 using PlayerStats = Models.PlayerStats;
 
 namespace Controllers.World.SceneEnvironment
 {
     /// <summary>
-    /// Drives random world events: enemy spawns on a countdown timer and coast storms checked when
-    /// a save is loaded.
+    /// Drives random world events: enemy spawns on a countdown timer, coast storms checked when
+    /// a save is loaded and an airdrop once a game day.
     /// </summary>
     public class EnvironmentDirector : MonoBehaviour, ISubscriber
     {
+        private const string AirdropBoxTemplateName = "airdrop_box";
+
+        /// <summary>
+        /// How high above the player an airdrop box starts to fall.
+        /// </summary>
+        private const float AirdropHeight = 50f;
+
         private Characters.PlayerControllers.PlayerViewController _player;
         public EnvironmentEnemyManager EnvironmentEnemyManager { get; private set; }
         public EnvironmentStaticObjectsManager EnvironmentStaticObjectsManager { get; private set; }
@@ -101,6 +110,8 @@ namespace Controllers.World.SceneEnvironment
             if (!_initialized)
                 return;
 
+            DropAirdropOnNewDay();
+
             _updateTimer -= deltaTime;
             if (_updateTimer <= 0)
             {
@@ -173,6 +184,25 @@ namespace Controllers.World.SceneEnvironment
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// On a game day later than the last airdrop's, an airdrop box falls on its parachute 10 to
+        /// 20 units beside the player; its loot point opens with the use button.
+        /// </summary>
+        private void DropAirdropOnNewDay()
+        {
+            var playerStats = _player.GlobalPlayer.PlayerStatsController;
+            int gameDay = GameTimeController.Instance.GetCurrentGameDay();
+            if (gameDay <= playerStats.LastAirDropDay)
+                return;
+
+            playerStats.LastAirDropDay = gameDay;
+            var template = FactoryManager.ItemBasePool.GetItem(AirdropBoxTemplateName);
+            var box = AssetResourcesManager.InstantiateFromReference(template.PrefabsProperties.Prefab, gameObject);
+            var offset = UnityEngine.Random.insideUnitCircle.normalized * UnityEngine.Random.Range(10f, 20f);
+            box.transform.position = _player.CachedTransform.position + new Vector3(offset.x, AirdropHeight, offset.y);
+            box.GetComponent<LootPoint>().Initialize(template);
         }
 
         public void RollStormEvent()
