@@ -29,8 +29,8 @@ namespace Controllers.MainManagers
             GlobalWorldController = AssetResourcesManager.CreateEmptyGameObject("GlobalWorldController", transform).AddComponent<GlobalWorldController>();
             GlobalWorldController.Initialize(saveModel);
 
-            // A scene of the data that is loaded as such (the benchmark's) plays its own level; the
-            // game's scene plays the level of the player's place.
+            // An engine scene that the data names (the benchmark's) plays its own level; the game's
+            // first scene plays the level of the player's place.
             GlobalMapPlace loadedScenePlace;
             GlobalWorldController.GlobalMapPlaceManager.GlobalMapPlaces.TryGetValue(SceneManager.GetActiveScene().name, out loadedScenePlace);
             CreateLevel((loadedScenePlace ?? GlobalWorldController.PlayerController.CurrentPlaceOnGlobalMap).PlaceData);
