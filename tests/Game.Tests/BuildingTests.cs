@@ -46,22 +46,9 @@ namespace Game.Tests
             player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == item));
         }
 
-        /// <summary>
-        /// Stands the player still at the position and turns the view to the target.
-        /// </summary>
-        private static void LookAt(PlayerViewController player, Vector3 position, Vector3 target)
-        {
-            player.LockMovement(true);
-            player.CachedTransform.position = position;
-            var direction = target - (position + new Vector3(0f, 1.6f, 0f));
-            player.CachedTransform.eulerAngles = new Vector3(0f, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
-            player.PlayerMovementController.CameraPivot.localRotation = Quaternion.Euler(-Mathf.Asin(direction.y / direction.magnitude) * Mathf.Rad2Deg, 0f, 0f);
-            TestGame.Run(0.1f);
-        }
-
         private static void Place(PlayerViewController player, Vector3 target)
         {
-            LookAt(player, TestGame.Ground(0f, -3f), target);
+            TestGame.LookAt(player, TestGame.Ground(0f, -3f), target);
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
         }
 
@@ -151,7 +138,7 @@ namespace Game.Tests
             Assert.Equal("HUD_Groundplaced", player.PlayerUiController.GameScreenView.ScreenMode);
             var preview = Object.FindObjectOfType<GroundPlacementRuntimePlaceSelector>();
 
-            LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0.5f, 2f));
+            TestGame.LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0.5f, 2f));
             Assert.True((preview.transform.position - TestGame.Ground(0.5f, 2f)).magnitude < 0.01f);
             Assert.True(preview.CanPlaceHere());
             Assert.Equal(new Color(0.1f, 0.8f, 0.1f, 0.7f), preview.TemplateMaterial.color);
@@ -162,7 +149,7 @@ namespace Game.Tests
             var rock = new GameObject("Rock").AddComponent<BoxCollider>();
             rock.size = new Vector3(4f, 4f, 1f);
             rock.transform.position = TestGame.Ground(0f, 2f, 1.6f);
-            LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0f, 1.5f, 1.6f));
+            TestGame.LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0f, 1.5f, 1.6f));
             Assert.False(preview.CanPlaceHere());
             Assert.Equal(new Color(0.8f, 0.1f, 0.1f, 0.7f), preview.TemplateMaterial.color);
             Object.DestroyImmediate(rock.gameObject);
@@ -170,7 +157,7 @@ namespace Game.Tests
             var template = new GameObject("Template");
             template.transform.position = TestGame.Ground(0.03f, 3.07f);
             Constructions(game).ConstructionManager.PlaceConstructionObjectFromTemplate(template, ItemBasePool.GetItem("wood_foundation"));
-            LookAt(player, TestGame.Ground(0f, 2.2f), TestGame.Ground(0.86f, 3.2f, 0.5f));
+            TestGame.LookAt(player, TestGame.Ground(0f, 2.2f), TestGame.Ground(0.86f, 3.2f, 0.5f));
             float gridX = (preview.transform.position.x - 0.03f) / 0.1f;
             Assert.Equal(Mathf.Round(gridX), gridX, 3);
             player.InputController.InputPlayerBinder.GridButtonClicked(null);

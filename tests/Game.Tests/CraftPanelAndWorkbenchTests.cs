@@ -70,12 +70,7 @@ namespace Game.Tests
 
             Click(panel, "CloseButton");
             player.CachedTransform.position = TestGame.Ground(-30f, 56f);
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
-            TestGame.Run(0.1f);
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
-            TestGame.Run(1f);
-            Input.SetTouches();
-            TestGame.Run(0.1f);
+            TestGame.Walk(1f);
             Assert.True(player.PlayerUiController.GameScreenView.CraftViewHud.WorkbenchMarker.activeSelf);
 
             panel = OpenCraftPanel(player);

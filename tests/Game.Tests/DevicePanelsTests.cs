@@ -37,23 +37,10 @@ namespace Game.Tests
             player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == item));
         }
 
-        /// <summary>
-        /// Stands the player still at the position and turns the view to the target.
-        /// </summary>
-        private static void LookAt(PlayerViewController player, Vector3 position, Vector3 target)
-        {
-            player.LockMovement(true);
-            player.CachedTransform.position = position;
-            var direction = target - (position + new Vector3(0f, 1.6f, 0f));
-            player.CachedTransform.eulerAngles = new Vector3(0f, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
-            player.PlayerMovementController.CameraPivot.localRotation = Quaternion.Euler(-Mathf.Asin(direction.y / direction.magnitude) * Mathf.Rad2Deg, 0f, 0f);
-            TestGame.Run(0.1f);
-        }
-
         private static void Place(PlayerViewController player, string item, Vector3 position, Vector3 target)
         {
             Hold(player, item);
-            LookAt(player, position, target);
+            TestGame.LookAt(player, position, target);
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
             TestGame.Run(0.1f);
         }
@@ -64,7 +51,7 @@ namespace Game.Tests
         /// </summary>
         private static void Use(PlayerViewController player, Vector3 position, Component device, float seconds = 0.1f)
         {
-            LookAt(player, position, device.GetComponent<Collider>().bounds.center);
+            TestGame.LookAt(player, position, device.GetComponent<Collider>().bounds.center);
             player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
             TestGame.Run(seconds);
             player.InputController.InputPlayerBinder.UseButtonPressed(null, false);

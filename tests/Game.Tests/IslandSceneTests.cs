@@ -22,19 +22,6 @@ namespace Game.Tests
             return game.DataManager.MainGameLogic.LevelManager.Player;
         }
 
-        /// <summary>
-        /// Stands the player still at the position and turns the view to the target.
-        /// </summary>
-        private static void LookAt(PlayerViewController player, Vector3 position, Vector3 target)
-        {
-            player.LockMovement(true);
-            player.CachedTransform.position = position;
-            var direction = target - (position + new Vector3(0f, 1.6f, 0f));
-            player.CachedTransform.eulerAngles = new Vector3(0f, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
-            player.PlayerMovementController.CameraPivot.localRotation = Quaternion.Euler(-Mathf.Asin(direction.y / direction.magnitude) * Mathf.Rad2Deg, 0f, 0f);
-            TestGame.Run(0.1f);
-        }
-
         private static void PressUse(PlayerViewController player)
         {
             player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
@@ -74,13 +61,13 @@ namespace Game.Tests
 
             // Beside the market, facing away from it.
             Hold(player, "brick_foundation");
-            LookAt(player, TestGame.Ground(-40f, 57.5f), TestGame.Ground(-40f, 54.5f));
+            TestGame.LookAt(player, TestGame.Ground(-40f, 57.5f), TestGame.Ground(-40f, 54.5f));
             TestGame.Run(3f);
             Assert.True(player.PlayerUiController.GameScreenView.NoConstructionGo.activeSelf);
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
             Assert.Empty(Object.FindObjectsOfType<ConstructionObject>());
 
-            LookAt(player, TestGame.Ground(-66f, 60.5f), TestGame.Ground(-66f, 62f, 0.4f));
+            TestGame.LookAt(player, TestGame.Ground(-66f, 60.5f), TestGame.Ground(-66f, 62f, 0.4f));
             PressUse(player);
             var shownLoot = Object.FindObjectOfType<InventoryBoxPanel>().GetComponentsInChildren<ItemHolderSlotViewController>()
                 .Where(slot => slot.ItemHolder != null && slot.ItemHolder.Amount > 0).Select(slot => slot.ItemHolder.Item.Names[0]);
@@ -88,7 +75,7 @@ namespace Game.Tests
             player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel.Hide();
 
             // In front of the alarm speaker: the guards wake, and the use button sounds the alarm.
-            LookAt(player, TestGame.Ground(360f, 348f), TestGame.Ground(360f, 350f, 1f));
+            TestGame.LookAt(player, TestGame.Ground(360f, 348f), TestGame.Ground(360f, 350f, 1f));
             for (int step = 0; step < 40 && Object.FindObjectsOfType<EnemyHumanoid>().Length == 0; step++)
             {
                 TestGame.Run(0.1f);
@@ -135,7 +122,7 @@ namespace Game.Tests
             Assert.Equal(1, player.GlobalPlayer.InventoryController.PlayerInventory.GetAmountResourceByName("doghouse"));
             panel.Hide();
             Hold(player, "doghouse");
-            LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0f, 3f));
+            TestGame.LookAt(player, TestGame.Ground(0f, 0f), TestGame.Ground(0f, 3f));
             player.InputController.InputPlayerBinder.PlaceButtonClicked(null);
 
             var doghouse = Object.FindObjectOfType<DoghouseController>();

@@ -72,12 +72,7 @@ namespace Game.Tests
         public void JoystickMovesThePlayerAndTheModelFollows()
         {
             var player = Player(TestGame.Start());
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
-            TestGame.Run(0.1f);
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
-            TestGame.Run(1f);
-            Input.SetTouches();
-            TestGame.Run(0.1f);
+            TestGame.Walk(1f);
 
             Assert.InRange(player.CachedTransform.position.z, 3.5f, 4.5f);
             Assert.Equal(player.CachedTransform.position, player.GlobalPlayer.LocalPosition);
@@ -143,26 +138,13 @@ namespace Game.Tests
             Assert.Equal(game.DataManager.MainGameLogic.LevelManager.SelectedScene.RespawnPosition, player.CachedTransform.position);
         }
 
-        /// <summary>
-        /// Holds a finger on the joystick's half of the screen, pushed up (forward), for the seconds given.
-        /// </summary>
-        private static void Walk(float seconds)
-        {
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
-            TestGame.Run(0.1f);
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
-            TestGame.Run(seconds);
-            Input.SetTouches();
-            TestGame.Run(0.1f);
-        }
-
         [Fact]
         public void PlayerWalksIntoTheSeaSwimsDivesAndDrinksAtThePond()
         {
             var player = Player(TestGame.Start());
             var stats = player.GlobalPlayer.PlayerStatsController.LiveStats;
             player.CachedTransform.position = TestGame.Ground(0f, 655f);
-            Walk(6f);
+            TestGame.Walk(6f);
             Assert.True(player.PlayerMovementController.InWaterMode);
             Assert.False(player.PlayerMovementController.UnderWaterMode);
 
@@ -173,7 +155,7 @@ namespace Game.Tests
             Input.SetTouches(new Touch { fingerId = 2, position = look - new Vector2(0f, 300f), deltaPosition = new Vector2(0f, -300f), phase = TouchPhase.Moved });
             TestGame.Run(0.05f);
             Input.SetTouches();
-            Walk(3f);
+            TestGame.Walk(3f);
             Assert.True(player.PlayerMovementController.UnderWaterMode);
             TestGame.Run(2f);
             Assert.True(stats.O2Level.CurrentValue < stats.O2Level.MaxValue);

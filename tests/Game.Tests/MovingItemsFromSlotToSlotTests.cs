@@ -18,26 +18,6 @@ namespace Game.Tests
             return game.DataManager.MainGameLogic.LevelManager.Player;
         }
 
-        /// <summary>
-        /// Stands the player two units before the thing, facing it, and taps the use button; a
-        /// finger drawn down the right half of the screen first tilts the view by the pixels given.
-        /// </summary>
-        private static void UseInFront(PlayerViewController player, Component thing, float lookDown = 0f)
-        {
-            var stand = thing.transform.position - player.CachedTransform.forward * 2f;
-            player.CachedTransform.position = TestGame.Ground(stand.x, stand.z);
-            var look = new Vector2(Screen.width * 0.75f, 400f);
-            Input.SetTouches(new Touch { fingerId = 2, position = look, phase = TouchPhase.Began });
-            TestGame.Run(0.05f);
-            Input.SetTouches(new Touch { fingerId = 2, position = look, deltaPosition = new Vector2(0f, -lookDown), phase = TouchPhase.Moved });
-            EngineLoop.Step(1f / 30f);
-            Input.SetTouches();
-            player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
-            TestGame.Run(0.1f);
-            player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
-            TestGame.Run(0.1f);
-        }
-
         private static ItemHolderSlotViewController[] Slots(Component panel)
         {
             return panel.GetComponentsInChildren<ItemHolderSlotViewController>();
@@ -62,7 +42,7 @@ namespace Game.Tests
             var car = Object.FindObjectOfType<SceneCarViewController>();
             var trunk = car.GetGlobalModel().TrunkController.GetInventory();
 
-            UseInFront(player, car.TrunkView, 85f);
+            TestGame.UseInFront(player, car.TrunkView, 85f);
             var mine = Slots(player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel);
             var box = Slots(Object.FindObjectOfType<InventoryBoxPanel>());
             UICamera.Notify(mine[0].gameObject, "OnClick", null);
@@ -83,7 +63,7 @@ namespace Game.Tests
             var west = terminals.First(terminal => terminal.SafeHouseId == 1);
             var east = terminals.First(terminal => terminal.SafeHouseId == 2);
             inventory.AddItem("gasoline_cell", 7);
-            UseInFront(player, west);
+            TestGame.UseInFront(player, west);
             var terminalPanel = Object.FindObjectOfType<SafehouseTerminalPanel>();
             var fuelSlot = terminalPanel.transform.Find("FuelSlot");
             Move(mine[3], fuelSlot);
@@ -114,7 +94,7 @@ namespace Game.Tests
             inventory.AddItem("paint_blue", 2);
 
             player.CachedTransform.eulerAngles = new Vector3(0f, 180f, 0f);
-            UseInFront(player, car.HoodController, 85f);
+            TestGame.UseInFront(player, car.HoodController, 85f);
             var mine = Slots(player.PlayerUiController.GameScreenView.PlayerInventoryInteractionPanel);
             var paintSlot = Object.FindObjectOfType<UiVehicleBodyColorWidget>().PaintItemSlotView;
 

@@ -65,12 +65,7 @@ namespace Game.Tests
         {
             var game = TestGame.Start();
             var view = game.DataManager.MainGameLogic.LevelManager.Player;
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
-            TestGame.Run(0.1f);
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
-            TestGame.Run(1f);
-            Input.SetTouches();
-            TestGame.Run(0.1f);
+            TestGame.Walk(1f);
             game.DataManager.MainGameLogic.LevelManager.ItemCreationManager.WorldItemObjectCreator
                 .DropOnGround(ItemBasePool.GetItem("ticket"), 3, view.CachedTransform.position + new Vector3(0f, 1.6f, 2f));
             view.InputController.InputPlayerBinder.UseButtonPressed(null, true);

@@ -71,11 +71,7 @@ namespace Game.Tests
             var underfoot = new[] { "wood", "stone", "water_bottle" };
             int before = Object.FindObjectsOfType<WorldItem>().Count(item => underfoot.Contains(item.ItemType));
 
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
-            TestGame.Run(0.1f);
-            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
-            TestGame.Run(8f);
-            Input.SetTouches();
+            TestGame.Walk(8f);
 
             var spawned = Object.FindObjectsOfType<WorldItem>().Where(item => underfoot.Contains(item.ItemType)).ToList();
             Assert.True(spawned.Count > before);

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Controllers;
+using Controllers.Characters.PlayerControllers;
 using UnityEngine;
 
 namespace Game.Tests
@@ -89,6 +90,52 @@ namespace Game.Tests
             var point = new Vector3(x, 0f, z);
             point.y = Terrain.activeTerrain.SampleHeight(point) + above;
             return point;
+        }
+
+        /// <summary>
+        /// Stands the player still at the position and turns the view to the target.
+        /// </summary>
+        public static void LookAt(PlayerViewController player, Vector3 position, Vector3 target)
+        {
+            player.LockMovement(true);
+            player.CachedTransform.position = position;
+            var direction = target - (position + new Vector3(0f, 1.6f, 0f));
+            player.CachedTransform.eulerAngles = new Vector3(0f, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0f);
+            player.PlayerMovementController.CameraPivot.localRotation = Quaternion.Euler(-Mathf.Asin(direction.y / direction.magnitude) * Mathf.Rad2Deg, 0f, 0f);
+            Run(0.1f);
+        }
+
+        /// <summary>
+        /// Holds a finger on the joystick's half of the screen, pushed up (forward), for the seconds given.
+        /// </summary>
+        public static void Walk(float seconds)
+        {
+            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 300f), phase = TouchPhase.Began });
+            Run(0.1f);
+            Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(300f, 400f), phase = TouchPhase.Moved });
+            Run(seconds);
+            Input.SetTouches();
+            Run(0.1f);
+        }
+
+        /// <summary>
+        /// Stands the player two units before the thing, facing it, and taps the use button; a
+        /// finger drawn down the right half of the screen first tilts the view by the pixels given.
+        /// </summary>
+        public static void UseInFront(PlayerViewController player, Component thing, float lookDown = 0f)
+        {
+            var stand = thing.transform.position - player.CachedTransform.forward * 2f;
+            player.CachedTransform.position = TestGame.Ground(stand.x, stand.z);
+            var look = new Vector2(Screen.width * 0.75f, 400f);
+            Input.SetTouches(new Touch { fingerId = 2, position = look, phase = TouchPhase.Began });
+            Run(0.05f);
+            Input.SetTouches(new Touch { fingerId = 2, position = look, deltaPosition = new Vector2(0f, -lookDown), phase = TouchPhase.Moved });
+            EngineLoop.Step(1f / 30f);
+            Input.SetTouches();
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
+            Run(0.1f);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
+            Run(0.1f);
         }
 
         public static void Run(float seconds)

@@ -36,18 +36,7 @@ namespace Game.Tests
         private static void OpenCarHood(PlayerViewController player, SceneCarViewController car)
         {
             player.CachedTransform.eulerAngles = new Vector3(0f, 180f, 0f);
-            var stand = car.HoodController.transform.position - player.CachedTransform.forward * 2f;
-            player.CachedTransform.position = TestGame.Ground(stand.x, stand.z);
-            var look = new Vector2(Screen.width * 0.75f, 400f);
-            Input.SetTouches(new Touch { fingerId = 2, position = look, phase = TouchPhase.Began });
-            TestGame.Run(0.05f);
-            Input.SetTouches(new Touch { fingerId = 2, position = look, deltaPosition = new Vector2(0f, -85f), phase = TouchPhase.Moved });
-            EngineLoop.Step(1f / 30f);
-            Input.SetTouches();
-            player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
-            TestGame.Run(0.1f);
-            player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
-            TestGame.Run(0.1f);
+            TestGame.UseInFront(player, car.HoodController, 85f);
         }
 
         [Fact]
