@@ -69,10 +69,10 @@ namespace Controllers.World
 
             // The scene's buildings stand before the player comes, as scene objects do: the
             // player's interaction finds the safe-house terminals among them while it is made.
-            var buildingsPrefab = selectedScene.GetLevelContent(LevelContentType.PrePlacedBuildings) as JSONObject;
-            if (buildingsPrefab != null)
+            var buildings = InstantiateSceneContent(LevelContentType.PrePlacedBuildings);
+            if (buildings != null)
             {
-                _prePlacedBuildings = AssetResourcesManager.InstantiateFromReference(buildingsPrefab.str, gameObject).GetComponentsInChildren<PrePlacedBuilding>();
+                _prePlacedBuildings = buildings.GetComponentsInChildren<PrePlacedBuilding>();
             }
 
             // The player's controllers look the player up here while they are made.
@@ -140,11 +140,14 @@ namespace Controllers.World
             SceneVehiclesSpawnController.SpawnVehiclesOnSceneLoading();
             // A player saved inside a vehicle gets into the nearest one again.
             var stats = Player.GlobalPlayer.PlayerStatsController;
-            var vehicle = SceneVehiclesSpawnController.FindNearestToPlayerVehicle(Player.CachedTransform.position) as IBaseInteractive;
-            if (stats.IsInsideVehicle && vehicle != null)
+            if (stats.IsInsideVehicle)
             {
-                stats.IsInsideVehicle = false;
-                vehicle.Use(Player);
+                var vehicle = SceneVehiclesSpawnController.FindNearestToPlayerVehicle(Player.CachedTransform.position) as IBaseInteractive;
+                if (vehicle != null)
+                {
+                    stats.IsInsideVehicle = false;
+                    vehicle.Use(Player);
+                }
             }
 
             CreateMapBounds();
@@ -225,15 +228,18 @@ namespace Controllers.World
         }
 
         /// <summary>
-        /// The scene's part of that type, where its data names the part's prefab.
+        /// The scene's part of that type, where its data names the part's prefab; null where it
+        /// names none.
         /// </summary>
-        private void InstantiateSceneContent(LevelContentType contentType)
+        private GameObject InstantiateSceneContent(LevelContentType contentType)
         {
             var prefab = SelectedScene.GetLevelContent(contentType) as JSONObject;
             if (prefab != null && string.IsNullOrEmpty(prefab.str) == false)
             {
-                AssetResourcesManager.InstantiateFromReference(prefab.str, gameObject);
+                return AssetResourcesManager.InstantiateFromReference(prefab.str, gameObject);
             }
+
+            return null;
         }
 
         /// <summary>
