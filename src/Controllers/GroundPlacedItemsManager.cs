@@ -22,6 +22,11 @@ namespace Controllers
         /// </summary>
         public Dictionary<GroundPlacedBase, string> PlacedItems = new Dictionary<GroundPlacedBase, string>();
 
+        /// <summary>
+        /// The gravity option last applied: items placed or set down afterwards take it too.
+        /// </summary>
+        public bool UseGroundPlacedRigidbody { get; private set; }
+
         public void Initialize(PlayerConstructionsManager playerConstructionsManager)
         {
             _playerConstructionsManager = playerConstructionsManager;
@@ -36,6 +41,7 @@ namespace Controllers
                 newGroundPlacedObject.CachedTransform.position = position;
                 newGroundPlacedObject.CachedTransform.eulerAngles = eulerAngles;
                 newGroundPlacedObject.Initialize(itemBase);
+                newGroundPlacedObject.UpdateRigidbodyState(UseGroundPlacedRigidbody);
                 // Names must have at least one entry, or indexing throws.
                 PlacedItems.Add(newGroundPlacedObject, newGroundPlacedObject.BaseItem.Names[0]);
             }
@@ -126,6 +132,7 @@ namespace Controllers
 
         public void ApplyGravitySetting(bool useGroundplacedRigidbody)
         {
+            UseGroundPlacedRigidbody = useGroundplacedRigidbody;
             foreach (var item in PlacedItems)
             {
                 item.Key.UpdateRigidbodyState(useGroundplacedRigidbody);

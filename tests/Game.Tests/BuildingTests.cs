@@ -174,13 +174,49 @@ namespace Game.Tests
             Assert.Equal(TestGame.Ground(0f, 5f, 2f), box.CachedTransform.position);
 
             groundItems.ApplyGravitySetting(true);
+            var placedAfter = groundItems.PlaceGroundPlacedObjectFromTemplate(ItemBasePool.GetItem("wooden_box"), TestGame.Ground(3f, 5f, 2f), Vector3.zero);
             TestGame.Run(1f);
             Assert.Equal(TestGame.Ground(0f, 5f).y, box.CachedTransform.position.y, 3);
+            Assert.Equal(TestGame.Ground(3f, 5f).y, placedAfter.CachedTransform.position.y, 3);
 
             groundItems.ApplyGravitySetting(false);
             box.CachedTransform.position = TestGame.Ground(0f, 5f, 2f);
             TestGame.Run(1f);
             Assert.Equal(TestGame.Ground(0f, 5f, 2f), box.CachedTransform.position);
+        }
+
+        [Fact]
+        public void LongTapCarriesAPlacedBoxAndTheUseButtonSetsItDownWhereThePlayerWalked()
+        {
+            var game = TestGame.Start();
+            var player = Player(game);
+            TestGame.Run(1.1f);
+            Hold(player, "wooden_box");
+            Place(player, TestGame.Ground(0f, 0f));
+            TestGame.Run(0.1f);
+            var box = Constructions(game).GroundPlacedItemsManager.PlacedItems.Keys.Single();
+
+            TestGame.LookAt(player, TestGame.Ground(0f, -2f), box.GetComponent<Collider>().bounds.center);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
+            TestGame.Run(1.2f);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
+            player.LockMovement(false);
+            TestGame.Walk(2f);
+            Assert.True(box.CachedTransform.position.z > 3f);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, true);
+            TestGame.Run(0.1f);
+            player.InputController.InputPlayerBinder.UseButtonPressed(null, false);
+            TestGame.Run(0.5f);
+            var placed = box.CachedTransform.position;
+            Assert.Equal(TestGame.Ground(placed.x, placed.z), placed);
+            player.CachedTransform.eulerAngles = new Vector3(0f, 180f, 0f);
+            TestGame.Walk(1f);
+            Assert.Equal(placed, box.CachedTransform.position);
+            TestGame.Save(game);
+
+            game = TestGame.Start(keepData: true);
+            Assert.Equal(placed, Constructions(game).GroundPlacedItemsManager.PlacedItems.Keys.Single().CachedTransform.position);
+            Assert.Empty(TestGame.Errors);
         }
 
         [Fact]

@@ -143,7 +143,10 @@ namespace Game.Tests
         {
             var player = Player(TestGame.Start());
             var stats = player.GlobalPlayer.PlayerStatsController.LiveStats;
+            // The sea's top is at 0: where the ground is a metre under it, the player is in the water.
             player.CachedTransform.position = TestGame.Ground(0f, 655f);
+            TestGame.Run(0.2f);
+            Assert.True(player.PlayerMovementController.InWaterMode);
             TestGame.Walk(6f);
             Assert.True(player.PlayerMovementController.InWaterMode);
             Assert.False(player.PlayerMovementController.UnderWaterMode);

@@ -247,5 +247,22 @@ namespace Game.Tests
             Assert.False(UnityEngine.Object.FindObjectOfType<RebelBaseAlertSpeaker>().PointLight.enabled);
             Assert.Empty(TestGame.Errors);
         }
+
+        [Fact]
+        public void RebelBaseGuardsStandAtTheirSpawnPointsAgainOnASecondVisit()
+        {
+            var player = Player(TestGame.Start());
+            player.CachedTransform.position = TestGame.Ground(350f, 400f);
+            TestGame.Run(4f);
+            int guards = Guards().Length;
+            Assert.NotEqual(0, guards);
+
+            player.CachedTransform.position = TestGame.Ground(0f, 0f);
+            TestGame.Run(4f);
+            Assert.Empty(Guards());
+            player.CachedTransform.position = TestGame.Ground(350f, 400f);
+            TestGame.Run(4f);
+            Assert.Equal(guards, Guards().Length);
+        }
     }
 }

@@ -1,5 +1,7 @@
 using Controllers;
+using Controllers.Characters.PlayerControllers;
 using Models.FactoryManager;
+using Models.Interactive.Interfaces;
 using Models.Items;
 using Models.SaveModels;
 using Models.SaveModels.NewSaveSystem;
@@ -9,13 +11,16 @@ namespace Models.Interactive
 {
     /// <summary>
     /// An item the player has placed on the ground: the owner of its components, saved with its
-    /// position and rotation. Its rigidbody lets it fall when the gravity setting is on.
+    /// position and rotation. Its rigidbody lets it fall when the gravity setting is on. A long tap
+    /// on it has the player carry it, and it is set down on what is under it.
     /// </summary>
-    public class GroundPlacedBase : GameObjectMainComponent
+    public class GroundPlacedBase : GameObjectMainComponent, IMoveable
     {
         public ItemBase BaseItem { get; private set; }
 
         public Transform CachedTransform { get; private set; }
+
+        private Transform _parentBeforeGrab;
 
         private void Awake()
         {
@@ -29,6 +34,42 @@ namespace Models.Interactive
             {
                 body.isKinematic = !useRigidbody;
                 body.useGravity = useRigidbody;
+            }
+        }
+
+        /// <summary>
+        /// Carried, it neither falls nor stops the player's rays and steps.
+        /// </summary>
+        public bool Grab(PlayerViewController player)
+        {
+            _parentBeforeGrab = CachedTransform.parent;
+            UpdateRigidbodyState(false);
+            SetCollidersEnabled(false);
+            return true;
+        }
+
+        /// <summary>
+        /// Set down on the ground or the floor under where it was carried; the player's own layer
+        /// and triggers are passed through.
+        /// </summary>
+        public void Place()
+        {
+            CachedTransform.SetParent(_parentBeforeGrab, true);
+            RaycastHit hit;
+            if (Physics.Raycast(new Ray(CachedTransform.position + Vector3.up * 0.5f, Vector3.down), out hit, 100f, ~(1 << 2), QueryTriggerInteraction.Ignore))
+            {
+                CachedTransform.position = hit.point;
+            }
+
+            SetCollidersEnabled(true);
+            UpdateRigidbodyState(GameManager.Instance.DataManager.MainGameLogic.LevelManager.PlayerConstructionsManager.GroundPlacedItemsManager.UseGroundPlacedRigidbody);
+        }
+
+        private void SetCollidersEnabled(bool isEnabled)
+        {
+            foreach (var collider in GetComponentsInChildren<Collider>())
+            {
+                collider.enabled = isEnabled;
             }
         }
 

@@ -182,7 +182,6 @@ namespace Controllers.Characters.PlayerControllers
                 return false;
             }
 
-            _grabbedObject.transform.SetParent(null, true);
             _grabbedObject = null;
             return _player.WorldInteractionController.PlaceMoveableItemToTheGround();
         }

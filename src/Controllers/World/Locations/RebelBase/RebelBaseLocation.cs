@@ -253,6 +253,7 @@ namespace Controllers.World.Locations.RebelBase
         
         private void PushToPull(EnemyHumanoid enemy)
         {
+            enemy.SetCurrentNavigationPoint(null);
             _poolController.Push(enemy.BasicLifeFormTemplate.LifeFormName, enemy, false);
         }
 
