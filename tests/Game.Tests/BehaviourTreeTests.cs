@@ -71,6 +71,18 @@ namespace Game.Tests
             tree.HardResetTree();
             Assert.Equal(2, chase.Entered);
             Assert.Equal(2, chase.Exited);
+
+            // A reset condition selector weighs its condition afresh instead of resuming its branch.
+            var hasZone = true;
+            var backToZone = new CountingState();
+            var runAway = new CountingState();
+            var flee = new BehaviourTreeBase();
+            flee.AddToRoot(new ConditionSelectorStateNode("flee", () => hasZone, new ActionStateNode("back", backToZone), new ActionStateNode("away", runAway)));
+            flee.ManualUpdate(0.1f);
+            hasZone = false;
+            flee.HardResetTree();
+            flee.ManualUpdate(0.1f);
+            Assert.Equal(1, runAway.Entered);
         }
 
         private class CountingState : Ai.BehaviorTree.State.BaseBehaviorState

@@ -165,9 +165,10 @@ namespace Game.Tests
             inventory.AddItem("ak47", 1);
             player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == "ak47"));
             TestGame.Run(0.1f);
+            // The nearest deer, out of the cone, comes first and must not hide those in it.
+            Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(8f, 3f));
             var inCone = Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(0f, 20f));
             Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(0f, 35f));
-            Spawn<HerbivoreAnimal>(BasicLifeFormType.Deer, TestGame.Ground(8f, 3f));
 
             player.InputController.InputPlayerBinder.AimButtonClicked(null);
             TestGame.Run(1.2f);
@@ -247,6 +248,13 @@ namespace Game.Tests
 
             dog.Use(player);
             Assert.NotNull(Object.FindObjectOfType<UI.GameUi.GameInventory.PetPanel>());
+
+            // Told to follow, the dog swims after the player into the pond, on its top (9.5) and not
+            // on its floor (7 in the middle).
+            UICamera.Notify(Object.FindObjectsOfType<UIEventListener>().First(listener => listener.name == "FollowButton").gameObject, "OnClick", null);
+            player.CachedTransform.position = TestGame.Ground(-120f, 40f);
+            Assert.True(RunUntil(() => new Vector2(dog.transform.position.x + 120f, dog.transform.position.z - 40f).magnitude < 4f, 60f));
+            Assert.True(dog.transform.position.y > 9f);
         }
     }
 }

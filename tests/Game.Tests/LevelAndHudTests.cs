@@ -113,6 +113,13 @@ namespace Game.Tests
             int shots = 30 - inventory.GetAmountResourceByName("ammo_rifle");
             Assert.InRange(shots, 4, 6);
             Assert.Equal(shots * 25f, target.Damage);
+
+            // With the rifle put away the bare hands punch what is within reach, once a cycle.
+            player.UseItem(inventory.Slots.First(slot => slot.Item.Names[0] == "ak47"));
+            var near = TestThing.Place(TestGame.Ground(0f, 1.5f, 1.6f));
+            player.InputController.InputPlayerBinder.AttackButtonPressed(null, true);
+            TestGame.Run(2.5f);
+            Assert.Equal(20f, near.Damage);
         }
 
         [Fact]

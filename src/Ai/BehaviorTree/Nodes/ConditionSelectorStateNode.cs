@@ -55,13 +55,15 @@ namespace Ai.BehaviorTree.Nodes
         }
 
         /// <summary>
-        /// Only the branch currently chosen is reset; with none chosen, nothing happens.
+        /// Only the branch currently chosen is reset, and the choice is cleared so the next tick
+        /// evaluates the condition afresh; with none chosen, nothing happens.
         /// </summary>
         public void ResetState()
         {
             if (_selectedNode != null)
             {
                 _selectedNode.ResetState();
+                _selectedNode = null;
             }
         }
 

@@ -40,7 +40,7 @@ namespace Controllers.Characters.PlayerControllers
 				_autoAimMode = value;
 				if (!_autoAimMode)
 				{
-					CurrentTargetAimData.Target = null;
+					CurrentTargetAimData.Reset();
 				}
 			}
 		}
@@ -117,12 +117,10 @@ namespace Controllers.Characters.PlayerControllers
 					float sqrMagnitude;
 					Vector3 vector = imTarget.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position;
 					sqrMagnitude = vector.sqrMagnitude;
-					// A target is only added when it beats the closest so far, so this list holds
-					// an increasingly near sequence rather than every target in range; with
-					// targets at 40, 30 and 45 units in that order, only the first two are kept.
-					if (sqrMagnitude < AutoAimSqrDistance && (num < 0f || sqrMagnitude < num))
+					// Every target in range is kept, so a nearer one outside the cone cannot hide
+					// a farther one inside it.
+					if (sqrMagnitude < AutoAimSqrDistance)
 					{
-						num = sqrMagnitude;
 						_filteredByDistanceTargets.Add(imTarget);
 					}
 				}
@@ -182,6 +180,9 @@ namespace Controllers.Characters.PlayerControllers
 					{
 						CurrentTargetAimData.Target = newTarget;
 					}
+					// Refreshes aim data, so the visibility check that follows uses the vector to a
+					// newly chosen target.
+					CurrentTargetAimData.Update(_player, this);
 				}
 				else
 				{
@@ -190,7 +191,7 @@ namespace Controllers.Characters.PlayerControllers
 					// the snap cone.
 					if (angleBetweenPlayerEyesDirectionAndTarget2 > SnapAngle)
 					{
-						CurrentTargetAimData.Target = null;
+						CurrentTargetAimData.Reset();
 					}
 				}
 			}

@@ -148,11 +148,12 @@ namespace Controllers.World.LifeFormNavigation
             // snaps to the mesh within 3 units; otherwise steers straight at the target.
             if (_navMeshBox != null && _navMeshBox.GetBounds().Contains(CachedTransform.position) && GetPointOnNavMesh(position, out position, 3f))
             {
+                bool agentWasEnabled = NavMeshAgent.enabled;
                 if (EnableAgentIfPossible())
                 {
-                    // SetDestination is issued only for a new snapped target, so repeated calls do
-                    // not restart path planning.
-                    if (_currentTargetOnNavMesh != position)
+                    // SetDestination is issued only for a new snapped target, or for an agent just
+                    // enabled (it has lost its path), so repeated calls do not restart path planning.
+                    if (_currentTargetOnNavMesh != position || !agentWasEnabled)
                     {
                         if (!NavMeshAgent.isOnNavMesh)
                         {
@@ -360,10 +361,10 @@ namespace Controllers.World.LifeFormNavigation
                 if (direction.sqrMagnitude > 0)
                 {
                     direction = LookAt(direction, delta) * _currentSpeed;
-                    if (!CharacterController.isGrounded)
+                    if (!CharacterController.isGrounded && _currentWaterVolumeController == null)
                     {
-                        // Replaces vertical speed with a fixed fall rate while airborne; it is
-                        // then scaled by delta like the rest.
+                        // Replaces vertical speed with a fixed fall rate while airborne out of
+                        // water; it is then scaled by delta like the rest.
                         direction.y = -9.8f;
                     }
                     

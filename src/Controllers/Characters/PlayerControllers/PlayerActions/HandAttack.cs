@@ -3,16 +3,11 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
     public class HandAttack : BasePlayerAction
     {
         /// <summary>
-        /// Hides the base property: handlers set here fire once at 1 s, while base OnAttackTime
-        /// stays unused.
+        /// Hides the base property: handlers set here fire at 1 s into each cycle, while base
+        /// OnAttackTime stays unused.
         /// </summary>
         public new System.Action OnAttackTime;
         private float _attackTime;
-        /// <summary>
-        /// Never cleared, so the hit fires only once over the life of the object, not once per
-        /// cycle.
-        /// </summary>
-        private bool _attacked;
         
         public override void Init()
         {
@@ -25,9 +20,11 @@ namespace Controllers.Characters.PlayerControllers.PlayerActions
         public override void ManualUpdate(float deltaTime)
         {
             base.ManualUpdate(deltaTime);
-            if (!_attacked && _currentActionTime > _attackTime)
+            // The base clears AttackOccuredInCurrentCycle as each cycle starts, so every cycle
+            // lands its hit.
+            if (!AttackOccuredInCurrentCycle && _currentActionTime > _attackTime)
             {
-                _attacked = true;
+                AttackOccuredInCurrentCycle = true;
                 OnAttackTime?.Invoke();
             }
         }
