@@ -158,6 +158,7 @@ namespace Game.Tests
             player.CachedTransform.position = TestGame.Ground(10f, 10f);
             TestGame.Run(0.1f);
             player.InputController.InputPlayerBinder.MapButtonClicked(null);
+            Assert.Equal(new Vector3(1f, -691f, 1f), Object.FindObjectOfType<GlobalMapPlayerView>().transform.position);
             TestGame.Run(0.1f);
             Assert.Equal("HUD_Map", screen.ScreenMode);
             Assert.True(world.GlobalMapView.MapRoot.activeSelf);
@@ -221,10 +222,11 @@ namespace Game.Tests
             player.MakeDamage(500f);
             bag = world.EntityManager.BackpacksManager.PlayerBags.Single();
             TestGame.Run(2f);
-            for (int quarter = 0; quarter < 5; quarter++)
-            {
-                EngineLoop.Step(900f);
-            }
+            EngineLoop.Step(1800f);
+            TestGame.Save(game);
+            world = TestGame.Start(keepData: true).DataManager.MainGameLogic.GlobalWorldController;
+            bag = world.EntityManager.BackpacksManager.PlayerBags.First();
+            EngineLoop.Step(1800f);
 
             Assert.DoesNotContain(bag, world.EntityManager.BackpacksManager.PlayerBags);
             Assert.Equal(world.EntityManager.BackpacksManager.PlayerBags.Count,

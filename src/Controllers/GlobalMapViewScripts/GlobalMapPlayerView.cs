@@ -39,9 +39,15 @@ namespace Controllers.GlobalMapViewScripts
 
         private void OnManualUpdate()
         {
-            // Updates that arrive while the map is hidden are skipped, and the marker is not
-            // refreshed when the map opens again.
+            // Updates that arrive while the map is hidden are skipped; OnEnable refreshes the
+            // marker when the map opens again.
             if (gameObject.activeInHierarchy)
+                UpdateView();
+        }
+
+        private void OnEnable()
+        {
+            if (_playerDataModel != null)
                 UpdateView();
         }
 

@@ -43,6 +43,15 @@ namespace Controllers.GlobalMapViewScripts
         }
 
         /// <summary>
+        /// The marker moves to where the vehicle went while the map was hidden.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (_vehicleDataModel != null)
+                UpdateView();
+        }
+
+        /// <summary>
         /// The null check lets this run on a view that never got a model.
         /// </summary>
         public void DestroyView()

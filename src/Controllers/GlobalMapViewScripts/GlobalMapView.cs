@@ -235,6 +235,11 @@ namespace Controllers.GlobalMapViewScripts
         {
             if (TapController != null)
                 TapController.OnTapAction -= OnScreenTap;
+            if (_globalWorldController != null)
+            {
+                _globalWorldController.EntityManager.BackpacksManager.OnBackpackCreate -= OnBackpackCreate;
+                _globalWorldController.EntityManager.TransportManager.OnVehicleCreate -= OnVehicleCreate;
+            }
         }
 
 	    /// <summary>

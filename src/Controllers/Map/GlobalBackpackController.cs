@@ -61,10 +61,9 @@ namespace Controllers.Map
         public PlayerWorldBagSaveModel GetModel()
         {
             PlayerWorldBagSaveModel saveModel = new PlayerWorldBagSaveModel();
-            // The save stores the current time as PlaceTime, so the elapsed lifetime is lost on
-            // save: a reload after saving counts only the time since the save, not since the bag
-            // was dropped.
-            saveModel.PlaceTime = DateTime.Now;
+            // PlaceTime is set back by the lifetime already spent, so a reload counts from when
+            // the bag was dropped, not from the save.
+            saveModel.PlaceTime = DateTime.Now.AddSeconds(_timeLeft - MAX_LIFE_TIME);
             saveModel.SceneName = CurrentPlaceOnGlobalMap.PlaceData.SceneName;
             saveModel.Position = LocalPosition;
             saveModel.SavedItems = new List<ItemHolderSaveModel>();

@@ -10,6 +10,7 @@ namespace Controllers.Save
         private readonly WaitCallback _callback = WriteSaveData;
         private static Network.NetworkApi _networkApi;
         private static int _runningJobs;
+        private static readonly object _writeLock = new object();
 
         /// <summary>
         /// Whether a save job has not yet handed its data to the network part.
@@ -33,9 +34,14 @@ namespace Controllers.Save
         private static void WriteSaveData(object data)
         {
             if (!(data is SaveModel saveModel)) return;
-            _networkApi.User.SaveData = Network.StringCompression.Compress(AES.Encrypt(saveModel.GetSerializedJson().ToString(), "<SAVE_ENCRYPTION_KEY>"));
-            _networkApi.EncryptData();
-            _networkApi.HasUpdate = true;
+            // Jobs queued close together run on separate pool threads; one at a time writes the
+            // user's data, so each prepares the data it wrote.
+            lock (_writeLock)
+            {
+                _networkApi.User.SaveData = Network.StringCompression.Compress(AES.Encrypt(saveModel.GetSerializedJson().ToString(), "<SAVE_ENCRYPTION_KEY>"));
+                _networkApi.EncryptData();
+                _networkApi.HasUpdate = true;
+            }
             Interlocked.Decrement(ref _runningJobs);
         }
     }

@@ -25,6 +25,9 @@ namespace Controllers.World.Loot
 
         public void Hit(HitMessage message)
         {
+            // The box is destroyed at the end of the frame; later hits in it drop nothing more.
+            if (!IsAlive())
+                return;
             // Damage is the hitting item's DamagePoints scaled by the hit coefficient, so with 20
             // points and 1.5 the box loses 30 hp.
             _currentHp -= message.Item.BaseProperties.DamagePoints * message.DamageCoeff;

@@ -74,11 +74,10 @@ namespace Controllers.World.Loot
 
         private void SpawnDefaultLoot()
         {
-            // When loot properties are uninitialized no inventory is created and _lootInventory
-            // stays null.
+            // When loot properties are uninitialized the inventory is made empty, with no slots.
+            _lootInventory = new Inventory(_lootItem.LootItemsProperties.MaxSlotAmount);
             if (_lootItem.LootItemsProperties.Initialized)
             {
-                _lootInventory = new Inventory(_lootItem.LootItemsProperties.MaxSlotAmount);
                 foreach (LootNode node in _lootItem.LootItemsProperties.Nodes)
                 {
                     var itemsDict = node.Roll();

@@ -61,8 +61,8 @@ namespace Controllers.World.Spawn
 				
                     resource.transform.position = spawnPoints[choosenPointIndex];
                     resource.transform.localRotation = Quaternion.AngleAxis(Random.Range(-180, 180), Vector3.up);
-                    // Setting up last tilts the item to the ground normal.
-                    resource.transform.up = hit.normal;
+                    // Then the turned item is tilted to the ground normal, keeping its yaw.
+                    resource.transform.rotation = Quaternion.FromToRotation(Vector3.up, hit.normal) * resource.transform.rotation;
                 }
                 spawnPoints.RemoveAt(choosenPointIndex);
 			

@@ -92,14 +92,15 @@ namespace Controllers.World.Spawn
 
             if (collider != null)
             {
-                // Points its forward along the terrain between the collider's bounds corners so
-                // the node follows the slope.
+                // Tilts the turned node by the terrain's slope between the collider's bounds
+                // corners, keeping its yaw, so the node follows the slope.
                 var maxPoint = new Vector3(collider.bounds.max.x, Terrain.activeTerrain.SampleHeight(collider.bounds.max),
                     collider.bounds.max.z);
                 var minPoint = new Vector3(collider.bounds.min.x, Terrain.activeTerrain.SampleHeight(collider.bounds.min),
                     collider.bounds.min.z);
                 
-                producerTransform.forward = maxPoint - minPoint;
+                var slope = maxPoint - minPoint;
+                producerTransform.rotation = Quaternion.FromToRotation(new Vector3(slope.x, 0f, slope.z), slope) * producerTransform.rotation;
             }
 
             _resourceProducer.SetCurrentPlacer(this);

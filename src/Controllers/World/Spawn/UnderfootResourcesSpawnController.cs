@@ -263,9 +263,9 @@ namespace Controllers.World.Spawn
             }
 
             moveVector.y = 0;
-            // Uses squared horizontal movement as the budget, so spawn checks run after about 1.4
-            // units of total walking per step size, not per frame.
-            _updateTimer -= moveVector.sqrMagnitude;
+            // Horizontal movement is the budget, so spawn checks run after about 2 units of
+            // walking, whatever the frame rate.
+            _updateTimer -= moveVector.magnitude;
             if (_updateTimer <= 0)
             {
                 CheckDistanceToObjects();

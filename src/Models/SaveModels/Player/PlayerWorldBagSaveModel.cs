@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Models.SaveModels.Player
 {
     /// <summary>
-    /// The saved state of a backpack the player left in the world: when it was saved, the scene
+    /// The saved state of a backpack the player left in the world: when it was dropped, the scene
     /// and position it lies at, and its items.
     /// </summary>
     public class PlayerWorldBagSaveModel
