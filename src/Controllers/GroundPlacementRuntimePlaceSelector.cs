@@ -45,10 +45,9 @@ namespace Controllers
             RaycastHit hit1;
             RaycastHit hit2;
             RaycastHit hit3;
-            // All three must hit within 5 units; only the third ray uses a layer mask and ignores
-            // triggers.
-            if (Physics.Raycast(ray, out hit1, 5f) &&
-                Physics.Raycast(ray2, out hit2, 5f) &&
+            // All three must hit within 5 units, with the same layer mask, ignoring triggers.
+            if (Physics.Raycast(ray, out hit1, 5f, -5, QueryTriggerInteraction.Ignore) &&
+                Physics.Raycast(ray2, out hit2, 5f, -5, QueryTriggerInteraction.Ignore) &&
                 Physics.Raycast(ray3, out hit3, 5f, -5, QueryTriggerInteraction.Ignore))
             {
                 var perpendicular1 = (hit2.point - hit1.point);

@@ -9,6 +9,7 @@ using Models.FactoryManager;
 using UI.GameUi.GameDialogs;
 using UI.GameUi.GameInventory;
 using UI.GameUi.GameWidgets;
+using UI.GameUi.InteractiveItemDialogs;
 using UnityEngine;
 using Xunit;
 
@@ -75,7 +76,7 @@ namespace Game.Tests
             Assert.Equal("HUD_Car", screen.ScreenMode);
 
             Hold(screen.CarControlPanel, "ThrottleButton", 2f);
-            Assert.True(model.CurrentSpeed > 0f);
+            Assert.InRange(model.CurrentSpeed, 30f, 40f);
             Hold(screen.CarControlPanel, "BrakeButton", 3f);
             Assert.InRange(car.CachedTransform.position.z, 10f, 100f);
             Assert.Equal(car.CachedTransform.position, model.LocalPosition);
@@ -105,6 +106,9 @@ namespace Game.Tests
             var body = car.GetGlobalModel().BodyController;
 
             car.HoodController.Use(player);
+            var hoodPanel = Object.FindObjectOfType<CarConditionPanel>();
+            hoodPanel.Refresh();
+            var amounts = hoodPanel.GetComponentsInChildren<ItemHolderSlotViewController>().Select(slot => slot.transform.Find("Amount").GetComponent<UILabel>()).ToArray();
             var bodyWidget = Object.FindObjectOfType<UiVehicleBodyConditionWidget>();
             body.RepairPartsSlot.PlaceItem(ItemHolderFactory.GetItem("car_body_part", 3), true);
             Assert.Equal("3", bodyWidget.ItemSlotView.transform.Find("Amount").GetComponent<UILabel>().text);
@@ -124,6 +128,15 @@ namespace Game.Tests
             car.GetGlobalModel().TrunkController.GetInventory().NotifyChanged();
             var trunkPanel = Object.FindObjectOfType<InventoryBoxPanel>();
             Assert.Contains(trunkPanel.GetComponentsInChildren<ItemHolderSlotViewController>(), slot => slot.ItemHolder.Amount == 4);
+
+            // The closed hood panel's widgets, refreshed twice while it showed, follow the car's slots no more.
+            TestGame.Run(0.1f);
+            var shown = amounts.Select(label => label.text).ToArray();
+            car.GetGlobalModel().EngineController.OilPlacer.TechPartSlot.PlaceItem(ItemHolderFactory.GetItem("wood", 7), true);
+            car.GetGlobalModel().GasTank.FuelSlot.PlaceItem(ItemHolderFactory.GetItem("gasoline_cell", 7), true);
+            body.RepairPartsSlot.PlaceItem(ItemHolderFactory.GetItem("car_body_part", 7), true);
+            body.PaintSlot.PlaceItem(ItemHolderFactory.GetItem("paint_blue", 7), true);
+            Assert.Equal(shown, amounts.Select(label => label.text));
             Assert.Empty(TestGame.Errors);
         }
 

@@ -70,14 +70,13 @@ namespace Controllers.MainManagers
       _benchmarkView = _gameManager.DisplayManager.ShowDialogView("BenchmarkPanel")
           .GetComponent<BenchmarkPanel>();
 
-      // Min starts at 100 and Max at -100, so a frame rate above 100 never lowers Min, and Min
-      // stays 100 when every sample is higher.
+      // Min starts above any frame rate and Max at -100, so the first sample sets both.
       IdleStageProperties.DurationInSeconds = 5;
-      IdleStageProperties.MinFps = 100;
+      IdleStageProperties.MinFps = int.MaxValue;
       IdleStageProperties.MaxFps = -100;
 
       DynamicStageProperties.DurationInSeconds = 300;
-      DynamicStageProperties.MinFps = 100;
+      DynamicStageProperties.MinFps = int.MaxValue;
       DynamicStageProperties.MaxFps = -100;
 
       // Sets the day cycle to GameTime so each run starts at the same time of day.

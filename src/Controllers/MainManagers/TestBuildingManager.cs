@@ -477,8 +477,8 @@ namespace Controllers.MainManagers
                 {
                     float yRot = 0;
                     // The template is snapped to the placer and turned rotationCount times only to
-                    // read the resulting y angle. It is destroyed on the success path, but when
-                    // the placer check fails it is left in the scene.
+                    // read the resulting y angle; it is destroyed here, or below when the placer
+                    // check fails.
                     if (template != null)
                     {
                         template.SetCurrentPlacer(placer);
@@ -495,6 +495,10 @@ namespace Controllers.MainManagers
                 }
                 else
                 {
+                    if (template != null)
+                    {
+                        Destroy(template.gameObject);
+                    }
                     Debug.LogWarning("Can't place " + itemToPlace.Names[0] + " in placer id = " + placerIndex);
                 }
             }

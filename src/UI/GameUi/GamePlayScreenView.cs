@@ -519,6 +519,8 @@ namespace UI.GameUi
 				CrosshairView.Disable(false);
 				SniperRifleAimView.Enable();
 
+				MapButtons.Disable(false);
+
 				QuickSlotsPanel.gameObject.SetActive(false);
 				OptionsButton.SetActive(false);
 			}

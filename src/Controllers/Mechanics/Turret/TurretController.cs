@@ -360,7 +360,7 @@ namespace Controllers.Mechanics.Turret
             point -= GunTransform.position;
 
             // X Rotation
-            GunTransform.DOLocalRotate(new Vector3(GunTransform.localRotation.x, Vector3.Angle(Vector3.up, point) - 90, GunTransform.localRotation.z), time);
+            GunTransform.DOLocalRotate(new Vector3(GunTransform.localEulerAngles.x, Vector3.Angle(Vector3.up, point) - 90, GunTransform.localEulerAngles.z), time);
 
             // Y Rotation
             point.y = 0;
@@ -369,11 +369,11 @@ namespace Controllers.Mechanics.Turret
             // matching the model's orientation.
             var towerRotation = Quaternion.FromToRotation(Vector3.right, point).eulerAngles.y;
 
-            TowerTransform.DOLocalRotate(new Vector3(TowerTransform.localRotation.x, TowerTransform.localRotation.y, towerRotation), time);
+            TowerTransform.DOLocalRotate(new Vector3(TowerTransform.localEulerAngles.x, TowerTransform.localEulerAngles.y, towerRotation), time);
 
             // Counts as aimed when the current yaw is within 15 degrees of the target; angles near
-            // 0/360 are compared without wrapping.
-            return Mathf.Abs(TowerTransform.localRotation.eulerAngles.z - towerRotation) < 15;
+            // 0/360 are compared across the seam.
+            return Mathf.Abs(Mathf.DeltaAngle(TowerTransform.localRotation.eulerAngles.z, towerRotation)) < 15;
         }
 
         // Проверка на то, что нет преград между башней и целью через коллизионный луч

@@ -11,8 +11,8 @@ namespace Controllers.World.Technics
     {   
         public float GetCurrentSpeedInKph()
         {
-            // The controller speed is divided by 40 here; a raw speed of 80 is reported as 2.
-            return VehicleContr.speed / 40f;
+            // The controller's speed is in metres per second; 10 m/s is reported as 36 km/h.
+            return VehicleContr.speed * 3.6f;
         }
 
         public float GetCurrentEngineRpm()

@@ -24,11 +24,16 @@ namespace UI.GameUi.GameWidgets
         }
         
         /// <summary>
-        /// Each call adds another subscription, and OnDestroy removes only one, so calling this
-        /// repeatedly leaves extra handlers attached.
+        /// The slot of an earlier part is let go first, so only the current slot's handler is
+        /// attached and OnDestroy removes it.
         /// </summary>
         public void RefreshCarData(TechPartController partController)
         {
+            if (_partController != null)
+            {
+                _partController.TechPartSlot.OnItemChange -= OnSlotItemChange;
+            }
+
             _partController = partController;
             
             ItemSlotView.SetItemHolderSlot(_partController.TechPartSlot);

@@ -25,6 +25,11 @@ namespace UI.GameUi.GameWidgets
         
         public void RefreshCarData(GasTankController partController)
         {
+            if (_partController != null)
+            {
+                _partController.FuelSlot.OnItemChange -= OnSlotItemChange;
+            }
+
             _partController = partController;
 
             ItemSlotView.SetItemHolderSlot(_partController.FuelSlot);

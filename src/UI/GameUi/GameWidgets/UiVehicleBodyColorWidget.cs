@@ -26,16 +26,22 @@ namespace UI.GameUi.GameWidgets
         {
             PaintItemSlotView.Initialize();
             
-            // Registered once at initialization, unlike the slot subscription, which is added on
+            // Registered once at initialization, unlike the slot subscription, which is renewed on
             // each RefreshCarData call.
             UIEventListener.Get(PaintButton).onClick += TryToPaint;
         }
         
         /// <summary>
-        /// Each call adds another OnItemChange handler; OnDestroy removes only one of them.
+        /// The paint slot of an earlier body is let go first, so only one OnItemChange handler is
+        /// attached and OnDestroy removes it.
         /// </summary>
         public void RefreshCarData(VehicleBodyController partController)
         {
+            if (_partController != null)
+            {
+                _partController.PaintSlot.OnItemChange -= OnSlotItemChange;
+            }
+
             _partController = partController;
             
             PaintItemSlotView.SetItemHolderSlot(_partController.PaintSlot);

@@ -32,6 +32,11 @@ namespace UI.GameUi.GameWidgets
         
         public void RefreshCarData(VehicleBodyController partController)
         {
+            if (_partController != null)
+            {
+                _partController.RepairPartsSlot.OnItemChange -= OnSlotItemChange;
+            }
+
             _partController = partController;
 			
             ItemSlotView.SetItemHolderSlot(_partController.RepairPartsSlot);
