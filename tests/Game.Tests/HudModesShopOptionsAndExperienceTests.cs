@@ -78,6 +78,8 @@ namespace Game.Tests
             placer.UpdateOwnerCluster();
             var fox = Object.FindObjectsOfType<PredatorAnimal>().First(creature => creature.GetCachedTransform().position == position);
             var health = player.GlobalPlayer.PlayerStatsController.LiveStats.Health;
+            // A bite takes up to 75 points, so the player starts each fight whole and outlives the first bite.
+            health.UpdateStat(health.MaxValue);
             float healthBefore = health.CurrentValue;
             for (float time = 0f; time < 10f && health.CurrentValue >= healthBefore; time += 0.1f)
             {
@@ -185,6 +187,8 @@ namespace Game.Tests
             Assert.Equal(0.5f, levelView.LevelStateSprite.fillAmount);
             Assert.Equal("等级. 1", levelView.CurrentLevelLabel.text);
 
+            // The first fox's body lies where the next fox would stand and stops the shots, so the player steps away from it.
+            player.CachedTransform.position = TestGame.Ground(6f, 0f);
             ShootAFox(player, 3f);
             Assert.Equal(0f, levelView.LevelStateSprite.fillAmount);
             Assert.Equal("等级. 2", levelView.CurrentLevelLabel.text);
