@@ -99,7 +99,7 @@ namespace Controllers.World.Wheather
         }
 
 
-        #region Weatn"y
+        #region Weather events
 
         /// <summary>
         /// Only one event is kept. Adding a new one replaces the running event without stopping it.
