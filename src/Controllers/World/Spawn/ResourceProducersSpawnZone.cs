@@ -70,7 +70,7 @@ namespace Controllers.World.Spawn
             var model = new SpawnZoneSaveModel();
             model.SpawnTime = _spawnTime;
             model.ZoneId = ZoneId;
-            model.PlacersType = "Resource";
+            model.PlacersType = SpawnZoneSaveModel.ResourcePlacers;
             model.PlacerSaveModels = new List<PlacerBaseSaveModel>();
             foreach (var placer in Placers)
             {

@@ -193,7 +193,7 @@ namespace Controllers.World.Spawn
 
             saveModel.SpawnTime = _spawnTime;
             saveModel.ZoneId = ZoneId;
-            saveModel.PlacersType = "Resource";
+            saveModel.PlacersType = SpawnZoneSaveModel.ResourcePlacers;
             saveModel.PlacerSaveModels = new List<PlacerBaseSaveModel>();
 
             // Collected placers are left out of the save, so they never come back until the zone
