@@ -128,9 +128,9 @@ namespace Controllers.Mechanics.HouseElevator
             State = HouseElevatorState.MovingToFloor;
             MovingObject.MoveTo(targetFloor.WayPoint);
         }
-        public void ChangeStateByButton(HouseElevatorButtonType floorWayPoint)
+        public void ChangeStateByButton(HouseElevatorButtonType buttonType)
         {
-            switch (floorWayPoint)
+            switch (buttonType)
             {
                 case HouseElevatorButtonType.Up:
                     SetState(HouseElevatorState.MovingUp);
