@@ -224,10 +224,10 @@ namespace Controllers.Mechanics.HouseElevator
                 _maxFoorId++;
                 // The floor component is taken from the shaft piece just found.
                 currentFloor = currentFloor.GetObjectInPlacerType("elevator_shaft");
-                var foundationFloor = GetFloor(currentFloor);
-                foundationFloor.ElevatorController = this;
-                foundationFloor.FloorId = _maxFoorId;
-                Floors.Add(foundationFloor.FloorId, foundationFloor);
+                var shaftFloor = GetFloor(currentFloor);
+                shaftFloor.ElevatorController = this;
+                shaftFloor.FloorId = _maxFoorId;
+                Floors.Add(shaftFloor.FloorId, shaftFloor);
             }
 
             List<WayPoint> newWayPoints = new List<WayPoint>();
