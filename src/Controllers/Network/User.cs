@@ -3,7 +3,7 @@ using Tools.WorkWithFiles;
 namespace Controllers.Network
 {
     /// <summary>
-    /// The user's data: for now the saved game, compressed and encrypted.
+    /// The user's data: the saved game, compressed and encrypted.
     /// </summary>
     public class User
     {

@@ -1,7 +1,7 @@
 namespace Controllers.MainManagers.EventManager
 {
     /// <summary>
-    /// The kinds of in-game events; the code names none yet.
+    /// The kinds of in-game events; the code names none.
     /// </summary>
     public enum InGameEvents
     {
