@@ -106,9 +106,9 @@ namespace Controllers
                 var constructionObject = hitReference.HitableObject.GetComponent<ConstructionObject>();
                 if (constructionObject != null)
                 {
-                    var hitColliderPosition = hitInfo.transform;
-                    var x = (hitColliderPosition.position.x - hitInfo.point.x) % 0.1f;
-                    var z = (hitColliderPosition.position.z - hitInfo.point.z) % 0.1f;
+                    var hitColliderTransform = hitInfo.transform;
+                    var x = (hitColliderTransform.position.x - hitInfo.point.x) % 0.1f;
+                    var z = (hitColliderTransform.position.z - hitInfo.point.z) % 0.1f;
                     _cachedTransform.position = new Vector3(hitInfo.point.x + x, hitInfo.point.y + ObjectHeight, hitInfo.point.z + z);
                     return true;
                 }
