@@ -82,7 +82,7 @@ namespace UnityEngine
 
         public static bool Approximately(float a, float b)
         {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1E-45f * 8f);
+            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
         }
     }
 }
