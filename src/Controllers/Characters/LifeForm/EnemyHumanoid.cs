@@ -57,7 +57,7 @@ namespace Controllers.Characters.LifeForm
             for (int i = 0; i < 8; i++)
             {
                 // For i = 2 the angle is 2/8 * 2π = π/2, giving direction (1, 0, 0).
-                float angle = (float)i / 8.0f * 2.0f * Mathf.PI;
+                float angle = i / 8.0f * 2.0f * Mathf.PI;
                 _findedPoints[i] = Vector3.zero;
                 _nearPointsShift[i] = new Vector3(Mathf.Sin(angle), 0.0f, Mathf.Cos(angle));
             }

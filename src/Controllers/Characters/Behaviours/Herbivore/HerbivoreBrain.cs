@@ -198,7 +198,7 @@ namespace Controllers.Characters.Behaviours.Herbivore
                 {
                     // The step is 45 degrees: i = 2 gives angle pi/2, which is direction (1, 0,
                     // 0).
-                    float angle = (float)i / (float)8 * 2.0f * Mathf.PI;
+                    float angle = i / 8f * 2.0f * Mathf.PI;
                     _nearPointsShift[i] = new Vector3(Mathf.Sin(angle), 0f, Mathf.Cos(angle));
                 }
             }

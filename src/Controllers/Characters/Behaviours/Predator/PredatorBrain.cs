@@ -214,7 +214,7 @@ namespace Controllers.Characters.Behaviours.Predator
                 {
                     // This gives eight unit directions 45° apart on the ground plane. i=0 gives
                     // (0,0,1) and i=2 gives (1,0,0).
-                    var angle = (i / (float)8) * 2 * Mathf.PI;
+                    var angle = (i / 8f) * 2 * Mathf.PI;
                     _nearPointsShift[i] = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle));
                 }
             }
