@@ -246,7 +246,7 @@ namespace Controllers.Characters.Behaviours.Herbivore
             private bool FindPointToWalk(out Vector3 nearPoint, float shift = 10f)
             {
                 Vector3 center = _brain.Herbivore.NavigationAgent.CachedTransform.position;
-                int num = 0;
+                int pointsCount = 0;
 
                 for (int i = 0; i < 8; i++)
                 {
@@ -261,16 +261,16 @@ namespace Controllers.Characters.Behaviours.Herbivore
                     }
                     if (_brain.Herbivore.NavigationAgent.GetPointOnNavMesh(point, out point, 5f))
                     {
-                        _findedPoints[num] = point;
-                        num++;
+                        _findedPoints[pointsCount] = point;
+                        pointsCount++;
                     }
                 }
 
-                if (num > 0)
+                if (pointsCount > 0)
                 {
-                    // The float-free int overload excludes num, so the index always falls on a
-                    // filled slot.
-                    nearPoint = _findedPoints[Random.Range(0, num)];
+                    // The float-free int overload excludes pointsCount, so the index always falls
+                    // on a filled slot.
+                    nearPoint = _findedPoints[Random.Range(0, pointsCount)];
                     return true;
                 }
                 nearPoint = Vector3.zero;

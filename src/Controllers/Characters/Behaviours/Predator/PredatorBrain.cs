@@ -100,9 +100,9 @@ namespace Controllers.Characters.Behaviours.Predator
                 {
                     // The squared distance is compared with AttackDistanceSqr, so no square root
                     // is needed.
-                    var attackPower = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
+                    var sqrDistance = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
                         .sqrMagnitude;
-                    if (attackPower > _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
+                    if (sqrDistance > _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
                         return BehaviourTreeStatus.Running;
                     return BehaviourTreeStatus.Success;
                 }
@@ -167,9 +167,9 @@ namespace Controllers.Characters.Behaviours.Predator
             {
                 if (_brain.CurrentTarget != null)
                 {
-                    var attackPower = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
+                    var sqrDistance = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
                         .sqrMagnitude;
-                    if (attackPower <= _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
+                    if (sqrDistance <= _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
                         return BehaviourTreeStatus.Running;
                     
                     return BehaviourTreeStatus.Failure;
