@@ -423,7 +423,7 @@ namespace Controllers.Characters.Behaviours
                 Pet.UpdateDistanceToPlayer();
 
                 // At more than 300 units from the player (90000 squared), the dog stops and waits.
-                if (Pet.SqrDistanceToPlayer > 300 * 300)
+                if (Pet.SqrDistanceToPlayer > DogPet.SQR_DISTANCE_TO_WAIT_PLAYER)
                 {
                     GoTo(Behaviour.WaitPlayerState);
                     return;
@@ -564,7 +564,7 @@ namespace Controllers.Characters.Behaviours
             {
                 Pet.UpdateDistanceToPlayer();
 
-                if (Pet.SqrDistanceToPlayer > 300 * 300)
+                if (Pet.SqrDistanceToPlayer > DogPet.SQR_DISTANCE_TO_WAIT_PLAYER)
                 {
                     GoTo(Behaviour.WaitPlayerState);
                     return;
@@ -617,7 +617,7 @@ namespace Controllers.Characters.Behaviours
                 // The dog resumes once the player is back within 300 units, checking every 5
                 // seconds. It uses a strict < 300 where the other checks use > 300, so exactly 300
                 // units matches neither.
-                if (Pet.SqrDistanceToPlayer < 300 * 300)
+                if (Pet.SqrDistanceToPlayer < DogPet.SQR_DISTANCE_TO_WAIT_PLAYER)
                 {
                     if (Pet.CurrentState == DogPet.PetState.FollowByPlayer)
                         GoTo(Behaviour.IdleState);
