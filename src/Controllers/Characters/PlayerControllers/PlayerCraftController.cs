@@ -21,8 +21,7 @@ namespace Controllers.Characters.PlayerControllers
         public Action OnControllerStateChange;
 
         /// <summary>
-        /// These constants match the literal 3f and 1f used in GetCurrentCraftSpeedCoeff,
-        /// StartNewCraft and the workbench setters; all must change together.
+        /// Craft speed factors with and without a workbench.
         /// </summary>
         private const float WORKBENCH_CRAFT_TIME_MULTIPLIER = 3f;
 
@@ -92,9 +91,9 @@ namespace Controllers.Characters.PlayerControllers
         {
             if (CurrentWorkbench != null)
             {
-                return 3f;
+                return WORKBENCH_CRAFT_TIME_MULTIPLIER;
             }
-            return 1f;
+            return STANDART_CRAFT_TIME_MULTIPLIER;
         }
 
         public void SetCraftableItemAmount(int amount)
@@ -134,7 +133,7 @@ namespace Controllers.Characters.PlayerControllers
             {
                 // The speed factor is fixed at start; later workbench changes reach the craft only
                 // through SetWorkbench and UnsetWorkbench.
-                CurrentCraft = new CurrentCraft(_selectedItem, (!(CurrentWorkbench != null)) ? 1f : 3f);
+                CurrentCraft = new CurrentCraft(_selectedItem, (!(CurrentWorkbench != null)) ? STANDART_CRAFT_TIME_MULTIPLIER : WORKBENCH_CRAFT_TIME_MULTIPLIER);
                 // The recipe is charged once at start; CancelCraft refunds it and finish grants
                 // the item.
                 PayCraftPrice();
@@ -257,7 +256,7 @@ namespace Controllers.Characters.PlayerControllers
                 CurrentWorkbench = workbenchController;
                 if (ControllerState == CraftControllerState.CraftInProgress)
                 {
-                    CurrentCraft.SpeedCoeff = 3f;
+                    CurrentCraft.SpeedCoeff = WORKBENCH_CRAFT_TIME_MULTIPLIER;
                 }
                 else
                 {
@@ -273,7 +272,7 @@ namespace Controllers.Characters.PlayerControllers
                 CurrentWorkbench = null;
                 if (ControllerState == CraftControllerState.CraftInProgress)
                 {
-                    CurrentCraft.SpeedCoeff = 1f;
+                    CurrentCraft.SpeedCoeff = STANDART_CRAFT_TIME_MULTIPLIER;
                 }
                 else
                 {
