@@ -108,8 +108,8 @@ namespace Controllers.Characters.PlayerControllers
 
 		private void SearchNewTarget(ref ImTarget newTarget)
 		{
-			float num = -1f;
-			for (int i = 0, j = ImTarget.ActiveTargets.Count; i < j; i++)
+			float nearestSqrDistance = -1f;
+			for (int i = 0, count = ImTarget.ActiveTargets.Count; i < count; i++)
 			{
 				ImTarget imTarget = ImTarget.ActiveTargets[i];
 				if (imTarget.IsAlive() && !imTarget.Player)
@@ -127,27 +127,27 @@ namespace Controllers.Characters.PlayerControllers
 			}
 			if (_filteredByDistanceTargets.Count > 0)
 			{
-				for (int k = 0, l = _filteredByDistanceTargets.Count; k < l; k++)
+				for (int i = 0, count = _filteredByDistanceTargets.Count; i < count; i++)
 				{
-					ImTarget imTarget2 = _filteredByDistanceTargets[k];
-					float angleBetweenPlayerEyesDirectionAndTarget = GetAngleBetweenPlayerEyesDirectionAndTarget(imTarget2);
+					ImTarget imTarget = _filteredByDistanceTargets[i];
+					float angleBetweenPlayerEyesDirectionAndTarget = GetAngleBetweenPlayerEyesDirectionAndTarget(imTarget);
 					// SnapAngle is in degrees, matching Vector3.Angle, which returns 0 to 180.
 					if (angleBetweenPlayerEyesDirectionAndTarget <= SnapAngle)
 					{
-						_filteredByAngleTargets.Add(imTarget2);
+						_filteredByAngleTargets.Add(imTarget);
 					}
 				}
 				if (_filteredByAngleTargets.Count > 0)
 				{
-					num = -1f;
-					for (int m = 0, n = _filteredByAngleTargets.Count; m < n; m++)
+					nearestSqrDistance = -1f;
+					for (int i = 0, count = _filteredByAngleTargets.Count; i < count; i++)
 					{
-						ImTarget imTarget3 = _filteredByAngleTargets[m];
-						float sqrMagnitude2 = (imTarget3.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position).sqrMagnitude;
-						if (num < 0f || sqrMagnitude2 < num)
+						ImTarget imTarget = _filteredByAngleTargets[i];
+						float sqrMagnitude = (imTarget.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position).sqrMagnitude;
+						if (nearestSqrDistance < 0f || sqrMagnitude < nearestSqrDistance)
 						{
-							num = sqrMagnitude2;
-							newTarget = imTarget3;
+							nearestSqrDistance = sqrMagnitude;
+							newTarget = imTarget;
 						}
 					}
 				}
@@ -186,10 +186,10 @@ namespace Controllers.Characters.PlayerControllers
 				}
 				else
 				{
-					float angleBetweenPlayerEyesDirectionAndTarget2 = GetAngleBetweenPlayerEyesDirectionAndTarget(CurrentTargetAimData.Target);
+					float angleBetweenPlayerEyesDirectionAndTarget = GetAngleBetweenPlayerEyesDirectionAndTarget(CurrentTargetAimData.Target);
 					// With no candidate found, keep the current target only while it stays inside
 					// the snap cone.
-					if (angleBetweenPlayerEyesDirectionAndTarget2 > SnapAngle)
+					if (angleBetweenPlayerEyesDirectionAndTarget > SnapAngle)
 					{
 						CurrentTargetAimData.Reset();
 					}
