@@ -114,9 +114,7 @@ namespace Controllers.Characters.PlayerControllers
 				ImTarget imTarget = ImTarget.ActiveTargets[i];
 				if (imTarget.IsAlive() && !imTarget.Player)
 				{
-					float sqrMagnitude;
-					Vector3 vector = imTarget.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position;
-					sqrMagnitude = vector.sqrMagnitude;
+					float sqrMagnitude = (imTarget.CachedTransform.position - _player.PlayerCameraFxController.PlayerCamera.transform.position).sqrMagnitude;
 					// Every target in range is kept, so a nearer one outside the cone cannot hide
 					// a farther one inside it.
 					if (sqrMagnitude < AutoAimSqrDistance)
