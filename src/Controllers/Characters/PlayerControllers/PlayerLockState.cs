@@ -1,14 +1,11 @@
 namespace Controllers.Characters.PlayerControllers
 {
     /// <summary>
-    /// How far the player's control is locked: not at all, movement only, or fully. The unlocked
-    /// state is written NoLock, NotLocked and None.
+    /// How far the player's control is locked: not at all, movement only, or fully.
     /// </summary>
     public enum PlayerLockState
     {
-        NoLock = 0,
         NotLocked = 0,
-        None = 0,
         LockMovement,
         FullLock
     }

@@ -40,7 +40,7 @@ namespace Controllers.Characters.PlayerControllers
 
         public void Jump()
         {
-            if (LockState == PlayerLockState.NoLock && (CharacterController.isGrounded || InWaterMode))
+            if (LockState == PlayerLockState.NotLocked && (CharacterController.isGrounded || InWaterMode))
             {
                 _verticalVelocity = JumpSpeed;
             }

@@ -201,7 +201,7 @@ namespace Controllers.Characters.PlayerControllers
 
 		public void LockMovement(bool enableLock)
 		{
-			PlayerMovementController.LockState = enableLock ? PlayerLockState.FullLock : PlayerLockState.NoLock;
+			PlayerMovementController.LockState = enableLock ? PlayerLockState.FullLock : PlayerLockState.NotLocked;
             // Any lock change, including unlocking, also stops an attack in progress.
             PlayerEquipmentController.AttackStopped();
         }

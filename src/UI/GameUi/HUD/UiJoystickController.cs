@@ -53,7 +53,7 @@ namespace UI.GameUi.HUD
 
             // Any touch is ignored while movement is locked, and the joystick hides just as it
             // does on release.
-            if (touchPosition != null && _playerMovementController.LockState == PlayerLockState.None)
+            if (touchPosition != null && _playerMovementController.LockState == PlayerLockState.NotLocked)
             {
                 var newTouchPosition = touchPosition.Value;
                 // Screen pixels are shifted to a centre origin and scaled into UI units. For
