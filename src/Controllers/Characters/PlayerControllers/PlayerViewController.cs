@@ -147,11 +147,11 @@ namespace Controllers.Characters.PlayerControllers
 
 		public void OnDeath()
 		{
-			MainGameLogicManager dataManager 		   = GameManager.Instance.DataManager.MainGameLogic;
+			MainGameLogicManager mainGameLogic = GameManager.Instance.DataManager.MainGameLogic;
 			// The backpack is spawned and the game saved before the vehicle exit and UI changes,
 			// so the save captures the death state.
-			dataManager.LevelManager.PlayerBagSpawnController.SpawnNewPlayerBackpack();
-			dataManager.SaveLoadManager.SaveGame(false);
+			mainGameLogic.LevelManager.PlayerBagSpawnController.SpawnNewPlayerBackpack();
+			mainGameLogic.SaveLoadManager.SaveGame(false);
 
 			if (GlobalPlayer.PlayerStatsController.IsInsideVehicle)
 				WorldInteractionController.ExitFromCurrentVehicle();
