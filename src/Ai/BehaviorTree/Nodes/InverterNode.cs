@@ -9,15 +9,15 @@ namespace Ai.BehaviorTree.Nodes
     public class InverterNode : IBehaviourTreeNode
     {
         private string _name;
-        private readonly IBehaviourTreeNode _children;
+        private readonly IBehaviourTreeNode _child;
         
         private Node _node;
 
-        public InverterNode(string name, IBehaviourTreeNode children)
+        public InverterNode(string name, IBehaviourTreeNode child)
         {
             _name = name;
 
-            _children = children;
+            _child = child;
         }
 
         public BehaviourTreeStatus Tick(float delta)
@@ -34,13 +34,13 @@ namespace Ai.BehaviorTree.Nodes
 
         public void ResetState()
         {
-            _children.ResetState();
+            _child.ResetState();
         }
 
         public Node GetDebugNode(int layer)
         {
             _node = NodeBasedVisualizer.Instance.CreateNode(layer, _name + "\n" + "(InverterNode)");
-            NodeBasedVisualizer.Instance.Connect(_node, _children.GetDebugNode(layer + 1));
+            NodeBasedVisualizer.Instance.Connect(_node, _child.GetDebugNode(layer + 1));
 
             return _node;
         }
@@ -52,7 +52,7 @@ namespace Ai.BehaviorTree.Nodes
 
         private BehaviourTreeStatus DoTick(float delta)
         {
-            BehaviourTreeStatus result = _children.Tick(delta);
+            BehaviourTreeStatus result = _child.Tick(delta);
             
             if (result == BehaviourTreeStatus.Running)
             {
