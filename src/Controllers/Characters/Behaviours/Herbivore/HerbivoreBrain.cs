@@ -198,7 +198,7 @@ namespace Controllers.Characters.Behaviours.Herbivore
                 {
                     // The step is 45 degrees: i = 2 gives angle pi/2, which is direction (1, 0,
                     // 0).
-                    float angle = (float)i / (float)8 * 2.0f * Mathf.PI;
+                    float angle = i / 8f * 2.0f * Mathf.PI;
                     _nearPointsShift[i] = new Vector3(Mathf.Sin(angle), 0f, Mathf.Cos(angle));
                 }
             }
@@ -246,7 +246,7 @@ namespace Controllers.Characters.Behaviours.Herbivore
             private bool FindPointToWalk(out Vector3 nearPoint, float shift = 10f)
             {
                 Vector3 center = _brain.Herbivore.NavigationAgent.CachedTransform.position;
-                int num = 0;
+                int pointsCount = 0;
 
                 for (int i = 0; i < 8; i++)
                 {
@@ -261,16 +261,16 @@ namespace Controllers.Characters.Behaviours.Herbivore
                     }
                     if (_brain.Herbivore.NavigationAgent.GetPointOnNavMesh(point, out point, 5f))
                     {
-                        _findedPoints[num] = point;
-                        num++;
+                        _findedPoints[pointsCount] = point;
+                        pointsCount++;
                     }
                 }
 
-                if (num > 0)
+                if (pointsCount > 0)
                 {
-                    // The float-free int overload excludes num, so the index always falls on a
-                    // filled slot.
-                    nearPoint = _findedPoints[Random.Range(0, num)];
+                    // The float-free int overload excludes pointsCount, so the index always falls
+                    // on a filled slot.
+                    nearPoint = _findedPoints[Random.Range(0, pointsCount)];
                     return true;
                 }
                 nearPoint = Vector3.zero;

@@ -100,9 +100,9 @@ namespace Controllers.Characters.Behaviours.Predator
                 {
                     // The squared distance is compared with AttackDistanceSqr, so no square root
                     // is needed.
-                    var attackPower = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
+                    var sqrDistance = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
                         .sqrMagnitude;
-                    if (attackPower > _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
+                    if (sqrDistance > _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
                         return BehaviourTreeStatus.Running;
                     return BehaviourTreeStatus.Success;
                 }
@@ -167,9 +167,9 @@ namespace Controllers.Characters.Behaviours.Predator
             {
                 if (_brain.CurrentTarget != null)
                 {
-                    var attackPower = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
+                    var sqrDistance = (_brain.Predator.GetCachedTransform().position - _brain.CurrentTarget.CachedTransform.position)
                         .sqrMagnitude;
-                    if (attackPower <= _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
+                    if (sqrDistance <= _brain.Predator.BasicLifeFormTemplate.AttackDistanceSqr)
                         return BehaviourTreeStatus.Running;
                     
                     return BehaviourTreeStatus.Failure;
@@ -214,7 +214,7 @@ namespace Controllers.Characters.Behaviours.Predator
                 {
                     // This gives eight unit directions 45° apart on the ground plane. i=0 gives
                     // (0,0,1) and i=2 gives (1,0,0).
-                    var angle = (i / (float)8) * 2 * Mathf.PI;
+                    var angle = (i / 8f) * 2 * Mathf.PI;
                     _nearPointsShift[i] = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle));
                 }
             }
