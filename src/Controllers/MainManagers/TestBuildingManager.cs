@@ -490,8 +490,7 @@ namespace Controllers.MainManagers
                         Destroy(template.gameObject);
                     }
 
-                    ConstructionObject newObj = constructionManager.PlaceConstructionObjectOnSelectedPlacer(placer, itemToPlace, yRot);
-                    return newObj;                    
+                    return constructionManager.PlaceConstructionObjectOnSelectedPlacer(placer, itemToPlace, yRot);
                 }
                 else
                 {

@@ -198,8 +198,7 @@ namespace Controllers.Characters.LifeForm.Pet
         
         private void UpdateStatsAfterRestore(DateTime time)
         {
-            double passedTime;
-            passedTime = DateTime.Now.Subtract(time).TotalSeconds;
+            double passedTime = DateTime.Now.Subtract(time).TotalSeconds;
             // Energy comes back offline at twice the rate it drains while playing.
             double energyToRestore = passedTime * Template.EnergyPerSecond * 2;
             double additionalHunger = passedTime * Template.HungerPerSecond;
