@@ -133,7 +133,7 @@ namespace Controllers.Characters.PlayerControllers
             {
                 // The speed factor is fixed at start; later workbench changes reach the craft only
                 // through SetWorkbench and UnsetWorkbench.
-                CurrentCraft = new CurrentCraft(_selectedItem, CurrentWorkbench != null ? WORKBENCH_CRAFT_TIME_MULTIPLIER : STANDART_CRAFT_TIME_MULTIPLIER);
+                CurrentCraft = new CurrentCraft(_selectedItem, GetCurrentCraftSpeedCoeff());
                 // The recipe is charged once at start; CancelCraft refunds it and finish grants
                 // the item.
                 PayCraftPrice();
